@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One tray's play and win labels and highlights. The ButtonControl_TC groups hold one single, two
+/// double and three triple trays.
+/// </summary>
+public class ButtonTray_TC : MonoBehaviour
+{
+    public GameObject playHightlight;
+    public GameObject winHightlight;
+    public Text PlayTxt;
+    public Text winTxt;
+
+    public void UpdateWin(string text)
+    {
+        winTxt.text = "WIN: " + text;
+    }
+    public void UpdatePlay(string text)
+    {
+        PlayTxt.text = "PLAY: " + text;
+    }
+
+    public void EnableWinHightlight(bool s)
+    {
+        winHightlight.SetActive(s);
+    }
+    public void EnablePlayHightlight(bool s)
+    {
+        playHightlight.SetActive(s);
+    }
+}

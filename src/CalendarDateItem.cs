@@ -1,0 +1,11 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class CalendarDateItem : MonoBehaviour
+{
+    public CalendarController _calendarInstance;
+    public void OnDateItemClick()
+    {
+        _calendarInstance.OnDateItemClick(gameObject.GetComponentInChildren<Text>().text);
+    }
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Status texts shown to the player. The fields are not readonly, so any code can replace them.
+/// </summary>
+public class Constants_SELNENOR
+{
+    public static string PLACE_YOUR_CHIPS = "Place your chips";
+    public static string NO_MORE_PLAY = "No More Play";
+    public static string NOT_ENOUGH_POINTS = "NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT";
+    public static string MAX_LIMIT_REACHED = "Maximum bet limit reached";
+    internal static string BET_ACCEPTED = "Your bet have been accepted";
+    internal static string BET_NOT_ACCEPTED = "Your bet have not been accepted";
+    public static string YOU_WIN = "YOU WIN";
+    internal static string GOOD_LUCK_NEXT = "Good luck next time";
+}

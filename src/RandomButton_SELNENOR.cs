@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RandomButton_SELNENOR : MonoBehaviour
+{
+    public int totalButtons;
+}

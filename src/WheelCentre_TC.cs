@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WheelCentre_TC : MonoBehaviour
+{
+    public void OnAnimComplete()
+    {
+        transform.GetComponentInParent<WheelController_TC>().ShowBonusOnSpin();
+    }
+}

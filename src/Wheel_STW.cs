@@ -1,0 +1,99 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Wheel_STW : MonoBehaviour
+{
+
+    private float anglePerItem;
+    public List<int> prize;
+    public List<AnimationCurve> animationCurves;
+
+    public bool clockwise;
+
+
+    public int[] gameItemNumber;
+    private int itemNumber;
+    private float maxAngle;
+    public int randomTime;
+    public float swNum;
+
+    public System.Action<string> OnSpinComplete;
+
+    void Awake()
+    {
+        anglePerItem = 360 / prize.Count;
+    }
+
+    /// <summary>
+    /// Initial spin the wheel
+    /// </summary>
+
+    public void StartRotation(string number)
+    {
+        itemNumber = gameItemNumber[int.Parse(number)];
+
+        if (clockwise)
+        {
+            maxAngle = 360 * randomTime + (itemNumber * anglePerItem);
+        }
+        else
+        {
+            maxAngle = -360 * randomTime + (itemNumber * anglePerItem);
+        }
+
+        StartCoroutine(SpinTheWheel(swNum * randomTime, maxAngle, number,false));
+    }
+
+
+    public void StartRotationImmediate(string number)
+    {
+        itemNumber = gameItemNumber[int.Parse(number)];
+
+        if (clockwise)
+        {
+            maxAngle = 360 * randomTime + (itemNumber * anglePerItem);
+        }
+        else
+        {
+            maxAngle = -360 * randomTime + (itemNumber * anglePerItem);
+        }
+
+        StartCoroutine(SpinTheWheel(0, maxAngle, number,true));
+    }
+
+
+    /// <summary>
+    /// Rotation logic for spinning
+    /// </summary>
+    /// <param name="time">Spin effect time</param>
+    /// <param name="maxAngle">Finishing angle of spin</param>
+    /// <returns></returns>
+    IEnumerator SpinTheWheel(float time, float maxAngle, string number,bool immidiate)
+    {
+        float timer = 0.0f;
+
+        float startAngle = transform.eulerAngles.z;
+        maxAngle = maxAngle - startAngle;
+        int animationCurveNumber = 0;
+
+        while (timer < time)
+        {
+            float angle = maxAngle * animationCurves[animationCurveNumber].Evaluate(timer / time);
+            transform.eulerAngles = new Vector3(0.0f, 0.0f, angle + startAngle);
+            timer += Time.deltaTime;
+            yield return 0;
+        }
+
+        if(!immidiate)
+            OnSpinComplete?.Invoke(number);
+
+        transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
+    }
+
+    internal void Reset()
+    {
+        transform.eulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
+    }
+}
