@@ -1,7 +1,6 @@
 using Aptitude;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class Highlight_STW : MonoBehaviour
 {

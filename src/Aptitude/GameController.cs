@@ -1,7 +1,6 @@
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using SimpleJSON;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;

@@ -210,7 +210,7 @@ namespace FC1
 						gameVersion.text = "V " + Application.version;
 
 						switch (deviceType) {
-							case GameUtil.GameDeviceType.PRINTER:
+							case GameUtil.GameDeviceType.PRINT:
 								betBtn.gameObject.SetActive (true);
 								break;
 							case GameUtil.GameDeviceType.NORMAL:
@@ -1226,7 +1226,7 @@ namespace FC1
 			// PRINTER devices also store the bets for REPEAT at send time; NORMAL devices store
 			// them on round reset.
 			switch (deviceType) {
-				case GameUtil.GameDeviceType.PRINTER:
+				case GameUtil.GameDeviceType.PRINT:
 					if (seatBetDict.Count > 0) {
 						EnableGameButtons (GameUtil.ButtonType.REPEAT, true);
 						previousBetDict.Clear ();
@@ -1666,7 +1666,7 @@ namespace FC1
 						UpdateInPlayChips (inPlay);
 						UpdateBalance (balance);
 						break;
-					case GameUtil.GameDeviceType.PRINTER:
+					case GameUtil.GameDeviceType.PRINT:
 						if (betClr) {
 							inPlay = 0;
 							UpdateInPlayChips (inPlay);

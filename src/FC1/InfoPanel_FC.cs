@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Aptitude;
-using Aptitude.Popups.UserReport;
 using SFSLitJson;
 using Sfs2X.Entities.Variables;
 using UnityEngine;

@@ -14,6 +14,8 @@ namespace GameUtil
         SHOWING_RESULT,
         STOP_BETTING,
         STOP_COUNTDOWN,
+        INVALID,
+        NONE,
 
     }
 

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SFS2X.Core;
-using SFS2X.Entities.Data;
 using SFSLitJson;
 using UnityEngine;
 using UnityEngine.UI;

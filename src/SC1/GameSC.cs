@@ -192,7 +192,7 @@ namespace SC1
                     allClaimTickets = new List<int>();
                     switch (deviceType)
                     {
-                        case GameDeviceType.PRINTER:
+                        case GameDeviceType.PRINT:
                             drawTimePanel.SetActive(false);
                             printerToggles.SetActive(true);
                             // Listeners are removed before adding, so repeated initialisation does
@@ -261,7 +261,7 @@ namespace SC1
                 case GameState.STOP_BETTING:
                     switch (deviceType)
                     {
-                        case GameDeviceType.PRINTER:
+                        case GameDeviceType.PRINT:
                             {
                                 balance += inPlay;
 
@@ -1217,7 +1217,7 @@ namespace SC1
                 case GameDeviceType.NORMAL:
                     UpdateStatusMsg(Constants_SC.BET_NOT_ACCEPTED);
                     break;
-                case GameDeviceType.PRINTER:
+                case GameDeviceType.PRINT:
                     break;
                 default:
                     break;
@@ -1240,7 +1240,7 @@ namespace SC1
                 case GameDeviceType.NORMAL:
                     SendAllBetRequest();
                     break;
-                case GameDeviceType.PRINTER:
+                case GameDeviceType.PRINT:
                     break;
                 default:
                     break;
@@ -1413,7 +1413,7 @@ namespace SC1
                     break;
                 // In printer mode the previous-bet snapshot is taken at send time instead of at
                 // round start, so Repeat reflects the ticket just sent.
-                case GameDeviceType.PRINTER:
+                case GameDeviceType.PRINT:
                     if (this.seatBetDict.Count > 0)
                     {
                         EnableGameButtons(ButtonType.REPEAT, true);
@@ -2133,7 +2133,7 @@ namespace SC1
                         UpdateBalance(balance);
                         break;
 
-                    case GameDeviceType.PRINTER:
+                    case GameDeviceType.PRINT:
                         if (betClr)
                         {
                             inPlay = 0;

@@ -1,6 +1,4 @@
 using SC1;
-using Spine;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,66 @@
+// The main scene as the host builds it: settings, the game server stand-in, the asset bundles and the "Main Camera".
+using System;
+using System.Collections.Generic;
+using Aptitude;
+using AssetBundles;
+using GameServer;
+using UnityEngine;
+
+namespace Host
+{
+    public static class MainScene
+    {
+        public const string Version = "1.0";
+        public const string Identifier = "com.example.games";
+        public const string ProductName = "Games";
+
+        // The game component and the length table of each bundle's placeholder prefab.
+        public static readonly Dictionary<string, (Type game, Dictionary<string, int> lengths)> Bundles =
+            new Dictionary<string, (Type, Dictionary<string, int>)>
+            {
+                { "tc1", (typeof(GameTC), new Dictionary<string, int>()) },
+                { "stw1", (typeof(GameSTW), new Dictionary<string, int>()) },
+                { "jj1", (typeof(GameJJ), new Dictionary<string, int>()) },
+                { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
+                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
+                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
+                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
+            };
+
+        // Resets the engine, sets the application settings, starts and registers the server,
+        // registers the bundles and builds the main scene. Returns the server.
+        public static Server Start(string dataFolder, ServerSettings settings = null)
+        {
+            EngineDriver.Reset();
+            Application.Configure(Version, Identifier, ProductName, dataFolder);
+            Server server = new Server(settings ?? new ServerSettings());
+            server.Register();
+            foreach (var bundle in Bundles)
+            {
+                AssetBundleManager.Register(bundle.Key, bundle.Value.game, bundle.Value.lengths);
+            }
+            Build();
+            return server;
+        }
+
+        // "Main Camera" with GameController, SFSConnect, AssetBundleLoader and UIManager, filled with placeholders.
+        public static GameObject Build()
+        {
+            GameObject camera = new GameObject("Main Camera");
+            camera.SetActive(false);
+            Component[] components =
+            {
+                camera.AddComponent<GameController>(),
+                camera.AddComponent<SFSConnect>(),
+                camera.AddComponent<AssetBundleLoader>(),
+                camera.AddComponent<UIManager>(),
+            };
+            foreach (Component component in components)
+            {
+                Placeholders.Fill(component);
+            }
+            camera.SetActive(true);
+            return camera;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the asset bundle manager: bundles are registered root components whose filled placeholder prefab stands for every asset.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AssetBundles;
+
+public static class AssetBundleManager
+{
+    private static readonly Dictionary<string, (Type root, IDictionary<string, int> lengths)> bundles =
+        new Dictionary<string, (Type, IDictionary<string, int>)>();
+    private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+    private static string sourceUrl;
+
+    static AssetBundleManager()
+    {
+        EngineDriver.OnReset += prefabs.Clear;
+    }
+
+    // Kept across EngineDriver.Reset; the prefab is made at the first load after it.
+    public static void Register(string bundleName, Type rootComponent, IDictionary<string, int> lengths)
+    {
+        bundles[bundleName] = (rootComponent, lengths);
+        prefabs.Remove(bundleName);
+    }
+
+    public static void SetSourceAssetBundleURL(string absolutePath)
+    {
+        sourceUrl = absolutePath;
+    }
+
+    public static AssetBundleLoadManifestOperation Initialize()
+    {
+        return new AssetBundleLoadManifestOperation();
+    }
+
+    // The asset name and type are not read: a bundle holds one prefab.
+    public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, Type type)
+    {
+        return new AssetBundleLoadAssetOperation(assetBundleName);
+    }
+
+    internal static GameObject Prefab(string bundleName)
+    {
+        if (bundleName == null || !bundles.TryGetValue(bundleName, out var bundle))
+        {
+            return null;
+        }
+        if (!prefabs.TryGetValue(bundleName, out GameObject prefab))
+        {
+            prefab = Placeholders.Prefab(bundle.root, bundle.lengths);
+            prefabs[bundleName] = prefab;
+        }
+        return prefab;
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity's UnityEngine.Gizmos: editor drawing, which does nothing here.
+namespace UnityEngine;
+
+public static class Gizmos
+{
+    public static Color color { get; set; }
+
+    public static void DrawWireSphere(Vector3 center, float radius)
+    {
+    }
+}

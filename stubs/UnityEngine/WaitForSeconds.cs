@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.WaitForSeconds: a coroutine waits this long in engine time.
+namespace UnityEngine;
+
+public sealed class WaitForSeconds : YieldInstruction
+{
+    internal readonly float seconds;
+
+    public WaitForSeconds(float seconds)
+    {
+        this.seconds = seconds;
+    }
+}
