@@ -59,6 +59,14 @@ namespace Host
             {
                 Placeholders.Fill(component);
             }
+            // As in the scene, the login and lobby panels lie on the front panel, which hides them in a game.
+            UIManager ui = camera.GetComponent<UIManager>();
+            ui.loginPanel.transform.SetParent(ui.frontPanel.transform);
+            ui.lobbyPanel.transform.SetParent(ui.frontPanel.transform);
+            // The password panel's own component, and the popups that a scene starts hidden.
+            Placeholders.Fill(ui.passwordChangePanel.AddComponent<PasswordChangePanel>());
+            ui.passwordChangePanel.SetActive(false);
+            ui.exitPopup.gameObject.SetActive(false);
             camera.SetActive(true);
             return camera;
         }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Application: settings from the host, and Quit ending the driver's loop.
-using System;
 using System.IO;
 
 namespace UnityEngine;
