@@ -24,7 +24,7 @@ namespace Host
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
                 { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
                 { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
-                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
+                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int> { { "BetButtons", 38 }, { "placeHolders", 38 }, { "numberClips", 38 }, { "gamePlayHis", 10 }, { "gameItemNumber", 38 }, { "selectedChip", 6 } }) },
             };
 
         // Resets the engine, sets the application settings, starts and registers the server,
@@ -40,7 +40,35 @@ namespace Host
                 AssetBundleManager.Register(bundle.Key, bundle.Value.game, bundle.Value.lengths);
             }
             Build();
+            RT1Scene();
             return server;
+        }
+
+        // As the rt1 scene holds them: the bet buttons named by their numbers ("37" is 00), the chip values, the wheel's pockets on the
+        // ball's path (radius 130), and Result on its own panel.
+        static void RT1Scene()
+        {
+            AssetBundleLoadAssetOperation load = AssetBundleManager.LoadAssetAsync("rt1", "GameRT", typeof(GameObject));
+            EngineDriver.Step();
+            RT1.GameR game = load.GetAsset<GameObject>().GetComponent<RT1.GameR>();
+            for (int i = 0; i < game.BetButtons.Length; i++)
+            {
+                game.BetButtons[i].name = i.ToString();
+            }
+            int[] chips = { 10, 50, 100, 500, 1000, 5000 };
+            for (int i = 0; i < chips.Length; i++)
+            {
+                game.selectedChip[i].GetComponent<RT1.HoverButton>().chips = chips[i];
+            }
+            RT1.WheelR1 wheel = game.wheel.GetComponent<RT1.WheelR1>();
+            for (int i = 0; i < wheel.placeHolders.Length; i++)
+            {
+                double angle = 2 * Math.PI * i / wheel.placeHolders.Length;
+                wheel.placeHolders[i].localPosition = new Vector3((float)(130 * Math.Cos(angle)), (float)(130 * Math.Sin(angle)), 0);
+            }
+            GameObject panel = new GameObject("ResultPanel");
+            panel.transform.SetParent(game.transform);
+            game.Result.transform.SetParent(panel.transform);
         }
 
         // "Main Camera" with GameController, SFSConnect, AssetBundleLoader and UIManager, filled with placeholders.

@@ -878,11 +878,12 @@ namespace RT1
 			int l = a.Length / 2;
 			string b = a.Substring(0, l);
 			string c = a.Substring(l, a.Length - l);
-			a = b + c;
+			spinID = b + c;
 
 			//for rebeat count
 			if (seatBetDict.Count > 0)
 			{
+				previousBet.Clear();
 				foreach (KeyValuePair<string, int> seatBetPair in seatBetDict)
 				{
 					previousBet.Add(seatBetPair.Key, seatBetPair.Value);
@@ -892,6 +893,7 @@ namespace RT1
 			//for rebeat count
 			if (groupBetDict.Count > 0)
 			{
+				previousGroupBet.Clear();
 				foreach (KeyValuePair<string, int> groupBetPair in groupBetDict)
 				{
 					previousGroupBet.Add(groupBetPair.Key, groupBetPair.Value);
@@ -1289,7 +1291,7 @@ namespace RT1
 			int animNo = int.Parse(outerAnimBall);
 			spinScriptCS.temp = animNo;
 			spinScriptCS.startRotationImmediate(animNo.ToString(), 1);
-			wheel.GetComponent<WheelR1>().SpinWheelSeq1(luckyNo, totalWon);
+			wheel.GetComponent<WheelR1>().SpinWheelSeq1(outerAnimBall, totalWon);
 			audioManager.StartWheelSpin();
 			Debug.Log("wheelSpinning");
 			Result.text = " ";
