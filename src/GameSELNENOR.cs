@@ -70,7 +70,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	}
 
 	public int gameTimeR {
-		get; set;
+		get { return (int) gameTime; } set { gameTime = value; }
 	}
 
 	public string gameNameR {
@@ -264,6 +264,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 					EnableWinLabel (true);
 					wheelController.ShowWinAnim (true);
 					UpdateStatusMsg (Constants_SELNENOR.YOU_WIN);
+					winDialog.SetWinData (totalWinAmount, winTotal);
 					PlayMusic (GameUtil.Music.WIN);
 				} else {
 					UpdateStatusMsg (Constants_SELNENOR.GOOD_LUCK_NEXT);
@@ -530,7 +531,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		}
 		// The result is still worked out after an exception; an exception thrown before any seat
 		// is counted leaves chipsRequired at 0, which returns FULL.
-		if (chipsRequired <= balance + prevRandBets) {
+		if (tempB.Count == chip || chipsRequired == 0) {
 			return GameUtil.RandomBet.FULL;
 		} else if (tempB.Count > 0) {
 			return GameUtil.RandomBet.PARTIAL;

@@ -269,7 +269,7 @@ public class InfoPanel_SELNENOR : MonoBehaviour
             string temp1 = Id.Substring(0, pos);
             string temp2 = Id.Substring(pos, Id.Length - pos);
 
-            Id = temp1 + "TC" + temp2;
+            Id = temp1 + "AB" + temp2;
 
             for (int j = 0; j < histList[i]["bets"].Count; j++)
             {

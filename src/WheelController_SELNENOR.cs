@@ -104,7 +104,7 @@ public class WheelController_SELNENOR : MonoBehaviour
         // spin the inner wheel
         innerWheel.StartRotation(winNumberInner);
 
-        if (gameS.playerBonus)
+        if (Aptitude.GameController.Instance.playerBonus)
         {
             CentreWheelAnim(bonusType);
 
@@ -186,7 +186,7 @@ public class WheelController_SELNENOR : MonoBehaviour
 
     public void ShowBonusOnSpin()
     {
-        if (gameS.playerBonus)
+        if (Aptitude.GameController.Instance.playerBonus)
         {
             // Cancels tweens left from a previous round so scale and move start from the reset
             // values.
