@@ -52,9 +52,9 @@ namespace Tests
         // Logs in through the login panel's fields and button and waits for the lobby.
         protected void Login(string user, string password)
         {
-            Type("Main Camera/loginPanel/userNameField", user);
-            Type("Main Camera/loginPanel/passwordField", password);
-            Click("Main Camera/loginPanel/loginButton");
+            Type("Main Camera/frontPanel/loginPanel/userNameField", user);
+            Type("Main Camera/frontPanel/loginPanel/passwordField", password);
+            Click("Main Camera/frontPanel/loginPanel/loginButton");
             Until(() => UI.lobbyState == LobbyState.LOBBY);
         }
 
