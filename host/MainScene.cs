@@ -67,6 +67,8 @@ namespace Host
             Placeholders.Fill(ui.passwordChangePanel.AddComponent<PasswordChangePanel>());
             ui.passwordChangePanel.SetActive(false);
             ui.exitPopup.gameObject.SetActive(false);
+            // The update panel's build name, which the scene sets.
+            ui.updatePanel.appName = Application.productName + ".apk";
             camera.SetActive(true);
             return camera;
         }

@@ -8,7 +8,7 @@ namespace Aptitude {
         public Button noButton;
 
         private void Awake() {
-            yesButton.onClick.AddListener(() => UIManager.Instance.CloseGame());
+            yesButton.onClick.AddListener(() => { gameObject.SetActive(false); UIManager.Instance.CloseGame(); });
             noButton.onClick.AddListener(() => gameObject.SetActive(false));
         }
     }
