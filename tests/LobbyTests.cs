@@ -28,20 +28,6 @@ namespace Tests
             EngineDriver.RunSeconds(0.5f);
         }
 
-        void TypeLogin(string user, string password)
-        {
-            Type(LoginPath + "userNameField", user);
-            Type(LoginPath + "passwordField", password);
-            Click(LoginPath + "loginButton");
-        }
-
-        void LogInAs(string user, string password)
-        {
-            TypeLogin(user, password);
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
-            EngineDriver.RunSeconds(0.1f);
-        }
-
         static string Alert => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text : null;
 
         static void CloseAlert() => Click("Main Camera/popupManager/alertPopup/okButton");
@@ -155,7 +141,7 @@ namespace Tests
         public void TheLobbyListsTheAssignedGamesAndJoinsOne()
         {
             Start();
-            LogInAs("bob", "bob123");
+            Login("bob", "bob123");
             Assert.Equal(new[] { "TC1", "STW1" }, RoomButtons());
             Assert.Equal("", UI.loginPanel.statusText.text);
             Assert.Equal("BOB", UI.header.userNameText.text);
@@ -183,7 +169,7 @@ namespace Tests
         public void LeavingAGameGoesBackToTheLobby()
         {
             Start();
-            LogInAs("alice", "alice123");
+            Login("alice", "alice123");
             Assert.Equal(new[] { "TC1", "TC2", "STW1", "AB1", "JJ1", "SC1", "FC1", "RT1" }, RoomButtons());
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/TC2");
             Until(() => UI.lobbyState == LobbyState.IN_GAME, 5);
@@ -211,7 +197,7 @@ namespace Tests
         public void EscTogglesTheExitPopupAndItsYesOrTheHeaderCloseQuits()
         {
             Start();
-            LogInAs("bob", "bob123");
+            Login("bob", "bob123");
             PressKey(KeyCode.Escape);
             Assert.True(UI.exitPopup.gameObject.activeSelf);
             PressKey(KeyCode.Escape);
@@ -227,7 +213,7 @@ namespace Tests
             Assert.False(SFSConnect.IsConnected);
 
             Restart();
-            LogInAs("bob", "bob123");
+            Login("bob", "bob123");
             Click("Main Camera/header/closeButton");
             Assert.True(EngineDriver.QuitRequested);
             Assert.False(SFSConnect.IsConnected);
@@ -238,7 +224,7 @@ namespace Tests
         {
             const string Panel = "Main Camera/passwordChangePanel/";
             Start();
-            LogInAs("bob", "bob123");
+            Login("bob", "bob123");
             Click("Main Camera/header/passwordButton");
             Assert.True(UI.passwordChangePanel.activeSelf);
 
@@ -267,14 +253,14 @@ namespace Tests
             Until(() => Alert != null, 2);
             Assert.Equal("Incorrect pasword", Alert);
             CloseAlert();
-            LogInAs("bob", "new1");
+            Login("bob", "new1");
         }
 
         [Fact]
         public void ALostConnectionReconnectsAndLogsInAgain()
         {
             Start();
-            LogInAs("alice", "alice123");
+            Login("alice", "alice123");
             server.DropConnection("alice", "idle");
             Until(() => UI.lobbyState == LobbyState.RECONNECTING, 2);
             Assert.True(UI.loginPanel.gameObject.activeInHierarchy);
@@ -282,7 +268,7 @@ namespace Tests
             Until(() => SFSConnect.IsConnected && !UI.retryConnectionPanel.activeSelf, 5);
             Assert.True(UI.loginPanel.loginButton.interactable);
 
-            LogInAs("alice", "alice123");
+            Login("alice", "alice123");
             Assert.Equal(8, RoomButtons().Count);
             Assert.True(UI.header.gameObject.activeSelf);
             Assert.Empty(EngineDriver.Errors);

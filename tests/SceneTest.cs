@@ -49,13 +49,20 @@ namespace Tests
             Assert.True(EngineDriver.RunUntil(done, maxSeconds), "condition not reached");
         }
 
-        // Logs in through the login panel's fields and button and waits for the lobby.
-        protected void Login(string user, string password)
+        // Types the name and password into the login panel's fields and clicks its button.
+        protected static void TypeLogin(string user, string password)
         {
             Type("Main Camera/frontPanel/loginPanel/userNameField", user);
             Type("Main Camera/frontPanel/loginPanel/passwordField", password);
             Click("Main Camera/frontPanel/loginPanel/loginButton");
+        }
+
+        // Logs in through the login panel and waits for the lobby.
+        protected static void Login(string user, string password)
+        {
+            TypeLogin(user, password);
             Until(() => UI.lobbyState == LobbyState.LOBBY);
+            EngineDriver.RunSeconds(0.1f);
         }
 
         public void Dispose()
