@@ -27,10 +27,7 @@ namespace Tests
         void Enter(float bettingSeconds = 20)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3 });
-            Type("Main Camera/frontPanel/loginPanel/userNameField", "alice");
-            Type("Main Camera/frontPanel/loginPanel/passwordField", "alice123");
-            Click("Main Camera/frontPanel/loginPanel/loginButton");
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login("alice", "alice123");
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/AB1");
             Until(() => EngineDriver.Find(G) != null && Game.statusMsgTxt.text == Constants_SELNENOR.PLACE_YOUR_CHIPS);
             for (int i = 0; i < ChipValues.Length; i++)
