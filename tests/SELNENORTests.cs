@@ -1,7 +1,6 @@
 // AB1 (GameSELNENOR): its jobs, run through the host's scene on simulated time.
 using System;
 using System.Linq;
-using Aptitude;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
