@@ -22,7 +22,7 @@ namespace Host
                 { "stw1", (typeof(GameSTW), new Dictionary<string, int>()) },
                 { "jj1", (typeof(GameJJ), new Dictionary<string, int>()) },
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
-                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
+                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }) },
                 { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
                 { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
             };
