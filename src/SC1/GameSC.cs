@@ -579,7 +579,7 @@ namespace SC1
 
             // FULL means every picked seat was affordable, PARTIAL means some were, and NONE means
             // none were.
-            if (chipsRequired <= balance + prevRandBets)
+            if (betArray.Count == chip)
             {
                 return RandomBet.FULL;
             }
@@ -2060,7 +2060,7 @@ namespace SC1
         }
 
         /// <summary>
-        /// Rows span 3 seats and columns 4. The whole group cost is checked against the balance,
+        /// Rows and columns span 4 seats. The whole group cost is checked against the balance,
         /// then each seat is checked on its own against the 10000 cap. Example: a chip of 10 on a
         /// column needs 40 free.
         /// </summary>
@@ -2072,9 +2072,9 @@ namespace SC1
 
             if (row)
             {
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < 4; i++)
                 {
-                    if ((betChipsController.curSelectedChip * 3) > balance)
+                    if ((betChipsController.curSelectedChip * 4) > balance)
                     {
                         throw new NotEnoughCoinsException();
                     }

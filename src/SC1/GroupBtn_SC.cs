@@ -386,7 +386,7 @@ namespace SC1
             return totalWinAmt;
         }
 
-        // Return bool , if group button cotains all 3 or 4 buttons required 
+        // Return bool , if group button cotains all 4 buttons required 
         private bool hasAllConnectbuttons()
         {
             bool result = false;
@@ -395,10 +395,11 @@ namespace SC1
                 gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int b1val);
                 gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int b2val);
                 gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int b3val);
-                if (gameS.seatBetDict.ContainsKey(ConnectButtons[0]) && gameS.seatBetDict.ContainsKey(ConnectButtons[1]) && gameS.seatBetDict.ContainsKey(ConnectButtons[2]))
+                gameS.seatBetDict.TryGetValue(ConnectButtons[3], out int b4val);
+                if (gameS.seatBetDict.ContainsKey(ConnectButtons[0]) && gameS.seatBetDict.ContainsKey(ConnectButtons[1]) && gameS.seatBetDict.ContainsKey(ConnectButtons[2]) && gameS.seatBetDict.ContainsKey(ConnectButtons[3]))
                 {
                     // if a connected button value is not greater than 0 then false
-                    if ((b1val > 0 && b2val > 0 && b3val > 0))
+                    if ((b1val > 0 && b2val > 0 && b3val > 0 && b4val > 0))
                     {
                         result = true;
                     }
