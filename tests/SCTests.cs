@@ -1,0 +1,291 @@
+// SC's jobs (room SC1), run through the host's scene on simulated time.
+using System.Linq;
+using Aptitude;
+using AssetBundles;
+using GameServer;
+using SC1;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class SCTests : SceneTest
+    {
+        const string Game = "Main Camera/gameContainer/GameSC(Clone)/";
+        static readonly int[] ChipValues = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
+        GameSC game;
+
+        // Logs in, gives the sc1 prefab what its scene holds, enters SC1 and waits until betting opens.
+        void Enter(string user = "alice", int doubleLimit = 1000)
+        {
+            Start(new ServerSettings { BettingSeconds = 20, StopBettingBefore = 3, ResultSeconds = 4, DoubleBetLimit = doubleLimit });
+            Type("Main Camera/frontPanel/loginPanel/userNameField", user);
+            Type("Main Camera/frontPanel/loginPanel/passwordField", user + "123");
+            Click("Main Camera/frontPanel/loginPanel/loginButton");
+            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            SceneData();
+            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/SC1");
+            Until(() => (game = Object.FindObjectOfType<GameSC>()) != null && !game.buttonBlocker.activeSelf);
+        }
+
+        // What the scene holds: seats named "00".."33" (value, suit), rows (one suit) and columns (one value)
+        // with their seats, the chip values, and turns for the wheels.
+        static void SceneData()
+        {
+            AssetBundleLoadAssetOperation op = AssetBundleManager.LoadAssetAsync("sc1", "GameSC", typeof(GameObject));
+            EngineDriver.Step();
+            GameSC scene = op.GetAsset<GameObject>().GetComponent<GameSC>();
+            for (int i = 0; i < 16; i++)
+            {
+                scene.betButton[i].gameObject.name = i / 4 + "" + i % 4;
+            }
+            for (int t = 0; t < 4; t++)
+            {
+                scene.rowButton[t].row = true;
+                scene.rowButton[t].tab = scene.columnButton[t].tab = t;
+                scene.rowButton[t].ConnectButtons = Enumerable.Range(0, 4).Select(v => v + "" + t).ToArray();
+                scene.columnButton[t].ConnectButtons = Enumerable.Range(0, 4).Select(s => t + "" + s).ToArray();
+            }
+            for (int i = 0; i < ChipValues.Length; i++)
+            {
+                scene.betChipsController.betChips[i].chipValue = ChipValues[i];
+            }
+            foreach (Wheel_SC wheel in new[] { scene.wheelController.outerWheel, scene.wheelController.innerWheel })
+            {
+                wheel.randomTime = 2;
+                wheel.swNum = 0.5f;
+            }
+        }
+
+        static CalendarDateItem DateItem(CalendarController calendar, string day) =>
+            calendar._dateItems.Select(d => d.GetComponent<CalendarDateItem>()).First(d => d.gameObject.activeSelf && d.GetComponent<Text>().text == day);
+
+        void Chip(int index) => Click(Game + "betChipsController/betChips" + index);
+
+        string Status => game.instructionPanel.msgTxt.text;
+
+        int Balance => int.Parse(game.balanceTxt.text);
+
+        int InPlay => int.Parse(game.inplayTxt.text);
+
+        string Bets => string.Join(",", game.seatBetDict.OrderBy(p => p.Key).Select(p => p.Key + ":" + p.Value));
+
+        // Waits for the server's result to be shown and the next round's betting to open.
+        void NextRound()
+        {
+            Until(() => game.buttonBlocker.activeSelf);
+            Until(() => !game.buttonBlocker.activeSelf);
+        }
+
+        [Fact]
+        public void EnterShowsBalanceRoomScoreCardAndCountdown()
+        {
+            Enter();
+            Assert.Equal("5000", game.balanceTxt.text);
+            Assert.Matches(@"^10\d\d$", game.roomIDTxt.text);
+            Assert.Equal(Constants_SC.PLACE_YOUR_CHIPS, Status);
+            Assert.Equal(10, game.scoreCard.gamehistoryObjs.Length);
+            foreach (Transform slot in game.scoreCard.gamehistoryObjs)
+            {
+                Assert.Contains(slot.GetChild(0).GetComponent<Image>().sprite, game.scoreCard.cardValueI.Take(4));
+                Assert.Contains(slot.GetChild(1).GetComponent<Image>().sprite, game.scoreCard.cardSuiteI.Take(4));
+            }
+            int time = int.Parse(game.timerTxt.text);
+            Assert.InRange(time, 15, 20);
+            EngineDriver.RunSeconds(3);
+            Assert.Equal(time - 3, int.Parse(game.timerTxt.text));
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void ChipSeatRowColumnAndRandomBetsWithNotEnoughPointsAndLimitErrors()
+        {
+            Enter(doubleLimit: 100);
+            Chip(1);
+            Assert.Equal(20, game.betChipsController.curSelectedChip);
+            Click(Game + "00");
+            Click(Game + "00");
+            Click(Game + "21");
+            Chip(0);
+            Click(Game + "rowButton1");
+            Click(Game + "columnButton3");
+            Assert.Equal("00:40,01:10,11:10,21:30,30:10,31:20,32:10,33:10", Bets);
+            Assert.Equal((4860, 140), (Balance, InPlay));
+
+            // The random buttons replace the stakes with the chip on 4, 6, 8 and 10 seats.
+            int[] seats = { 4, 6, 8, 10 };
+            for (int i = 0; i < 4; i++)
+            {
+                Click(Game + "randButton" + i);
+                Assert.Equal(seats[i], game.seatBetDict.Count(p => p.Value == 10));
+                Assert.Equal((5000 - 10 * seats[i], 10 * seats[i]), (Balance, InPlay));
+            }
+            Assert.Equal(Constants_SC.PLACE_YOUR_CHIPS, Status);
+
+            Chip(9);
+            Click(Game + "12");
+            Assert.Equal(Constants_SC.NOT_ENOUGH_POINTS, Status);
+            Assert.Equal((4900, 100), (Balance, InPlay));
+
+            Chip(4);
+            Click(Game + "randButton0");
+            Assert.Equal(Constants_SC.MAX_LIMIT_REACHED, Status);
+            Assert.Equal(5000, Balance + InPlay);
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void ClearDoubleRepeatAndRemove()
+        {
+            Enter();
+            Chip(0);
+            Click(Game + "00");
+            Click(Game + "00");
+            Click(Game + "12");
+            Click(Game + "rowButton2");
+            Click(Game + "00", right: true);
+            Click(Game + "rowButton2", right: true);
+            Assert.Equal("00:10,12:10", Bets);
+            Assert.Equal((4980, 20), (Balance, InPlay));
+
+            Click(Game + "doubleBtn");
+            Assert.Equal("00:20,12:20", Bets);
+            Assert.Equal((4960, 40), (Balance, InPlay));
+
+            Click(Game + "clearBtn");
+            Assert.Empty(game.seatBetDict);
+            Assert.Equal((5000, 0), (Balance, InPlay));
+            Assert.False(game.clearBtn.interactable);
+
+            Click(Game + "31");
+            Click(Game + "31");
+            NextRound();
+            Assert.True(game.repeatBtn.interactable);
+            Click(Game + "repeatBtn");
+            Assert.Equal("31:20", Bets);
+            Assert.Equal((4960, 20), (Balance, InPlay));
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void StopBettingSendsTheBetsAndTheServerAcceptsThem()
+        {
+            Enter("carol");
+            Chip(1);
+            Click(Game + "03");
+            Chip(0);
+            Click(Game + "columnButton2");
+            Assert.Equal((140, 60), (Balance, InPlay));
+            Until(() => Status == Constants_SC.BET_ACCEPTED);
+            Assert.Equal(140, server.Balance("carol"));
+            Assert.Equal((140, 60), (Balance, InPlay));
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void ResultSpinsToTheServersResultShowsTheWinAndStartsTheNextRound()
+        {
+            Enter();
+            server.SetNextResult("SC1", "21");
+            Chip(3);
+            Click(Game + "21");
+            Chip(0);
+            Click(Game + "00");
+            Until(() => game.winDialog.gameObject.activeSelf);
+            Assert.Equal("1600", game.winDialog.winTxt.text);
+            Assert.Equal("1600", game.winTxt.text);
+            Assert.Equal(Constants_SC.YOU_WIN, Status);
+            WheelController_SC wheel = game.wheelController;
+            Assert.Same(wheel.cardValueI[2], wheel.resultObj.GetChild(0).GetComponent<Image>().sprite);
+            Assert.Same(wheel.cardSuiteI[1], wheel.resultObj.GetChild(1).GetComponent<Image>().sprite);
+            Transform last = game.scoreCard.gamehistoryObjs[0];
+            Assert.Same(game.scoreCard.cardValueI[2], last.GetChild(0).GetComponent<Image>().sprite);
+            Assert.Same(game.scoreCard.cardSuiteI[1], last.GetChild(1).GetComponent<Image>().sprite);
+
+            Until(() => !game.buttonBlocker.activeSelf);
+            Assert.Empty(game.seatBetDict);
+            Assert.Equal((6490, 0), (Balance, InPlay));
+            Assert.InRange(int.Parse(game.timerTxt.text), 14, 20);
+            Assert.Equal(6490, server.Balance("alice"));
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void InfoPanelShowsTodaysHistoryAndAReportForTwoCalendarDates()
+        {
+            Enter();
+            server.SetNextResult("SC1", "33");
+            Chip(2);
+            Click(Game + "33");
+            Click(Game + "10");
+            NextRound();
+
+            Click(Game + "infoBtn");
+            InfoPanel_SC info = game.infoPanel;
+            Until(() => !info.historyloadingpanel.activeSelf);
+            HistoryItem_SC row = info.gameHistoryCont.transform.GetChild(0).GetChild(0).gameObject.GetComponentInChildren<HistoryItem_SC>();
+            Assert.Equal(("100", "800", "WIN"), (row.playTxt.text, row.winTxt.text, row.resultTxt.text));
+            Assert.Equal("100", info.playTotalT.text);
+
+            Click(Game + "infoPanel/reportBtn");
+            EngineDriver.RunSeconds(0.5f);
+            // From the first of this month to today, each picked on its calendar's date items.
+            CalendarController from = info.reportCalender0, to = info.reportCalender1;
+            from.ShowCalendar(from._currentDate);
+            DateItem(from, "1").OnDateItemClick();
+            to.ShowCalendar(to._currentDate);
+            DateItem(to, System.DateTime.Now.Day.ToString()).OnDateItemClick();
+            Click(Game + "infoPanel/reportViewBtn");
+            Until(() => info.reportViewBtn.interactable);
+            Assert.Equal(System.DateTime.Now.ToString("1/M/yyyy"), from._currentDate.text);
+            ReportItem_SC report = info.reportCont.transform.GetChild(0).GetChild(0).gameObject.GetComponentsInChildren<ReportItem_SC>().Last();
+            Assert.Equal(("100.00", "800.00"), (report.betTxt.text, report.wonTxt.text));
+            Assert.Empty(EngineDriver.Errors);
+        }
+
+        [Fact]
+        public void ARowBetIsCheckedAndChargedOnItsFourSeats()
+        {
+            Enter("carol");
+            Chip(2);
+            Click(Game + "00");
+            Click(Game + "rowButton1");
+            Assert.Equal(Constants_SC.NOT_ENOUGH_POINTS, Status);
+            Assert.Equal((150, 50), (Balance, InPlay));
+            Chip(1);
+            Click(Game + "rowButton1");
+            Assert.Equal((70, 130), (Balance, InPlay));
+        }
+
+        [Fact]
+        public void ARowCountsAsWholeOnlyWhileAllFourSeatsHoldItsChips()
+        {
+            Enter();
+            Chip(0);
+            Click(Game + "rowButton0");
+            Click(Game + "columnButton3");
+            Assert.Equal(10, game.rowButton[0].GetTotalWinAmt());
+            Click(Game + "columnButton3", right: true);
+            Click(Game + "columnButton3", right: true);
+            Assert.Equal("00:10,10:10,20:10", Bets);
+            Assert.Equal(0, game.rowButton[0].GetTotalWinAmt());
+        }
+
+        [Fact]
+        public void ARandomBetIsPartialOnlyWhenSomeSeatsDoNotFit()
+        {
+            Enter("carol");
+            Chip(1);
+            Click(Game + "randButton1");
+            Assert.Equal((80, 120), (Balance, InPlay));
+            Assert.Equal(Constants_SC.PLACE_YOUR_CHIPS, Status);
+
+            Chip(2);
+            Click(Game + "randButton3");
+            Assert.Equal(4, game.seatBetDict.Count);
+            Assert.Equal((0, 200), (Balance, InPlay));
+            Assert.Equal(Constants_SC.NOT_ENOUGH_POINTS, Status);
+        }
+    }
+}
