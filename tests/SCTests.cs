@@ -1,6 +1,5 @@
 // SC's jobs (room SC1), run through the host's scene on simulated time.
 using System.Linq;
-using Aptitude;
 using AssetBundles;
 using GameServer;
 using SC1;
@@ -20,10 +19,7 @@ namespace Tests
         void Enter(string user = "alice", int doubleLimit = 1000)
         {
             Start(new ServerSettings { BettingSeconds = 20, StopBettingBefore = 3, ResultSeconds = 4, DoubleBetLimit = doubleLimit });
-            Type("Main Camera/frontPanel/loginPanel/userNameField", user);
-            Type("Main Camera/frontPanel/loginPanel/passwordField", user + "123");
-            Click("Main Camera/frontPanel/loginPanel/loginButton");
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login(user, user + "123");
             SceneData();
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/SC1");
             Until(() => (game = Object.FindObjectOfType<GameSC>()) != null && !game.buttonBlocker.activeSelf);
