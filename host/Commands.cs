@@ -97,14 +97,26 @@ namespace Host
                     .FirstOrDefault(m => m.Name == parts[0] && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
                 if (method != null)
                 {
-                    object[] args = parts.Length > 1
-                        ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType) }
-                        : new object[0];
+                    object[] args = parts.Length > 1 ? new[] { Argument(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
                     method.Invoke(component, args);
                     return "";
                 }
             }
             return "no method " + parts[0];
+        }
+
+        // A value, or for an object or component parameter the object at that path, as a scene's event would pass it.
+        static object Argument(string text, Type type)
+        {
+            if (type == typeof(GameObject))
+            {
+                return EngineDriver.Find(text);
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                return EngineDriver.Find(text)?.Find(type);
+            }
+            return Convert.ChangeType(text, type);
         }
 
         // The active texts, input fields and toggles under PATH (the whole scene without one).

@@ -7,8 +7,8 @@ namespace AssetBundles;
 
 public static class AssetBundleManager
 {
-    private static readonly Dictionary<string, (Type root, IDictionary<string, int> lengths)> bundles =
-        new Dictionary<string, (Type, IDictionary<string, int>)>();
+    private static readonly Dictionary<string, (Type root, IDictionary<string, int> lengths, Action<GameObject> sceneData)> bundles =
+        new Dictionary<string, (Type, IDictionary<string, int>, Action<GameObject>)>();
     private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     private static string sourceUrl;
 
@@ -17,10 +17,11 @@ public static class AssetBundleManager
         EngineDriver.OnReset += prefabs.Clear;
     }
 
-    // Kept across EngineDriver.Reset; the prefab is made at the first load after it.
-    public static void Register(string bundleName, Type rootComponent, IDictionary<string, int> lengths)
+    // Kept across EngineDriver.Reset; the prefab is made at the first load after it, and sceneData then sets on it
+    // the values that the bundle's scene would hold.
+    public static void Register(string bundleName, Type rootComponent, IDictionary<string, int> lengths, Action<GameObject> sceneData = null)
     {
-        bundles[bundleName] = (rootComponent, lengths);
+        bundles[bundleName] = (rootComponent, lengths, sceneData);
         prefabs.Remove(bundleName);
     }
 
@@ -49,6 +50,7 @@ public static class AssetBundleManager
         if (!prefabs.TryGetValue(bundleName, out GameObject prefab))
         {
             prefab = Placeholders.Prefab(bundle.root, bundle.lengths);
+            bundle.sceneData?.Invoke(prefab);
             prefabs[bundleName] = prefab;
         }
         return prefab;
