@@ -20,7 +20,11 @@ namespace Host
             {
                 { "tc1", (typeof(GameTC), new Dictionary<string, int>()) },
                 { "stw1", (typeof(GameSTW), new Dictionary<string, int>()) },
-                { "jj1", (typeof(GameJJ), new Dictionary<string, int>()) },
+                { "jj1", (typeof(GameJJ), new Dictionary<string, int>
+                {
+                    { "GameJJ.betButton", 12 }, { "GameJJ.wheelBetButton", 12 }, { "GameJJ.rowButton", 3 },
+                    { "GameJJ.wheelRowButton", 3 }, { "GameJJ.columnButton", 4 }, { "GameJJ.wheelColumnButton", 4 },
+                }) },
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
                 { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
                 { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },

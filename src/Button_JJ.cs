@@ -157,6 +157,7 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                     }
                     gameS.UpdateTotalBalanceGroup();
                 }
+                parentName.RemoveAt(groupBetCount);
             }
             gameS.PlayMusic(GameUtil.Music.UNDO);
             // Only the request is sent here; the local history is trimmed in OnUndo once the

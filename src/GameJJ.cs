@@ -96,7 +96,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     public Dictionary<string, int> previousGroupBet = new Dictionary<string, int>();
     private int inPlay;
     public bool removeMode;
-    public bool playerBonus;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } set { GameController.Instance.playerBonus = value; } }
 
     public bool bonusSpin;
     public int bonusValue;
@@ -118,8 +118,8 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
 
     public int gameTimeR
     {
-        get;
-        set; 
+        get { return (int)gameTime; }
+        set { gameTime = value; }
     }
 
     public string gameNameR
@@ -257,6 +257,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                     UpdateStatusMsg(Constants_JJ.YOU_WIN);
                     SwitchSpritePlayWin(true);
                     PlayMusic(GameUtil.Music.WIN);
+                    winDialog.SetWinData(totalWinAmount, winTotal);
                 }
                 EnableGameButtons(GameUtil.ButtonType.INFO, true);
                 break;

@@ -1,0 +1,242 @@
+// JJ (room JJ1): each job run from the lobby through the host's scene on simulated time.
+using System;
+using System.Linq;
+using Aptitude;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class JJTests : SceneTest
+    {
+        const string G = "Main Camera/gameContainer/GameJJ(Clone)/";
+        static readonly int[] ChipValues = { 10, 50, 100, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
+        GameJJ game;
+
+        // The scene data a JJ scene holds and the placeholder lacks, set on the fresh instance before it starts, as the
+        // scene would: seats "vs" (value 0..2, suit 0..3) under the seat container, their wheel buttons "vsW" (the
+        // result highlight finds them by name), the three value groups (four seats each) and the four suit groups
+        // (three seats each; GroupBtn_JJ.row marks a three-seat group), the chip values and the wheels' slots.
+        void SceneData(GameObject root)
+        {
+            GameJJ g = root.GetComponent<GameJJ>();
+            for (int i = 0; i < 12; i++)
+            {
+                g.betButton[i].name = (i / 4) + "" + (i % 4);
+                g.betButton[i].transform.SetParent(g.betBtnContainer);
+                g.wheelBetButton[i].name = g.betButton[i].name + "W";
+            }
+            for (int v = 0; v < 3; v++)
+            {
+                Group(g.rowButton[v], false, v, Enumerable.Range(0, 4).Select(s => v + "" + s));
+            }
+            for (int s = 0; s < 4; s++)
+            {
+                Group(g.columnButton[s], true, s, Enumerable.Range(0, 3).Select(v => v + "" + s));
+            }
+            for (int i = 0; i < ChipValues.Length; i++)
+            {
+                g.betChipsController.betChips[i].chipValue = ChipValues[i];
+            }
+            foreach (Wheel_JJ wheel in new[] { g.wheelController.outerWheel, g.wheelController.innerWheel })
+            {
+                wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
+                wheel.randomTime = 2;
+                wheel.swNum = 1;
+            }
+        }
+
+        static void Group(GroupBtn_JJ group, bool row, int tab, System.Collections.Generic.IEnumerable<string> seats)
+        {
+            group.row = row;
+            group.tab = tab;
+            group.ConnectButtons = seats.ToArray();
+        }
+
+        // Logs alice in, enters JJ1 and waits for the countdown.
+        void Enter(float bettingSeconds = 20)
+        {
+            Start(new ServerSettings { BettingSeconds = bettingSeconds, StopBettingBefore = 3, ResultSeconds = 5 });
+            AssetBundleLoader.Instance.onDownloadSuccess = SceneData + AssetBundleLoader.Instance.onDownloadSuccess;
+            Type("Main Camera/frontPanel/loginPanel/userNameField", "alice");
+            Type("Main Camera/frontPanel/loginPanel/passwordField", "alice123");
+            Click("Main Camera/frontPanel/loginPanel/loginButton");
+            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/JJ1");
+            Until(() => EngineDriver.Find(G + "statusMsgTxt") != null && TextOf(G + "statusMsgTxt") == Constants_JJ.PLACE_YOUR_CHIPS);
+            game = Find(G).GetComponent<GameJJ>();
+        }
+
+        void Chip(int value) => Click(G + "betChipsController/betChips" + Array.IndexOf(ChipValues, value));
+
+        void Seat(string seat) => Click(G + "betBtnContainer/" + seat);
+
+        string Status => game.statusMsgTxt.text;
+
+        int Bet(string seat) => game.seatBetDict.TryGetValue(seat, out int chips) ? chips : 0;
+
+        void NoErrors() => Assert.True(EngineDriver.Errors.Count == 0, string.Join("\n", EngineDriver.Errors));
+
+        [Fact]
+        public void EnterShowsBalanceRoomScoreCardAndCountdown()
+        {
+            Enter();
+            Assert.Equal("5000", game.balanceTxt.text);
+            Assert.Matches("^10JJ[0-9]{2}$", game.roomIDTxt.text);
+            foreach (Transform entry in game.scoreCard.gamehistoryObjs)
+            {
+                Assert.InRange(Array.IndexOf(game.scoreCard.cardValueI, entry.GetChild(0).GetComponent<Image>().sprite), 0, 2);
+                Assert.InRange(Array.IndexOf(game.scoreCard.cardSuiteI, entry.GetChild(1).GetComponent<Image>().sprite), 0, 3);
+            }
+            int shown = int.Parse(game.timerTxt.text);
+            EngineDriver.RunSeconds(3);
+            Assert.Equal(shown - 3, int.Parse(game.timerTxt.text));
+            NoErrors();
+        }
+
+        [Fact]
+        public void BetsOnSeatsAndGroupsWithTheBalanceAndLimitErrors()
+        {
+            Enter();
+            Chip(100);
+            Seat("12");
+            Seat("12");
+            Chip(50);
+            Click(G + "columnButton2");
+            Click(G + "rowButton0");
+            Assert.Equal(250, Bet("12"));
+            Assert.Equal(new[] { 100, 50, 50, 50, 50 }, new[] { "02", "22", "00", "01", "03" }.Select(Bet));
+            Assert.Equal("50", game.columnButton[2].valueChipG.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.Equal("4450", game.balanceTxt.text);
+            Assert.Equal("550", game.inplayTxt.text);
+
+            Chip(2000);
+            Click(G + "rowButton1");
+            Assert.Equal(Constants_JJ.NOT_ENOUGH_POINTS, Status);
+            Assert.Equal(0, Bet("10"));
+            Assert.Equal("4450", game.balanceTxt.text);
+
+            server.SendTransferPoints("alice", 20000);
+            EngineDriver.RunSeconds(0.2f);
+            Chip(10000);
+            Seat("12");
+            Assert.Equal(Constants_JJ.MAX_LIMIT_REACHED, Status);
+            Chip(50000);
+            Seat("21");
+            Assert.Equal(Constants_JJ.NOT_ENOUGH_POINTS, Status);
+            Assert.Equal(250, Bet("12"));
+            Assert.Equal(0, Bet("21"));
+            Assert.Equal("24450", game.balanceTxt.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void StopBettingSendsTheBetsAndTheReplyIsAccepted()
+        {
+            Enter(10);
+            Chip(100);
+            Seat("12");
+            Seat("03");
+            Chip(50);
+            Click(G + "columnButton1");
+            Until(() => Status == Constants_JJ.NO_MORE_PLAY, 12);
+            Until(() => server.Balance("alice") == 4650, 2);
+            EngineDriver.RunSeconds(0.5f);
+            Assert.Equal("4650", game.balanceTxt.text);
+            Assert.Equal("350", game.inplayTxt.text);
+            Assert.Equal(350, game.seatBetDict.Values.Sum());
+            Seat("22");
+            Assert.Equal("350", game.inplayTxt.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheWheelStopsOnTheResultTheWinShowsAndTheNextRoundStarts()
+        {
+            Enter(10);
+            server.SetNextResult("JJ1", "12");
+            Chip(100);
+            Seat("12");
+            Chip(50);
+            Click(G + "columnButton2");
+            Until(() => game.winDialog.gameObject.activeSelf, 16);
+            Assert.Equal("1800", game.winDialog.winTxt.text);
+            Assert.Equal("1800", game.winDialog.winSingleTxt.text);
+            Assert.Equal(Constants_JJ.YOU_WIN, Status);
+            Assert.Equal(36f, ((game.wheelController.outerWheel.transform.eulerAngles.z % 360) + 360) % 360, 3);
+            Assert.Equal(72f, ((game.wheelController.innerWheel.transform.eulerAngles.z % 360) + 360) % 360, 3);
+            Assert.Same(game.winSprite, Find(G + "12W").transform.GetChild(1).GetComponent<Image>().sprite);
+            Transform first = game.scoreCard.gamehistoryObjs[0];
+            Assert.Same(game.scoreCard.cardValueI[1], first.GetChild(0).GetComponent<Image>().sprite);
+            Assert.Same(game.scoreCard.cardSuiteI[2], first.GetChild(1).GetComponent<Image>().sprite);
+
+            Until(() => Status == Constants_JJ.PLACE_YOUR_CHIPS, 8);
+            Assert.Equal("6550", game.balanceTxt.text);
+            Assert.Equal(6550, server.Balance("alice"));
+            Assert.Equal("0", game.inplayTxt.text);
+            Assert.Empty(game.seatBetDict);
+            EngineDriver.RunSeconds(2);
+            Assert.InRange(int.Parse(game.timerTxt.text), 6, 9);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ClearDoubleRepeatAndRemove()
+        {
+            Enter(10);
+            server.SetNextResult("JJ1", "00");
+            Chip(100);
+            Seat("12");
+            Seat("03");
+            Until(() => Status == Constants_JJ.NO_MORE_PLAY, 12);
+            Until(() => Status == Constants_JJ.PLACE_YOUR_CHIPS, 12);
+            Assert.True(game.repeatBtn.gameObject.activeSelf && game.repeatBtn.interactable);
+            Assert.False(game.clearBtn.interactable);
+
+            Click(G + "repeatBtn");
+            Assert.Equal(new[] { 100, 100 }, new[] { "12", "03" }.Select(Bet));
+            Assert.False(game.repeatBtn.interactable);
+            Chip(500);
+            Seat("12");
+            Click(G + "doubleBtn");
+            Assert.Equal(Constants_JJ.MAX_LIMIT_REACHED, Status);
+            Assert.Equal(new[] { 600, 200 }, new[] { "12", "03" }.Select(Bet));
+            Assert.Equal("4000", game.balanceTxt.text);
+
+            Click(G + "removeBtn");
+            Seat("12");
+            Seat("03");
+            Assert.Equal(new[] { 100, 100 }, new[] { "12", "03" }.Select(Bet));
+            Assert.Equal("4600", game.balanceTxt.text);
+
+            Click(G + "clearBtn");
+            Assert.Empty(game.seatBetDict);
+            Assert.Equal("4800", game.balanceTxt.text);
+            Assert.Equal("0", game.inplayTxt.text);
+            Assert.True(game.repeatBtn.gameObject.activeSelf && game.repeatBtn.interactable);
+            NoErrors();
+        }
+
+        // Removing a seat's own chip after one of its group chips was removed must leave the group's chip on the group.
+        [Fact]
+        public void RemovingASeatChipAfterAGroupChipLeavesTheGroup()
+        {
+            Enter();
+            Chip(10);
+            Click(G + "columnButton1");
+            Click(G + "columnButton1");
+            Click(G + "removeBtn");
+            Seat("01");
+            Assert.Equal("10", game.columnButton[1].valueChipG.transform.GetChild(0).GetComponent<Text>().text);
+            Chip(10);
+            Seat("01");
+            Click(G + "removeBtn");
+            Seat("01");
+            Assert.Equal(new[] { 10, 20, 20 }, new[] { "01", "11", "21" }.Select(Bet));
+            Assert.Equal("10", game.columnButton[1].valueChipG.transform.GetChild(0).GetComponent<Text>().text);
+            NoErrors();
+        }
+    }
+}
