@@ -238,5 +238,75 @@ namespace Tests
             Assert.Equal("10", game.columnButton[1].valueChipG.transform.GetChild(0).GetComponent<Text>().text);
             NoErrors();
         }
+
+        // A day picked on a report calendar as its date button and day item would, `months` months from the one shown.
+        static void PickDate(CalendarController calendar, int months, int day)
+        {
+            for (; months < 0; months++)
+            {
+                calendar.MonthPrev();
+            }
+            for (; months > 0; months--)
+            {
+                calendar.MonthNext();
+            }
+            calendar.ShowCalendar(calendar._currentDate);
+            calendar._dateItems.First(item => item.activeSelf && item.GetComponentInChildren<Text>().text == day.ToString())
+                .GetComponent<CalendarDateItem>().OnDateItemClick();
+        }
+
+        Text ReportText(Func<ReportItem_JJ, Text> field)
+        {
+            Transform list = game.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
+            return field(list.GetChild(list.childCount - 1).GetComponent<ReportItem_JJ>());
+        }
+
+        [Fact]
+        public void InfoPanelShowsTodaysHistoryAndAReportForADateRange()
+        {
+            Enter(10);
+            server.SetNextResult("JJ1", "12");
+            Chip(100);
+            Seat("12");
+            Chip(50);
+            Seat("03");
+            Until(() => Status == Constants_JJ.NO_MORE_PLAY, 12);
+            Until(() => Status == Constants_JJ.PLACE_YOUR_CHIPS, 12);
+
+            Click(G + "infoBtn");
+            Until(() => !game.infoPanel.historyloadingpanel.activeSelf, 2);
+            Assert.Equal("150", game.infoPanel.playTotalT.text);
+            Assert.Equal("1200", game.infoPanel.wonTotalT.text);
+            HistoryItem_JJ item = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<HistoryItem_JJ>();
+            Assert.Matches("^[0-9]+JJ[0-9]+$", item.gameIDTxt.text);
+            Assert.Equal("WIN", item.resultTxt.text);
+
+            Click(G + "infoPanel/reportBtn");
+            Until(() => !game.infoPanel.reportloadingpanel.activeSelf, 2);
+            Assert.Equal("150.00", ReportText(r => r.betTxt).text);
+            PickDate(game.infoPanel.reportCalender0, -1, 1);
+            PickDate(game.infoPanel.reportCalender1, -1, 1);
+            Click(G + "infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            Assert.Equal("0.00", ReportText(r => r.betTxt).text);
+            PickDate(game.infoPanel.reportCalender1, 1, DateTime.Now.Day);
+            Click(G + "infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            Assert.Equal("150.00", ReportText(r => r.betTxt).text);
+            Assert.Equal("1200.00", ReportText(r => r.wonTxt).text);
+            NoErrors();
+        }
+
+        // The lag monitor's PING_PONG corrects the game's timer once a round through gameTimeR.
+        [Fact]
+        public void LagCorrectsTheTimerOnce()
+        {
+            Enter(30);
+            server.Lag = 2500;
+            float before = game.gameTime;
+            EngineDriver.RunSeconds(21);
+            Assert.InRange(before - game.gameTime, 23, 25);
+            NoErrors();
+        }
     }
 }
