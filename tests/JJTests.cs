@@ -1,7 +1,6 @@
 // JJ (room JJ1): each job run from the lobby through the host's scene on simulated time.
 using System;
 using System.Linq;
-using Aptitude;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,10 +59,7 @@ namespace Tests
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, StopBettingBefore = 3, ResultSeconds = 5 });
             AssetBundleLoader.Instance.onDownloadSuccess = SceneData + AssetBundleLoader.Instance.onDownloadSuccess;
-            Type("Main Camera/frontPanel/loginPanel/userNameField", "alice");
-            Type("Main Camera/frontPanel/loginPanel/passwordField", "alice123");
-            Click("Main Camera/frontPanel/loginPanel/loginButton");
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login("alice", "alice123");
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/JJ1");
             Until(() => EngineDriver.Find(G + "statusMsgTxt") != null && TextOf(G + "statusMsgTxt") == Constants_JJ.PLACE_YOUR_CHIPS);
             game = Find(G).GetComponent<GameJJ>();
