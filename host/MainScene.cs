@@ -23,7 +23,7 @@ namespace Host
                 { "jj1", (typeof(GameJJ), new Dictionary<string, int>()) },
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
                 { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
-                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
+                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }) },
                 { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
             };
 

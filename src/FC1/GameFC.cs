@@ -147,7 +147,7 @@ namespace FC1
 		public InfoPanel_FC infoPanel;
 		#endregion
 
-		public int gameTimeR { get; set; }
+		public int gameTimeR { get { return (int)gameTime; } set { gameTime = value; } }
 		public string gameNameR {
 			get {
 				return gameName;
@@ -281,12 +281,12 @@ namespace FC1
 						EnableGameButtons (GameUtil.ButtonType.INFO, true);
 					}
 					break;
-				// On NORMAL devices the local in-play amount goes back into the balance and the
-				// bets are cleared. UpdateStopBettingResponse sends the bets to the server first,
-				// and the server's amounts then take over.
+				// On PRINT devices the local in-play amount that was not sent goes back into the
+				// balance and the bets are cleared; NORMAL devices keep their bets for
+				// UpdateStopBettingResponse to send.
 				case GameUtil.GameState.STOP_BETTING:
 					switch (deviceType) {
-						case GameUtil.GameDeviceType.NORMAL:
+						case GameUtil.GameDeviceType.PRINT:
 							balance += inPlay;
 							seatBetDict.Clear ();
 							inPlay = 0;
@@ -518,6 +518,7 @@ namespace FC1
 		public GameUtil.RandomBet GenRandomBet (int section, int chip, Action<Exception> onError)
 		{
 			int betVal = 0;
+			int balanceBefore = balance;
 			ISFSArray betArr = new SFSArray ();
 			int prevRandBets = 0;
 
@@ -564,7 +565,7 @@ namespace FC1
 			}
 			// FULL means every chosen slot was affordable, PARTIAL means only some were, and NONE
 			// means none were.
-			if (betVal <= balance + prevRandBets)
+			if (betVal <= balanceBefore + prevRandBets)
 				return GameUtil.RandomBet.FULL;
 			if (betArr.Count > 0)
 				return GameUtil.RandomBet.PARTIAL;

@@ -323,7 +323,7 @@ namespace FC1
                 {
                     string seatNo = (string) data[i]["bets"][j]["seatNo"];
                     int chips = (int) data[i]["bets"][j]["chips"];
-                    double prize = (double) data[i]["bets"][j]["prize"];
+                    double prize = (int) data[i]["bets"][j]["prize"];
                     GameUtil.Bets b = new GameUtil.Bets(seatNo, chips, prize);
                     // Bets are grouped by seat code length of 1, 2 or 3; codes of any other length
                     // are dropped.
@@ -351,8 +351,6 @@ namespace FC1
                     string group = (string) data[i]["groupBets"][j]["group"];
                     string seatNo = (string) data[i]["groupBets"][j]["seatNo"];
                     int chips = (int) data[i]["groupBets"][j]["chips"];
-                    // Group prize is read as an int here, whereas single bet prize above is read
-                    // as a double.
                     double prize = (int) data[i]["groupBets"][j]["prize"];
 
                     GameUtil.GroupBets groupBet = new GameUtil.GroupBets(group, seatNo, chips, prize);

@@ -55,7 +55,7 @@ namespace FC1
                 // least bonusSpin entries.
                 if (spinHistoryDict[i].bonusSpin > 1)
                 {
-                    gamehistoryObjs[i].GetChild(1).gameObject.SetActive(false);
+                    gamehistoryObjs[i].GetChild(1).gameObject.SetActive(true);
                     gamehistoryObjs[i].GetChild(1).GetComponent<Image>().sprite = bonusImages[spinHistoryDict[i].bonusSpin - 1];
                 }
                 else
