@@ -25,10 +25,7 @@ namespace Tests
         void Enter(ServerSettings settings = null)
         {
             Start(settings);
-            Type("Main Camera/frontPanel/loginPanel/userNameField", "alice");
-            Type("Main Camera/frontPanel/loginPanel/passwordField", "alice123");
-            Click("Main Camera/frontPanel/loginPanel/loginButton");
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login("alice", "alice123");
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/FC1");
             Until(() => UI.lobbyState == LobbyState.IN_GAME && Status == Constants_FC.PLACE_YOUR_CHIPS);
             for (int i = 0; i < ChipValues.Length; i++)
