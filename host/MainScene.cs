@@ -27,7 +27,7 @@ namespace Host
                 }) },
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
                 { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }) },
-                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
+                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }) },
                 { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
             };
 
