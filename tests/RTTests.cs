@@ -19,10 +19,7 @@ namespace Tests
         void Enter(string user = "alice", string password = "alice123")
         {
             Start(new ServerSettings { BettingSeconds = 8 });
-            EngineDriver.Type(UI.loginPanel.userNameField.gameObject, user);
-            EngineDriver.Type(UI.loginPanel.passwordField.gameObject, password);
-            EngineDriver.Click(UI.loginPanel.loginButton.gameObject);
-            Until(() => UI.lobbyState == Aptitude.LobbyState.LOBBY);
+            Login(user, password);
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/RT1");
             Until(() => EngineDriver.Find(Game) != null && Find(Game).GetComponent<GameR>().TimerTxt.text != "");
             game = Find(Game).GetComponent<GameR>();
