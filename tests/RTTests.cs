@@ -16,10 +16,10 @@ namespace Tests
         GameR game;
 
         // Logs in, joins RT1 from the lobby and waits for init (a round of 8 s betting).
-        void Enter(string user = "alice", string password = "alice123")
+        void Enter()
         {
             Start(new ServerSettings { BettingSeconds = 8 });
-            Login(user, password);
+            Login("alice", "alice123");
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/RT1");
             Until(() => EngineDriver.Find(Game) != null && Find(Game).GetComponent<GameR>().TimerTxt.text != "");
             game = Find(Game).GetComponent<GameR>();
