@@ -96,7 +96,6 @@ public class CalendarController : MonoBehaviour
         int weekDay = GetDays(firstDayInMonth.DayOfWeek);
         for (int i = 0; i < _totalDateNum; i++)
         {
-            Text label = _dateItems[i].GetComponentInChildren<Text>();
             _dateItems[i].SetActive(false);
             //从星期几开始
             if (i >= weekDay)
@@ -105,7 +104,7 @@ public class CalendarController : MonoBehaviour
                 if (firstDayInMonth.AddDays(day).Month == firstDayInMonth.Month)
                 {
                     _dateItems[i].SetActive(true);
-                    label.text = (day + 1).ToString();
+                    _dateItems[i].GetComponentInChildren<Text>().text = (day + 1).ToString();
                     day++;
                 }
             }

@@ -75,7 +75,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     int inPlay = 0;
 
     public bool removeMode;
-    public bool playerBonus;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } set { GameController.Instance.playerBonus = value; } }
     public bool bonusSpin = false;
     public int bonusValue = 0;
 
@@ -99,8 +99,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
 
     public int gameTimeR
     {
-        get;
-        set;
+        get { return (int)gameTime; }
+        set { gameTime = value; }
     }
     IEnumerator countdownTimerCo;
 
@@ -507,7 +507,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         }
         UpdateBalance(balance);
         Debug.Log(data);
-        UpdateStatusMsg("Rs." + data + " has been deducted from your GameController.Instance.balance.");
+        UpdateStatusMsg("Rs." + data + " has been deducted from your balance.");
     }
 
     public void UpdateTransferPointResponse(int data)
@@ -515,7 +515,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         balance = balance + data;
         UpdateBalance(balance);
         Debug.Log(data);
-        UpdateStatusMsg("Rs." + data + " has been added to your GameController.Instance.balance.");
+        UpdateStatusMsg("Rs." + data + " has been added to your balance.");
     }
 
     public void UpdateInitResponse(int balance, int inplay, string roomID, int gTime, string rules, int singleBetL, int doubleBetL, int tripleBetL, bool powerSpinM, int powerSpinV, List<GameUtil.SpinHistory> spinHistory, bool gameStarted)
