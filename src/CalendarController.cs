@@ -104,7 +104,8 @@ public class CalendarController : MonoBehaviour
                 if (firstDayInMonth.AddDays(day).Month == firstDayInMonth.Month)
                 {
                     _dateItems[i].SetActive(true);
-                    _dateItems[i].GetComponentInChildren<Text>().text = (day + 1).ToString();
+                    Text label = _dateItems[i].GetComponentInChildren<Text>();
+                    label.text = (day + 1).ToString();
                     day++;
                 }
             }
