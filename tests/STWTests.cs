@@ -19,10 +19,7 @@ namespace Tests
         void Enter(int limit = 300, float bettingSeconds = 20)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 6, SingleBetLimit = limit });
-            EngineDriver.Type(UI.loginPanel.userNameField.gameObject, "bob");
-            EngineDriver.Type(UI.loginPanel.passwordField.gameObject, "bob123");
-            EngineDriver.Click(UI.loginPanel.loginButton.gameObject);
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login("bob", "bob123");
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/STW1");
             Until(() => EngineDriver.Find(Game) != null && Txt("statusMsgTxt") == Constants_STW.PLACE_YOUR_CHIPS);
             game = Find(Game).GetComponent<GameSTW>();
