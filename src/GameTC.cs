@@ -98,12 +98,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     int inPlay = 0;
     public int gameTimeR
     {
-        get; set;
+        get { return (int)gameTime; } set { gameTime = value; }
     }
     public string gameNameR => gameName;
 
     public bool removeMode;
-    public bool playerBonus;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } set { GameController.Instance.playerBonus = value; } }
     #endregion
 
     #region INIT
@@ -588,6 +588,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         int errorCount = 0;
         ISFSArray betArray = new SFSArray();
         int prevRandBets = 0;
+        int funds = balance;
         try
         {
             ValidateRandBet(section, chip);
@@ -661,7 +662,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         // errorCount is now the cost of all picks. FULL means every pick fit. PARTIAL means only
         // some were added to betArray, and NONE means none were.
-        if (errorCount <= balance + prevRandBets)
+        if (errorCount <= funds + prevRandBets)
             return GameUtil.RandomBet.FULL;
         if (betArray.Count > 0)
             return GameUtil.RandomBet.PARTIAL;
@@ -933,7 +934,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         UpdateBalance(balance);
 
         Debug.Log(data);
-        UpdateStatusMsg("Rs." + data + " has been deducted from your GameController.Instance.balance.");
+        UpdateStatusMsg("Rs." + data + " has been deducted from your balance.");
     }
 
     public void UpdateTransferPointResponse(int data)
@@ -942,7 +943,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         UpdateBalance(balance);
 
         Debug.Log(data);
-        UpdateStatusMsg("Rs." + data + " has been added to your GameController.Instance.balance.");
+        UpdateStatusMsg("Rs." + data + " has been added to your balance.");
     }
 
     public void UpdateInitResponse(int balance, int inplay, string roomID,
