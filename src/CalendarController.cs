@@ -96,6 +96,7 @@ public class CalendarController : MonoBehaviour
         int weekDay = GetDays(firstDayInMonth.DayOfWeek);
         for (int i = 0; i < _totalDateNum; i++)
         {
+            _dateItems[i].SetActive(true);
             Text label = _dateItems[i].GetComponentInChildren<Text>();
             _dateItems[i].SetActive(false);
             //从星期几开始

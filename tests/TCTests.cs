@@ -32,6 +32,10 @@ namespace Tests
                 prefab.tripleRandomButton[i].GetComponent<RandomButton_TC>().totalButtons = 5 * (i + 1);
             }
             prefab.wheelController.bonusType = WheelController_TC.BonusType.BONUS_2;
+            foreach (Wheel_TC wheel in new[] { prefab.wheelController.outerWheel, prefab.wheelController.midWheel, prefab.wheelController.innerWheel })
+            {
+                wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
+            }
 
             Type("Main Camera/frontPanel/loginPanel/userNameField", user);
             Type("Main Camera/frontPanel/loginPanel/passwordField", password);
@@ -72,6 +76,20 @@ namespace Tests
         static int Staked(GameTC game) => game.seatBetDict.Values.Sum();
 
         static string Alert => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text : "";
+
+        // Opens the calendar on its date label, as the scene's date button does, and clicks the day's item.
+        static void PickDay(CalendarController calendar, int day)
+        {
+            calendar.ShowCalendar(calendar._currentDate);
+            GameObject item = calendar._dateItems.First(i => i.activeSelf && i.GetComponentInChildren<Text>().text == day.ToString());
+            item.GetComponent<CalendarDateItem>().OnDateItemClick();
+        }
+
+        static ReportItem_TC LastReport()
+        {
+            Transform rows = Game.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
+            return rows.GetChild(rows.childCount - 1).GetComponent<ReportItem_TC>();
+        }
 
         static void NoErrors() => Assert.Empty(EngineDriver.Errors);
 
@@ -162,14 +180,190 @@ namespace Tests
 
             // Mistakes: 1000 on a seat is past the balance, a third 50 on seat 3 past the single limit of 100.
             Chip(4);
-            Bet("88");
+            Bet("8");
             Assert.Equal(Constants_TC.NOT_ENOUGH_POINTS, Status);
             Chip(1);
             Bet("3");
             Assert.Equal(Constants_TC.MAX_LIMIT_REACHED, Status);
             Assert.Equal(100, game.seatBetDict["3"]);
-            Assert.False(game.seatBetDict.ContainsKey("88"));
+            Assert.False(game.seatBetDict.ContainsKey("8"));
             Assert.Equal("700", Text("balanceTxt"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ClearDoubleRemoveAndRepeatThePreviousRound()
+        {
+            GameTC game = Enter("alice", "alice123", settings: new ServerSettings { BettingSeconds = 20, ResultSeconds = 4, SingleBetLimit = 300 });
+
+            Chip(1);
+            Bet("3");
+            Bet("47");
+            Click(G + "/clearBtn");
+            Assert.Empty(game.seatBetDict);
+            Assert.Equal("5000", Text("balanceTxt"));
+            Assert.Equal("0", Text("inplayTxt"));
+            Assert.False(game.clearBtn.interactable);
+
+            Bet("3");
+            Bet("3");
+            Chip(0);
+            Bet("47");
+            Click(G + "/doubleBtn");
+            Assert.Equal(200, game.seatBetDict["3"]);
+            Assert.Equal(20, game.seatBetDict["47"]);
+            // Mistake: seat 3 doubled again would pass the single limit of 300; only 47 is doubled.
+            Click(G + "/doubleBtn");
+            Assert.Equal(Constants_TC.MAX_LIMIT_REACHED, Status);
+            Assert.Equal(200, game.seatBetDict["3"]);
+            Assert.Equal(40, game.seatBetDict["47"]);
+            Assert.Equal("4760", Text("balanceTxt"));
+
+            // Remove takes back the last chips of a seat; so does a right click.
+            Click(G + "/removeBtn");
+            Bet("3");
+            Assert.Equal(100, game.seatBetDict["3"]);
+            Bet("47", true);
+            Assert.Equal(20, game.seatBetDict["47"]);
+            Assert.Equal("4880", Text("balanceTxt"));
+            Assert.Equal("120", Text("inplayTxt"));
+
+            // The next round offers Repeat in place of Double, which places the previous round's bets again.
+            Until(() => game.repeatBtn.gameObject.activeInHierarchy && game.repeatBtn.interactable);
+            Assert.False(game.doubleBtn.gameObject.activeSelf);
+            Assert.Empty(game.seatBetDict);
+            int balance = int.Parse(Text("balanceTxt"));
+            Click(G + "/repeatBtn");
+            Assert.Equal(100, game.seatBetDict["3"]);
+            Assert.Equal(20, game.seatBetDict["47"]);
+            Assert.Equal((balance - 120).ToString(), Text("balanceTxt"));
+            Assert.Equal("100", TextOf(G + "/singleBtnContainer/3/child1"));
+            Assert.False(game.repeatBtn.interactable);
+            NoErrors();
+        }
+
+        [Fact]
+        public void StopBettingSendsTheBetsAndTheServerAcceptsThem()
+        {
+            GameTC game = Enter("bob", "bob123");
+
+            Chip(1);
+            Bet("3");
+            Chip(0);
+            Bet("47");
+            Click(G + "/tripleTabManager/tabButtons4");
+            Bet("472");
+            // Mistake: 1000 is past the balance left.
+            Chip(4);
+            Bet("88");
+            Assert.Equal(Constants_TC.NOT_ENOUGH_POINTS, Status);
+            Assert.Equal(1000, server.Balance("bob"));
+
+            Until(() => Status == Constants_TC.NO_MORE_PLAY);
+            Assert.True(game.buttonBlocker.activeSelf);
+            Assert.False(game.clearBtn.interactable);
+            Until(() => server.Balance("bob") == 930);
+            EngineDriver.RunSeconds(0.5f);
+            // The reply keeps the bets in play; a bet now is refused.
+            Bet("5");
+            Assert.Equal(3, game.seatBetDict.Count);
+            Assert.Equal("70", Text("inplayTxt"));
+            Assert.Equal("930", Text("balanceTxt"));
+            Assert.Equal(930, GameController.Instance.playerBalance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheResultSpinsShowsTheWinAndTheNextRoundStarts()
+        {
+            GameTC game = Enter("alice", "alice123");
+
+            Chip(1);
+            Bet("2");
+            Chip(0);
+            Bet("72");
+            Bet("5");
+            Click(G + "/tripleTabManager/tabButtons4");
+            Bet("472");
+            Bet("473");
+            server.SetNextResult("TC1", "472");
+
+            Until(() => game.winDialog.gameObject.activeSelf);
+            Assert.Equal(new[] { "4", "7", "2" }, new[] { game.wheelController.highlight.outerHightlightTxt.text,
+                game.wheelController.highlight.midHightlightTxt.text, game.wheelController.highlight.innerHightlightTxt.text });
+            Assert.Equal(new[] { 144f, 252f, 72f }, new[] { game.wheelController.outerWheel.transform.eulerAngles.z,
+                game.wheelController.midWheel.transform.eulerAngles.z, game.wheelController.innerWheel.transform.eulerAngles.z });
+            // Stakes times outcomes: 50 x 10, 10 x 100, 10 x 1000.
+            Assert.Equal("11500", TextOf(G + "/winDialog/winTxt"));
+            Assert.Equal("500", TextOf(G + "/winDialog/winSingleTxt"));
+            Assert.Equal("1000", TextOf(G + "/winDialog/winDoubleTxt"));
+            Assert.Equal("10000", TextOf(G + "/winDialog/winTripleTxt"));
+            Assert.Equal("11500", Text("winTxt"));
+            Assert.Equal(Constants_TC.YOU_WIN, Status);
+            Assert.Equal("WIN: 1000", TextOf(G + "/buttonControl/doubles0/winTxt"));
+            Assert.Same(game.winNumImg, Find(G + "/doubleBtnContainer/72").GetComponent<Image>().sprite);
+            Transform box = game.scoreCard.gamehistoryObjs[0];
+            Assert.Equal("472", box.GetChild(0).GetComponent<Text>().text + box.GetChild(1).GetComponent<Text>().text + box.GetChild(2).GetComponent<Text>().text);
+
+            // reset: the new balance, a new countdown, an empty board.
+            Until(() => Status == Constants_TC.PLACE_YOUR_CHIPS);
+            Assert.Equal((5000 - 90 + 11500).ToString(), Text("balanceTxt"));
+            Assert.Equal(5000 - 90 + 11500, server.Balance("alice"));
+            Assert.Empty(game.seatBetDict);
+            Assert.Equal("0", Text("inplayTxt"));
+            Assert.Equal("", TextOf(G + "/singleBtnContainer/2/child1"));
+            Assert.Equal("20", Text("timerTxt"));
+            // The room id shows the next round's number (the server counts rounds over all rooms).
+            Assert.Equal("10TC09", Text("roomIDTxt"));
+            EngineDriver.RunSeconds(4);
+            Assert.False(game.winDialog.gameObject.activeSelf);
+            NoErrors();
+        }
+
+        [Fact]
+        public void InfoPanelShowsTodaysHistoryAndAReportForADateRange()
+        {
+            GameTC game = Enter("bob", "bob123");
+            Chip(1);
+            Bet("2");
+            Chip(0);
+            Bet("72");
+            Chip(4);
+            Bet("5");
+            server.SetNextResult("TC1", "472");
+            Until(() => game.winDialog.gameObject.activeSelf);
+            Until(() => Status == Constants_TC.PLACE_YOUR_CHIPS);
+
+            Click(G + "/infoBtn");
+            Until(() => !game.infoPanel.historyloadingpanel.activeSelf, 2);
+            Assert.True(game.infoPanel.historyPanel.activeSelf);
+            Transform rows = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0);
+            Assert.Equal(1, rows.childCount);
+            HistoryItem_TC row = rows.GetChild(0).GetComponent<HistoryItem_TC>();
+            Assert.Equal(new[] { "10TC01", "60", "1500", "-1440" }, new[] { row.gameIDTxt.text, row.playTxt.text, row.winTxt.text, row.endTxt.text });
+            Assert.Equal("60", game.infoPanel.playTotalT.text);
+
+            // From the first of last month to today: the round played counts.
+            Click(G + "/infoPanel/reportBtn");
+            CalendarController from = game.infoPanel.reportCalender0, to = game.infoPanel.reportCalender1;
+            EngineDriver.RunSeconds(0.1f);
+            from.MonthPrev();
+            PickDay(from, 1);
+            PickDay(to, DateTime.Now.Day);
+            Assert.Equal("1/" + DateTime.Now.AddMonths(-1).Month + "/" + DateTime.Now.AddMonths(-1).Year, from._currentDate.text);
+            Click(G + "/infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            EngineDriver.RunSeconds(0.1f);
+            ReportItem_TC report = LastReport();
+            Assert.Equal(new[] { "bob", "60.00", "1500.00", "-1440.00" },
+                new[] { report.nameTxt.text, report.betTxt.text, report.wonTxt.text, report.endPointTxt.text });
+            // A range that ends before today holds no rounds.
+            to.MonthPrev();
+            PickDay(to, 1);
+            Click(G + "/infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            EngineDriver.RunSeconds(0.1f);
+            Assert.Equal("0.00", LastReport().betTxt.text);
             NoErrors();
         }
     }
