@@ -75,7 +75,7 @@ namespace Tests
 
         static int Staked(GameTC game) => game.seatBetDict.Values.Sum();
 
-        static string Alert => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text : "";
+        static string Alert => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text.Replace("\n", " ") : "";
 
         // Opens the calendar on its date label, as the scene's date button does, and clicks the day's item.
         static void PickDay(CalendarController calendar, int day)
@@ -89,6 +89,15 @@ namespace Tests
         {
             Transform rows = Game.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
             return rows.GetChild(rows.childCount - 1).GetComponent<ReportItem_TC>();
+        }
+
+        // A stopped game's timer ends its last second, then stands still.
+        static void TimerStopped(GameTC game)
+        {
+            EngineDriver.RunSeconds(1.1f);
+            float stopped = game.gameTime;
+            EngineDriver.RunSeconds(3);
+            Assert.Equal(stopped, game.gameTime);
         }
 
         static void NoErrors() => Assert.Empty(EngineDriver.Errors);
@@ -364,6 +373,103 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             EngineDriver.RunSeconds(0.1f);
             Assert.Equal("0.00", LastReport().betTxt.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void LagCorrectsTheTimerOnceARoundAndPastFiveSecondsIsANetworkError()
+        {
+            GameTC game = Enter("bob", "bob123", settings: new ServerSettings { BettingSeconds = 30, ResultSeconds = 4 });
+            server.Lag = 1500;
+            float start = game.gameTime;
+
+            // The lag monitor pings every 10 s: the first ping of the round takes 2 s (1.5 rounded up) off the timer.
+            EngineDriver.RunSeconds(10);
+            Assert.Equal(start - 10 - 2, game.gameTime);
+            EngineDriver.RunSeconds(10);
+            Assert.Equal(start - 20 - 2, game.gameTime);
+
+            // In the next round a lag past 5 s stops the game.
+            server.Lag = 6000;
+            Until(() => UI.lobbyState == LobbyState.NETWORK_ERROR);
+            Assert.True(game.gameTime > 0);
+            Assert.True(UI.networkErrorPanel.activeSelf);
+            Assert.True(UI.loginPanel.gameObject.activeInHierarchy);
+            Assert.Equal("Unable to connect server...", Alert);
+            TimerStopped(game);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ServerStopEndsTheGame()
+        {
+            GameTC game = Enter("bob", "bob123");
+            Chip(1);
+            Bet("3");
+            Bet("47");
+
+            server.StopRoom("TC1");
+            Until(() => UI.lobbyState == LobbyState.STOPPED, 2);
+            Assert.Equal(Constants.UNABLE_TO_CONNECT_SERVER, Alert);
+            Assert.True(UI.retryConnectionPanel.activeSelf);
+            Assert.True(UI.loginPanel.gameObject.activeInHierarchy);
+            Assert.Empty(game.seatBetDict);
+            TimerStopped(game);
+            Assert.Equal(1000, server.Balance("bob"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AdjustAndTransferPointsShowTheirMessageAndTheBalance()
+        {
+            GameTC game = Enter("bob", "bob123");
+            Chip(1);
+            Bet("3");
+            Bet("4");
+
+            server.SendAdjustPoints("bob", 100);
+            Until(() => Status.StartsWith("Rs."), 2);
+            Assert.Equal("Rs.100 has been deducted from your balance.", Status);
+            Assert.Equal("800", Text("balanceTxt"));
+            // More than the balance left but not more than the balance with the chips in play: the bets are cleared first.
+            server.SendAdjustPoints("bob", 850);
+            Until(() => Status.Contains("850"), 2);
+            Assert.Equal("Insufficient Balance.. Contact admin.", Alert);
+            Assert.Equal("50", Text("balanceTxt"));
+            Assert.Equal("0", Text("inplayTxt"));
+            Assert.Empty(game.seatBetDict);
+
+            server.SendTransferPoints("bob", 300);
+            Until(() => Status.Contains("300"), 2);
+            Assert.Equal("Rs.300 has been added to your balance.", Status);
+            Assert.Equal("350", Text("balanceTxt"));
+            Assert.Equal(350, server.Balance("bob"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ConnectionLostWhilePlayingThenLogInAndPlayAgain()
+        {
+            GameTC game = Enter("bob", "bob123");
+            Chip(1);
+            Bet("3");
+            Bet("47");
+
+            server.DropConnection("bob", "idle");
+            Until(() => UI.lobbyState == LobbyState.RECONNECTING, 2);
+            Assert.True(UI.frontPanel.activeSelf);
+            Assert.True(UI.loginPanel.gameObject.activeInHierarchy);
+            Assert.Empty(game.seatBetDict);
+            TimerStopped(game);
+
+            // Reconnected: the kept login and the room again; the bets never sent left the balance whole.
+            Click("Main Camera/frontPanel/loginPanel/loginButton");
+            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/TC1");
+            Until(() => UI.lobbyState == LobbyState.IN_GAME && Game != game && Status == Constants_TC.PLACE_YOUR_CHIPS);
+            Assert.Equal("1000", Text("balanceTxt"));
+            Bet("3");
+            Assert.Equal("990", Text("balanceTxt"));
             NoErrors();
         }
     }
