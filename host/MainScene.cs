@@ -20,10 +20,14 @@ namespace Host
             {
                 { "tc1", (typeof(GameTC), new Dictionary<string, int>()) },
                 { "stw1", (typeof(GameSTW), new Dictionary<string, int>()) },
-                { "jj1", (typeof(GameJJ), new Dictionary<string, int>()) },
+                { "jj1", (typeof(GameJJ), new Dictionary<string, int>
+                {
+                    { "GameJJ.betButton", 12 }, { "GameJJ.wheelBetButton", 12 }, { "GameJJ.rowButton", 3 },
+                    { "GameJJ.wheelRowButton", 3 }, { "GameJJ.columnButton", 4 }, { "GameJJ.wheelColumnButton", 4 },
+                }) },
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
-                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int>()) },
-                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int>()) },
+                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }) },
+                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }) },
                 { "rt1", (typeof(RT1.GameR), new Dictionary<string, int>()) },
             };
 
@@ -67,6 +71,8 @@ namespace Host
             Placeholders.Fill(ui.passwordChangePanel.AddComponent<PasswordChangePanel>());
             ui.passwordChangePanel.SetActive(false);
             ui.exitPopup.gameObject.SetActive(false);
+            // The update panel's build name, which the scene sets.
+            ui.updatePanel.appName = Application.productName + ".apk";
             camera.SetActive(true);
             return camera;
         }

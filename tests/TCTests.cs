@@ -37,10 +37,7 @@ namespace Tests
                 wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
             }
 
-            Type("Main Camera/frontPanel/loginPanel/userNameField", user);
-            Type("Main Camera/frontPanel/loginPanel/passwordField", password);
-            Click("Main Camera/frontPanel/loginPanel/loginButton");
-            Until(() => UI.lobbyState == LobbyState.LOBBY);
+            Login(user, password);
             Click("Main Camera/frontPanel/lobbyPanel/roomContainer/" + room);
             Until(() => EngineDriver.Find(G) != null && Game.timerTxt.text != "");
             return Game;
