@@ -14,21 +14,21 @@ namespace Host
         public const string Identifier = "com.example.games";
         public const string ProductName = "Games";
 
-        // The game component and the length table of each bundle's placeholder prefab.
-        public static readonly Dictionary<string, (Type game, Dictionary<string, int> lengths)> Bundles =
-            new Dictionary<string, (Type, Dictionary<string, int>)>
+        // The game component, the length table and the scene data (SceneData.cs) of each bundle's placeholder prefab.
+        public static readonly Dictionary<string, (Type game, Dictionary<string, int> lengths, Action<GameObject> sceneData)> Bundles =
+            new Dictionary<string, (Type, Dictionary<string, int>, Action<GameObject>)>
             {
-                { "tc1", (typeof(GameTC), new Dictionary<string, int>()) },
-                { "stw1", (typeof(GameSTW), new Dictionary<string, int>()) },
+                { "tc1", (typeof(GameTC), new Dictionary<string, int>(), SceneData.TC) },
+                { "stw1", (typeof(GameSTW), new Dictionary<string, int>(), SceneData.STW) },
                 { "jj1", (typeof(GameJJ), new Dictionary<string, int>
                 {
                     { "GameJJ.betButton", 12 }, { "GameJJ.wheelBetButton", 12 }, { "GameJJ.rowButton", 3 },
                     { "GameJJ.wheelRowButton", 3 }, { "GameJJ.columnButton", 4 }, { "GameJJ.wheelColumnButton", 4 },
-                }) },
-                { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>()) },
-                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }) },
-                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }) },
-                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int> { { "BetButtons", 38 }, { "placeHolders", 38 }, { "numberClips", 38 }, { "gamePlayHis", 10 }, { "gameItemNumber", 38 }, { "selectedChip", 6 } }) },
+                }, SceneData.JJ) },
+                { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int>(), SceneData.SELNENOR) },
+                { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }, SceneData.SC) },
+                { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }, SceneData.FC) },
+                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int> { { "BetButtons", 38 }, { "placeHolders", 38 }, { "numberClips", 38 }, { "gamePlayHis", 10 }, { "gameItemNumber", 38 }, { "selectedChip", 6 } }, SceneData.RT) },
             };
 
         // Resets the engine, sets the application settings, starts and registers the server,
@@ -41,38 +41,10 @@ namespace Host
             server.Register();
             foreach (var bundle in Bundles)
             {
-                AssetBundleManager.Register(bundle.Key, bundle.Value.game, bundle.Value.lengths);
+                AssetBundleManager.Register(bundle.Key, bundle.Value.game, bundle.Value.lengths, bundle.Value.sceneData);
             }
             Build();
-            RT1Scene();
             return server;
-        }
-
-        // As the rt1 scene holds them: the bet buttons named by their numbers ("37" is 00), the chip values,
-        // the wheel's pockets on the ball's path (radius 130), and Result on its own panel.
-        static void RT1Scene()
-        {
-            AssetBundleLoadAssetOperation load = AssetBundleManager.LoadAssetAsync("rt1", "GameRT", typeof(GameObject));
-            EngineDriver.Step();
-            RT1.GameR game = load.GetAsset<GameObject>().GetComponent<RT1.GameR>();
-            for (int i = 0; i < game.BetButtons.Length; i++)
-            {
-                game.BetButtons[i].name = i.ToString();
-            }
-            int[] chips = { 10, 50, 100, 500, 1000, 5000 };
-            for (int i = 0; i < chips.Length; i++)
-            {
-                game.selectedChip[i].GetComponent<RT1.HoverButton>().chips = chips[i];
-            }
-            RT1.WheelR1 wheel = game.wheel.GetComponent<RT1.WheelR1>();
-            for (int i = 0; i < wheel.placeHolders.Length; i++)
-            {
-                double angle = 2 * Math.PI * i / wheel.placeHolders.Length;
-                wheel.placeHolders[i].localPosition = new Vector3((float)(130 * Math.Cos(angle)), (float)(130 * Math.Sin(angle)), 0);
-            }
-            GameObject panel = new GameObject("ResultPanel");
-            panel.transform.SetParent(game.transform);
-            game.Result.transform.SetParent(panel.transform);
         }
 
         // "Main Camera" with GameController, SFSConnect, AssetBundleLoader and UIManager, filled with placeholders.

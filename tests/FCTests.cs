@@ -12,8 +12,6 @@ namespace Tests
     public class FCTests : SceneTest
     {
         const string Game = "Main Camera/gameContainer/GameFC(Clone)";
-        // The chip values a scene gives the ten chips.
-        static readonly int[] ChipValues = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
 
         static GameFC G => Find(Game).GetComponent<GameFC>();
         static string Status => TextOf(Game + "/instructionPanel/msgTxt");
@@ -21,17 +19,11 @@ namespace Tests
         static string InPlay => TextOf(Game + "/inplayTxt");
         static PopupPanel Alert => UI.popupManager.alertPopup;
 
-        // Logs alice in, enters FC1 from the lobby and sets the chip values as the scene would.
+        // Logs alice in and enters FC1 from the lobby.
         void Enter(ServerSettings settings = null)
         {
             Start(settings);
-            Login("alice", "alice123");
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/FC1");
-            Until(() => UI.lobbyState == LobbyState.IN_GAME && Status == Constants_FC.PLACE_YOUR_CHIPS);
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                G.betChipsController.betChips[i].chipValue = ChipValues[i];
-            }
+            EnterRoom<GameFC>("alice", "alice123", "FC1", g => UI.lobbyState == LobbyState.IN_GAME && Status == Constants_FC.PLACE_YOUR_CHIPS);
         }
 
         static ServerSettings Short() => new ServerSettings { BettingSeconds = 12, ResultSeconds = 4 };
@@ -201,9 +193,6 @@ namespace Tests
         {
             Enter(Short());
             server.SetNextResult("FC1", "112");
-            // The wheels' slots in the scene: rank i (outer) and suit i (inner) at slot i.
-            G.wheelController.outerWheel.gameItemNumber = Enumerable.Range(0, 13).ToArray();
-            G.wheelController.innerWheel.gameItemNumber = Enumerable.Range(0, 13).ToArray();
             string round = TextOf(Game + "/roomIDTxt");
             Chip(3);
             Bet("112");
@@ -257,27 +246,19 @@ namespace Tests
             // A range picked on the two calendars: from the 1st to today, then one day that is not today.
             Click(Game + "/infoPanel/reportBtn");
             CalendarController from = G.infoPanel.reportCalender0, to = G.infoPanel.reportCalender1;
-            Pick(from, "1");
+            PickDay(from, 0, 1);
             Click(Game + "/infoPanel/reportViewBtn");
             Transform reports = G.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
             Until(() => reports.childCount == 1 && Report(reports).betTxt.text == "150.00", 2);
             Assert.Equal("5200.00", Report(reports).wonTxt.text);
-            string other = System.DateTime.Now.Day == 1 ? "2" : "1";
-            Pick(from, other);
-            Pick(to, other);
+            int other = System.DateTime.Now.Day == 1 ? 2 : 1;
+            PickDay(from, 0, other);
+            PickDay(to, 0, other);
             Click(Game + "/infoPanel/reportViewBtn");
             Until(() => reports.childCount == 1 && Report(reports).betTxt.text == "0.00", 2);
             Assert.Empty(EngineDriver.Errors);
         }
 
         static ReportItem_JJ Report(Transform reports) => reports.GetChild(0).GetComponent<ReportItem_JJ>();
-
-        // The calendar's buttons as the scene wires them: open it on its date label, click a day of the month.
-        static void Pick(CalendarController calendar, string day)
-        {
-            calendar.ShowCalendar(calendar._currentDate);
-            GameObject item = calendar._dateItems.First(d => d.activeSelf && d.GetComponentInChildren<Text>().text == day);
-            item.GetComponent<CalendarDateItem>().OnDateItemClick();
-        }
     }
 }

@@ -11,69 +11,22 @@ namespace Tests
     public class JJTests : SceneTest
     {
         const string G = "Main Camera/gameContainer/GameJJ(Clone)/";
-        static readonly int[] ChipValues = { 10, 50, 100, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
         GameJJ game;
-
-        // The scene data a JJ scene holds and the placeholder lacks, set on the fresh instance before it starts, as the
-        // scene would: seats "vs" (value 0..2, suit 0..3) under the seat container, their wheel buttons "vsW" (the
-        // result highlight finds them by name), the three value groups (four seats each) and the four suit groups
-        // (three seats each; GroupBtn_JJ.row marks a three-seat group), the chip values and the wheels' slots.
-        void SceneData(GameObject root)
-        {
-            GameJJ g = root.GetComponent<GameJJ>();
-            for (int i = 0; i < 12; i++)
-            {
-                g.betButton[i].name = (i / 4) + "" + (i % 4);
-                g.betButton[i].transform.SetParent(g.betBtnContainer);
-                g.wheelBetButton[i].name = g.betButton[i].name + "W";
-            }
-            for (int v = 0; v < 3; v++)
-            {
-                Group(g.rowButton[v], false, v, Enumerable.Range(0, 4).Select(s => v + "" + s));
-            }
-            for (int s = 0; s < 4; s++)
-            {
-                Group(g.columnButton[s], true, s, Enumerable.Range(0, 3).Select(v => v + "" + s));
-            }
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                g.betChipsController.betChips[i].chipValue = ChipValues[i];
-            }
-            foreach (Wheel_JJ wheel in new[] { g.wheelController.outerWheel, g.wheelController.innerWheel })
-            {
-                wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
-                wheel.randomTime = 2;
-                wheel.swNum = 1;
-            }
-        }
-
-        static void Group(GroupBtn_JJ group, bool row, int tab, System.Collections.Generic.IEnumerable<string> seats)
-        {
-            group.row = row;
-            group.tab = tab;
-            group.ConnectButtons = seats.ToArray();
-        }
 
         // Logs alice in, enters JJ1 and waits for the countdown.
         void Enter(float bettingSeconds = 20)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, StopBettingBefore = 3, ResultSeconds = 5 });
-            AssetBundleLoader.Instance.onDownloadSuccess = SceneData + AssetBundleLoader.Instance.onDownloadSuccess;
-            Login("alice", "alice123");
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/JJ1");
-            Until(() => EngineDriver.Find(G + "statusMsgTxt") != null && TextOf(G + "statusMsgTxt") == Constants_JJ.PLACE_YOUR_CHIPS);
-            game = Find(G).GetComponent<GameJJ>();
+            game = EnterRoom<GameJJ>("alice", "alice123", "JJ1", g => g.statusMsgTxt.text == Constants_JJ.PLACE_YOUR_CHIPS);
         }
 
-        void Chip(int value) => Click(G + "betChipsController/betChips" + Array.IndexOf(ChipValues, value));
+        void Chip(int value) => Click(G + "betChipsController/betChips" + Array.FindIndex(game.betChipsController.betChips, c => c.chipValue == value));
 
         void Seat(string seat) => Click(G + "betBtnContainer/" + seat);
 
         string Status => game.statusMsgTxt.text;
 
         int Bet(string seat) => game.seatBetDict.TryGetValue(seat, out int chips) ? chips : 0;
-
-        void NoErrors() => Assert.True(EngineDriver.Errors.Count == 0, string.Join("\n", EngineDriver.Errors));
 
         [Fact]
         public void EnterShowsBalanceRoomScoreCardAndCountdown()
@@ -235,22 +188,6 @@ namespace Tests
             NoErrors();
         }
 
-        // A day picked on a report calendar as its date button and day item would, `months` months from the one shown.
-        static void PickDate(CalendarController calendar, int months, int day)
-        {
-            for (; months < 0; months++)
-            {
-                calendar.MonthPrev();
-            }
-            for (; months > 0; months--)
-            {
-                calendar.MonthNext();
-            }
-            calendar.ShowCalendar(calendar._currentDate);
-            calendar._dateItems.First(item => item.activeSelf && item.GetComponentInChildren<Text>().text == day.ToString())
-                .GetComponent<CalendarDateItem>().OnDateItemClick();
-        }
-
         Text ReportText(Func<ReportItem_JJ, Text> field)
         {
             Transform list = game.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
@@ -280,12 +217,12 @@ namespace Tests
             Click(G + "infoPanel/reportBtn");
             Until(() => !game.infoPanel.reportloadingpanel.activeSelf, 2);
             Assert.Equal("150.00", ReportText(r => r.betTxt).text);
-            PickDate(game.infoPanel.reportCalender0, -1, 1);
-            PickDate(game.infoPanel.reportCalender1, -1, 1);
+            PickDay(game.infoPanel.reportCalender0, -1, 1);
+            PickDay(game.infoPanel.reportCalender1, -1, 1);
             Click(G + "infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal("0.00", ReportText(r => r.betTxt).text);
-            PickDate(game.infoPanel.reportCalender1, 1, DateTime.Now.Day);
+            PickDay(game.infoPanel.reportCalender1, 1, DateTime.Now.Day);
             Click(G + "infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal("150.00", ReportText(r => r.betTxt).text);

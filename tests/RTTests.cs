@@ -1,12 +1,10 @@
 // RT1 (roulette, RT1.GameR): its jobs run through the host's scene on simulated time.
-using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using RT1;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Kind = RT1.ButtonConnecter.GroupBetType;
 
 namespace Tests
 {
@@ -19,27 +17,11 @@ namespace Tests
         void Enter()
         {
             Start(new ServerSettings { BettingSeconds = 8 });
-            Login("alice", "alice123");
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/RT1");
-            Until(() => EngineDriver.Find(Game) != null && Find(Game).GetComponent<GameR>().TimerTxt.text != "");
-            game = Find(Game).GetComponent<GameR>();
+            game = EnterRoom<GameR>("alice", "alice123", "RT1", g => g.TimerTxt.text != "");
         }
 
-        // A group bet spot under the table, with the numbers it covers, as the scene holds it.
-        ButtonConnecter Spot(string name, Kind kind, params string[] seats)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(game.buttonContainer);
-            go.AddComponent<Image>();
-            ButtonConnecter spot = go.AddComponent<ButtonConnecter>();
-            spot.ConnectButtons = seats;
-            spot._groupBetTypes = kind;
-            EngineDriver.Step();
-            return spot;
-        }
-
-        static string[] Range(int from, int to, int step = 1) =>
-            Enumerable.Range(0, (to - from) / step + 1).Select(i => (from + i * step).ToString()).ToArray();
+        // A group bet spot on the table (SceneData.RT).
+        void Spot(string name, bool right = false) => Click(Game + "/buttonContainer/" + name, right);
 
         void Chip(int index) => EngineDriver.Click(game.selectedChip[index]);
 
@@ -66,30 +48,19 @@ namespace Tests
         public void BetsOnSeatsAndSpotsWithTheBalanceAndLimitErrors()
         {
             Enter();
-            var spots = new Dictionary<string, ButtonConnecter>
-            {
-                { "R_GRP2", Spot("split", Kind.Connecter, "1", "2") },
-                { "R_GRP3", Spot("street", Kind.Connecter, "1", "2", "3") },
-                { "R_GRP4", Spot("corner", Kind.Connecter, "1", "2", "4", "5") },
-                { "R_GRP6", Spot("line", Kind.Connecter, Range(1, 6)) },
-                { "R_GRPR12", Spot("dozen", Kind.R1, Range(1, 12)) },
-                { "R_GRPC12", Spot("column", Kind.C1, Range(1, 34, 3)) },
-                { "R_GRP19-36", Spot("high", Kind.SH, Range(19, 36)) },
-                { "R_GRPB", Spot("black", Kind.BLACK, game.blackButtonID) },
-                { "R_GRPE", Spot("even", Kind.EVEN, Range(2, 36, 2)) },
-            };
+            string[] spots = { "split", "street", "corner", "line", "dozen", "column", "high", "black", "even" };
             server.SendTransferPoints("alice", 5000);
             EngineDriver.RunSeconds(0.1f);
             Chip(1);
             Bet("17");
             Bet("37");
-            foreach (ButtonConnecter spot in spots.Values)
+            foreach (string spot in spots)
             {
-                EngineDriver.Click(spot.gameObject);
+                Spot(spot);
             }
             Assert.Equal(50, game.curChip);
             Assert.Equal(new[] { 50, 50 }, new[] { game.seatBetDict["17"], game.seatBetDict["37"] });
-            Assert.All(spots.Values, s => Assert.Equal(50, game.groupBetDict[s.name]));
+            Assert.All(spots, s => Assert.Equal(50, game.groupBetDict[s]));
             Assert.Equal(10000 - 11 * 50, game.balance);
             Assert.Equal(550, Shown(game.txtInPlay));
 
@@ -119,11 +90,10 @@ namespace Tests
         public void ClearDoubleAndRemove()
         {
             Enter();
-            ButtonConnecter red = Spot("red", Kind.RED, game.redButtonID);
             Chip(2);
             Bet("17");
             Bet("17");
-            EngineDriver.Click(red.gameObject);
+            Spot("red");
             Bet("5");
             Click(Game + "/doubleBtn");
             Assert.Equal(400, game.seatBetDict["17"]);
@@ -131,7 +101,7 @@ namespace Tests
             Assert.Equal(5000 - 800, game.balance);
 
             Bet("17", true);
-            EngineDriver.Click(red.gameObject, true);
+            Spot("red", true);
             Assert.Equal(200, game.seatBetDict["17"]);
             Assert.Equal(100, game.groupBetDict["red"]);
             Assert.Equal("200", game.BetButtons[17].GetComponent<BetButton>().chipV.transform.GetChild(0).GetComponent<Text>().text);
@@ -151,10 +121,9 @@ namespace Tests
         public void RepeatPlacesThePreviousRoundsBetsRoundAfterRound()
         {
             Enter();
-            ButtonConnecter red = Spot("red", Kind.RED, game.redButtonID);
             Chip(2);
             Bet("17");
-            EngineDriver.Click(red.gameObject);
+            Spot("red");
             string round = game.spinID;
             Until(() => game.spinID != round && game.repeatBtn.interactable);
 
@@ -218,12 +187,8 @@ namespace Tests
             Assert.Equal("3800", game.infoPanel.wonTotalT.text);
 
             EngineDriver.Click(game.infoPanel.reportBtn.gameObject);
-            foreach (CalendarController calendar in new[] { game.infoPanel.reportCalender0, game.infoPanel.reportCalender1 })
-            {
-                calendar.ShowCalendar(calendar._currentDate);
-                calendar._dateItems.First(item => item.activeSelf && item.GetComponentInChildren<Text>().text == System.DateTime.Now.Day.ToString())
-                    .GetComponent<CalendarDateItem>().OnDateItemClick();
-            }
+            PickDay(game.infoPanel.reportCalender0, 0, System.DateTime.Now.Day);
+            PickDay(game.infoPanel.reportCalender1, 0, System.DateTime.Now.Day);
             EngineDriver.Click(game.infoPanel.reportViewBtn.gameObject);
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);

@@ -1,6 +1,5 @@
 // SC's jobs (room SC1), run through the host's scene on simulated time.
 using System.Linq;
-using AssetBundles;
 using GameServer;
 using SC1;
 using UnityEngine;
@@ -12,50 +11,14 @@ namespace Tests
     public class SCTests : SceneTest
     {
         const string Game = "Main Camera/gameContainer/GameSC(Clone)/";
-        static readonly int[] ChipValues = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
         GameSC game;
 
-        // Logs in, gives the sc1 prefab what its scene holds, enters SC1 and waits until betting opens.
+        // Logs in, enters SC1 and waits until betting opens.
         void Enter(string user = "alice", int doubleLimit = 1000)
         {
             Start(new ServerSettings { BettingSeconds = 20, StopBettingBefore = 3, ResultSeconds = 4, DoubleBetLimit = doubleLimit });
-            Login(user, user + "123");
-            SceneData();
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/SC1");
-            Until(() => (game = Object.FindObjectOfType<GameSC>()) != null && !game.buttonBlocker.activeSelf);
+            game = EnterRoom<GameSC>(user, user + "123", "SC1", g => !g.buttonBlocker.activeSelf);
         }
-
-        // What the scene holds: seats named "00".."33" (value, suit), rows (one suit) and columns (one value)
-        // with their seats, the chip values, and turns for the wheels.
-        static void SceneData()
-        {
-            AssetBundleLoadAssetOperation op = AssetBundleManager.LoadAssetAsync("sc1", "GameSC", typeof(GameObject));
-            EngineDriver.Step();
-            GameSC scene = op.GetAsset<GameObject>().GetComponent<GameSC>();
-            for (int i = 0; i < 16; i++)
-            {
-                scene.betButton[i].gameObject.name = i / 4 + "" + i % 4;
-            }
-            for (int t = 0; t < 4; t++)
-            {
-                scene.rowButton[t].row = true;
-                scene.rowButton[t].tab = scene.columnButton[t].tab = t;
-                scene.rowButton[t].ConnectButtons = Enumerable.Range(0, 4).Select(v => v + "" + t).ToArray();
-                scene.columnButton[t].ConnectButtons = Enumerable.Range(0, 4).Select(s => t + "" + s).ToArray();
-            }
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                scene.betChipsController.betChips[i].chipValue = ChipValues[i];
-            }
-            foreach (Wheel_SC wheel in new[] { scene.wheelController.outerWheel, scene.wheelController.innerWheel })
-            {
-                wheel.randomTime = 2;
-                wheel.swNum = 0.5f;
-            }
-        }
-
-        static CalendarDateItem DateItem(CalendarController calendar, string day) =>
-            calendar._dateItems.Select(d => d.GetComponent<CalendarDateItem>()).First(d => d.gameObject.activeSelf && d.GetComponent<Text>().text == day);
 
         void Chip(int index) => Click(Game + "betChipsController/betChips" + index);
 
@@ -228,10 +191,8 @@ namespace Tests
             EngineDriver.RunSeconds(0.5f);
             // From the first of this month to today, each picked on its calendar's date items.
             CalendarController from = info.reportCalender0, to = info.reportCalender1;
-            from.ShowCalendar(from._currentDate);
-            DateItem(from, "1").OnDateItemClick();
-            to.ShowCalendar(to._currentDate);
-            DateItem(to, System.DateTime.Now.Day.ToString()).OnDateItemClick();
+            PickDay(from, 0, 1);
+            PickDay(to, 0, System.DateTime.Now.Day);
             Click(Game + "infoPanel/reportViewBtn");
             Until(() => info.reportViewBtn.interactable);
             Assert.Equal(System.DateTime.Now.ToString("1/M/yyyy"), from._currentDate.text);

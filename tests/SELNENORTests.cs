@@ -11,7 +11,6 @@ namespace Tests
     public class SELNENORTests : SceneTest
     {
         const string G = "Main Camera/gameContainer/GameSELNENOR(Clone)";
-        static readonly int[] ChipValues = { 10, 50, 100, 500, 1000, 5000 };
 
         static GameSELNENOR Game => Find(G).GetComponent<GameSELNENOR>();
         static string Status => Game.statusMsgTxt.text;
@@ -22,29 +21,14 @@ namespace Tests
         static string SeatPath(string seat) =>
             G + (seat[0] == 'A' ? "/andarBetContainer/" : seat[0] == 'B' ? "/baharBetContainer/" : "/doubleBetContainer/") + seat;
 
-        // Logs alice in, enters AB1 and gives the scene's values: chip values, random buttons' seat counts, group buttons.
+        // Logs alice in and enters AB1.
         void Enter(float bettingSeconds = 20)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3 });
-            Login("alice", "alice123");
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/AB1");
-            Until(() => EngineDriver.Find(G) != null && Game.statusMsgTxt.text == Constants_SELNENOR.PLACE_YOUR_CHIPS);
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                Game.betChipsController.betChips[i].chipValue = ChipValues[i];
-            }
-            Game.doubleRandomButton[0].GetComponent<RandomButton_SELNENOR>().totalButtons = 5;
-            Game.doubleRandomButton[1].GetComponent<RandomButton_SELNENOR>().totalButtons = 10;
-            foreach (string name in new[] { "R4", "C7" })
-            {
-                GameObject group = new GameObject(name);
-                group.transform.SetParent(Game.transform);
-                group.AddComponent<Button>();
-                group.AddComponent<GroupBtn_SELNENOR>().rowBtn = name[0] == 'R';
-            }
+            EnterRoom<GameSELNENOR>("alice", "alice123", "AB1", g => g.statusMsgTxt.text == Constants_SELNENOR.PLACE_YOUR_CHIPS);
         }
 
-        void Chip(int value) => Click(G + "/betChipsController/betChips" + Array.IndexOf(ChipValues, value));
+        void Chip(int value) => Click(G + "/betChipsController/betChips" + Array.FindIndex(Game.betChipsController.betChips, c => c.chipValue == value));
 
         void Bet(params string[] seats)
         {
@@ -53,8 +37,6 @@ namespace Tests
                 Click(SeatPath(seat));
             }
         }
-
-        static void NoErrors() => Assert.True(EngineDriver.Errors.Count == 0, string.Join("\n", EngineDriver.Errors));
 
         [Fact]
         public void EnterShowsBalanceRoomIdScoreCardAndCountdown()
@@ -243,15 +225,13 @@ namespace Tests
             Assert.Equal("200.00", ReportItem(info).betTxt.text);
 
             // From the first of last month to the end of last month: nothing played.
-            PickDate(info.reportCalender0, 1);
-            PickDate(info.reportCalender1, DateTime.DaysInMonth(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month));
+            PickDay(info.reportCalender0, -1, 1);
+            PickDay(info.reportCalender1, -1, DateTime.DaysInMonth(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month));
             Click(G + "/infoPanel/reportViewBtn");
             Until(() => info.reportViewBtn.interactable);
             Assert.Equal("0.00", ReportItem(info).betTxt.text);
             // From the first of last month to today (the second calendar back on today's month).
-            info.reportCalender1.MonthNext();
-            info.reportCalender1.ShowCalendar(info.reportCalender1._currentDate);
-            ClickDay(info.reportCalender1, DateTime.Now.Day);
+            PickDay(info.reportCalender1, 1, DateTime.Now.Day);
             Click(G + "/infoPanel/reportViewBtn");
             Until(() => info.reportViewBtn.interactable);
             Assert.Equal("200.00", ReportItem(info).betTxt.text);
@@ -263,20 +243,6 @@ namespace Tests
         {
             Transform list = info.reportCont.transform.GetChild(0).GetChild(0);
             return list.GetChild(list.childCount - 1).GetComponent<ReportItem_SELNENOR>();
-        }
-
-        // As the scene's date field and day buttons do: open the calendar, go to last month, click the day.
-        static void PickDate(CalendarController calendar, int day)
-        {
-            calendar.ShowCalendar(calendar._currentDate);
-            calendar.MonthPrev();
-            ClickDay(calendar, day);
-        }
-
-        static void ClickDay(CalendarController calendar, int day)
-        {
-            calendar._dateItems.First(d => d.activeSelf && d.GetComponentInChildren<Text>().text == day.ToString())
-                .GetComponent<CalendarDateItem>().OnDateItemClick();
         }
 
         [Fact]

@@ -11,27 +11,13 @@ namespace Tests
     public class STWTests : SceneTest
     {
         const string Game = "Main Camera/gameContainer/GameSTW(Clone)";
-        static readonly int[] ChipValues = { 10, 50, 100, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
         GameSTW game;
 
-        // Logs bob in (balance 1000), clicks the lobby's STW1 button and waits for init's countdown; the chip values and
-        // the wheel's items and spin length are scene data, set as the scene would.
+        // Logs bob in (balance 1000), clicks the lobby's STW1 button and waits for init's countdown.
         void Enter(int limit = 300, float bettingSeconds = 20)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 6, SingleBetLimit = limit });
-            Login("bob", "bob123");
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/STW1");
-            Until(() => EngineDriver.Find(Game) != null && Txt("statusMsgTxt") == Constants_STW.PLACE_YOUR_CHIPS);
-            game = Find(Game).GetComponent<GameSTW>();
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                game.betChipsController.betChips[i].chipValue = ChipValues[i];
-            }
-            Wheel_STW wheel = game.wheelController.outerWheel;
-            wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
-            wheel.clockwise = true;
-            wheel.randomTime = 2;
-            wheel.swNum = 1;
+            game = EnterRoom<GameSTW>("bob", "bob123", "STW1", g => g.statusMsgTxt.text == Constants_STW.PLACE_YOUR_CHIPS);
         }
 
         static string Txt(string path) => TextOf(Game + "/" + path);
@@ -49,8 +35,6 @@ namespace Tests
         }
 
         string Popup => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text : "";
-
-        void NoErrors() => Assert.True(EngineDriver.Errors.Count == 0, string.Join("\n", EngineDriver.Errors));
 
         [Fact]
         public void EnterShowsBalanceRoomScoreCardAndCountdown()
@@ -186,22 +170,6 @@ namespace Tests
             NoErrors();
         }
 
-        // Opens a calendar on its date text, as the scene's button does, and clicks the item showing day.
-        static void PickDay(CalendarController calendar, bool monthBefore, string day)
-        {
-            calendar.ShowCalendar(calendar._currentDate);
-            if (monthBefore)
-            {
-                calendar.MonthPrev();
-            }
-            else
-            {
-                calendar.MonthNext();
-            }
-            GameObject item = calendar._dateItems.First(i => i.activeSelf && i.GetComponentInChildren<Text>().text == day);
-            item.GetComponent<CalendarDateItem>().OnDateItemClick();
-        }
-
         [Fact]
         public void InfoPanelShowsTodaysHistoryAndAReportForPickedDates()
         {
@@ -225,8 +193,8 @@ namespace Tests
             ReportObj_STW report = reports.GetChild(reports.childCount - 1).GetComponent<ReportObj_STW>();
             Assert.Equal(new[] { "bob", "100.00", "500.00" }, new[] { report.nameTxt.text, report.betTxt.text, report.wonTxt.text });
 
-            PickDay(game.infoPanel.reportCalender0, true, "1");
-            PickDay(game.infoPanel.reportCalender1, true, "2");
+            PickDay(game.infoPanel.reportCalender0, -1, 1);
+            PickDay(game.infoPanel.reportCalender1, -1, 2);
             Tap("infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable);
             EngineDriver.RunSeconds(0.1f);
@@ -234,9 +202,9 @@ namespace Tests
             report = reports.GetChild(0).GetComponent<ReportObj_STW>();
             Assert.Equal(new[] { "0.00", "0.00" }, new[] { report.betTxt.text, report.wonTxt.text });
 
-            PickDay(game.infoPanel.reportCalender0, false, "1");
+            PickDay(game.infoPanel.reportCalender0, 1, 1);
             Assert.Equal("1/" + System.DateTime.Now.Month + "/" + System.DateTime.Now.Year, game.infoPanel.reportCalender0._currentDate.text);
-            PickDay(game.infoPanel.reportCalender1, false, System.DateTime.Now.Day.ToString());
+            PickDay(game.infoPanel.reportCalender1, 1, System.DateTime.Now.Day);
             Tap("infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable);
             EngineDriver.RunSeconds(0.1f);

@@ -1,6 +1,7 @@
 // Test helper: builds the host's scene on simulated time in a fresh data folder, and drives and reads it.
 using System;
 using System.IO;
+using System.Linq;
 using Aptitude;
 using GameServer;
 using Host;
@@ -64,6 +65,36 @@ namespace Tests
             Until(() => UI.lobbyState == LobbyState.LOBBY);
             EngineDriver.RunSeconds(0.1f);
         }
+
+        // Logs in, clicks the lobby's button of room and waits until the game (its root component T) is made and ready.
+        protected static T EnterRoom<T>(string user, string password, string room, Func<T, bool> ready) where T : Component
+        {
+            Login(user, password);
+            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/" + room);
+            T game = null;
+            Until(() => (game = UnityEngine.Object.FindObjectOfType<T>()) != null && ready(game));
+            return game;
+        }
+
+        // Opens the calendar on its date label, as the scene's date button does, goes months from the month shown and
+        // clicks the day's item.
+        protected static void PickDay(CalendarController calendar, int months, int day)
+        {
+            calendar.ShowCalendar(calendar._currentDate);
+            for (; months < 0; months++)
+            {
+                calendar.MonthPrev();
+            }
+            for (; months > 0; months--)
+            {
+                calendar.MonthNext();
+            }
+            calendar._dateItems.First(d => d.activeSelf && d.GetComponentInChildren<Text>().text == day.ToString())
+                .GetComponent<CalendarDateItem>().OnDateItemClick();
+        }
+
+        // No exception was caught from game code.
+        protected static void NoErrors() => Assert.True(EngineDriver.Errors.Count == 0, string.Join("\n", EngineDriver.Errors));
 
         public void Dispose()
         {

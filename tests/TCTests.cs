@@ -2,7 +2,6 @@
 using System;
 using System.Linq;
 using Aptitude;
-using AssetBundles;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,47 +12,14 @@ namespace Tests
     public class TCTests : SceneTest
     {
         const string G = "Main Camera/gameContainer/GameTC(Clone)";
-        static readonly int[] ChipValues = { 10, 50, 100, 500, 1000, 5, 20, 200, 2000, 5000 };
 
         static GameTC Game => Find(G).GetComponent<GameTC>();
 
-        // Starts the scene with short rounds, sets what the game's scene holds as values (chip values, the random
-        // buttons' counts, TC1's bonus wheel), logs in and enters the room.
+        // Starts the scene with short rounds, logs in and enters the room.
         GameTC Enter(string user, string password, string room = "TC1", ServerSettings settings = null)
         {
             Start(settings ?? new ServerSettings { BettingSeconds = 20, ResultSeconds = 4 });
-            AssetBundleLoadAssetOperation load = AssetBundleManager.LoadAssetAsync("tc1", "GameTC", typeof(GameObject));
-            EngineDriver.Step();
-            GameTC prefab = load.GetAsset<GameObject>().GetComponent<GameTC>();
-            for (int i = 0; i < ChipValues.Length; i++)
-            {
-                prefab.betChipsController.betChips[i].chipValue = ChipValues[i];
-                prefab.doubleRandomButton[i].GetComponent<RandomButton_TC>().totalButtons = 5 * (i + 1);
-                prefab.tripleRandomButton[i].GetComponent<RandomButton_TC>().totalButtons = 5 * (i + 1);
-            }
-            prefab.wheelController.bonusType = WheelController_TC.BonusType.BONUS_2;
-            foreach (Wheel_TC wheel in new[] { prefab.wheelController.outerWheel, prefab.wheelController.midWheel, prefab.wheelController.innerWheel })
-            {
-                wheel.gameItemNumber = Enumerable.Range(0, 10).ToArray();
-            }
-
-            Login(user, password);
-            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/" + room);
-            Until(() => EngineDriver.Find(G) != null && Game.timerTxt.text != "");
-            return Game;
-        }
-
-        // A row or column button of the double section, or of the triple section's current tab, as the scene holds them.
-        static string GroupButton(string name, GroupBtn_TC.Section section, bool row)
-        {
-            Transform parent = section == GroupBtn_TC.Section.DOUBLE ? Find(G).transform : Game.tripleTabManager.transform;
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent);
-            go.AddComponent<Button>();
-            GroupBtn_TC group = go.AddComponent<GroupBtn_TC>();
-            group.section = section;
-            group.rowBtn = row;
-            return (section == GroupBtn_TC.Section.DOUBLE ? G : G + "/tripleTabManager") + "/" + name;
+            return EnterRoom<GameTC>(user, password, room, g => g.timerTxt.text != "");
         }
 
         static void Chip(int index) => Click(G + "/betChipsController/betChips" + index);
@@ -74,14 +40,6 @@ namespace Tests
 
         static string Alert => UI.popupManager.alertPopup.gameObject.activeSelf ? UI.popupManager.alertPopup.messageText.text.Replace("\n", " ") : "";
 
-        // Opens the calendar on its date label, as the scene's date button does, and clicks the day's item.
-        static void PickDay(CalendarController calendar, int day)
-        {
-            calendar.ShowCalendar(calendar._currentDate);
-            GameObject item = calendar._dateItems.First(i => i.activeSelf && i.GetComponentInChildren<Text>().text == day.ToString());
-            item.GetComponent<CalendarDateItem>().OnDateItemClick();
-        }
-
         static ReportItem_TC LastReport()
         {
             Transform rows = Game.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
@@ -96,8 +54,6 @@ namespace Tests
             EngineDriver.RunSeconds(3);
             Assert.Equal(stopped, game.gameTime);
         }
-
-        static void NoErrors() => Assert.Empty(EngineDriver.Errors);
 
         [Fact]
         public void EnterShowsBalanceRoomScoreCardAndCountdown()
@@ -167,8 +123,8 @@ namespace Tests
             Assert.Equal(4, game.tripleTabManager.currentTab);
             Bet("472");
             int before = game.seatBetDict.TryGetValue("47", out int on47) ? on47 : 0;
-            Click(GroupButton("R4", GroupBtn_TC.Section.DOUBLE, true));
-            Click(GroupButton("C2", GroupBtn_TC.Section.TRIPLE, false));
+            Click(G + "/R4");
+            Click(G + "/tripleTabManager/C2");
             Assert.Equal(100, game.seatBetDict["3"]);
             Assert.Equal(before + 10, game.seatBetDict["47"]);
             Assert.Equal(20, game.seatBetDict["472"]);
@@ -353,9 +309,8 @@ namespace Tests
             Click(G + "/infoPanel/reportBtn");
             CalendarController from = game.infoPanel.reportCalender0, to = game.infoPanel.reportCalender1;
             EngineDriver.RunSeconds(0.1f);
-            from.MonthPrev();
-            PickDay(from, 1);
-            PickDay(to, DateTime.Now.Day);
+            PickDay(from, -1, 1);
+            PickDay(to, 0, DateTime.Now.Day);
             Assert.Equal("1/" + DateTime.Now.AddMonths(-1).Month + "/" + DateTime.Now.AddMonths(-1).Year, from._currentDate.text);
             Click(G + "/infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
@@ -364,8 +319,7 @@ namespace Tests
             Assert.Equal(new[] { "bob", "60.00", "1500.00", "-1440.00" },
                 new[] { report.nameTxt.text, report.betTxt.text, report.wonTxt.text, report.endPointTxt.text });
             // A range that ends before today holds no rounds.
-            to.MonthPrev();
-            PickDay(to, 1);
+            PickDay(to, -1, 1);
             Click(G + "/infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             EngineDriver.RunSeconds(0.1f);
