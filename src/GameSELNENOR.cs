@@ -488,6 +488,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		ISFSArray tempB = new SFSArray ();
 
 		int prevRandBets = 0;
+		int balanceBefore = balance;
 		try {
 			ValidateRandBet (section, chip);
 
@@ -531,7 +532,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		}
 		// The result is still worked out after an exception; an exception thrown before any seat
 		// is counted leaves chipsRequired at 0, which returns FULL.
-		if (tempB.Count == chip || chipsRequired == 0) {
+		if (chipsRequired <= balanceBefore + prevRandBets) {
 			return GameUtil.RandomBet.FULL;
 		} else if (tempB.Count > 0) {
 			return GameUtil.RandomBet.PARTIAL;

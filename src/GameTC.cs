@@ -588,7 +588,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         int errorCount = 0;
         ISFSArray betArray = new SFSArray();
         int prevRandBets = 0;
-        int funds = balance;
+        int balanceBefore = balance;
         try
         {
             ValidateRandBet(section, chip);
@@ -662,7 +662,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         // errorCount is now the cost of all picks. FULL means every pick fit. PARTIAL means only
         // some were added to betArray, and NONE means none were.
-        if (errorCount <= funds + prevRandBets)
+        if (errorCount <= balanceBefore + prevRandBets)
             return GameUtil.RandomBet.FULL;
         if (betArray.Count > 0)
             return GameUtil.RandomBet.PARTIAL;

@@ -522,6 +522,7 @@ namespace SC1
             int chipsRequired = 0;
             ISFSArray betArray = new SFSArray();
             int prevRandBets = 0;
+            int balanceBefore = balance;
             try
             {
                 ValidateRandBet(section, chip);
@@ -579,7 +580,7 @@ namespace SC1
 
             // FULL means every picked seat was affordable, PARTIAL means some were, and NONE means
             // none were.
-            if (betArray.Count == chip)
+            if (chipsRequired <= balanceBefore + prevRandBets)
             {
                 return RandomBet.FULL;
             }
