@@ -142,8 +142,7 @@ namespace GameServer
         private void EndRound(float now)
         {
             betting = false;
-            // RT1's screen opens the next round 11 s after its spin starts: its reset comes before that.
-            resetTime = now + (Name == "RT1" ? Math.Min(Settings.ResultSeconds, 10) : Settings.ResultSeconds);
+            resetTime = now + Settings.ResultSeconds;
             string result = NextResult ?? RoomRules.NewResult(Name, random);
             NextResult = null;
             results.Insert(0, result);

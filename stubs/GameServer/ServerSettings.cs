@@ -12,7 +12,7 @@ namespace GameServer
         // `stop_betting` goes out this many seconds before the countdown ends.
         public float StopBettingBefore = 3;
         // Seconds from `lucky` to `reset`.
-        public float ResultSeconds = 15;
+        public float ResultSeconds = 10;
         // The per-seat limits sent in init and reset (the client checks them).
         public int SingleBetLimit = 1000;
         public int DoubleBetLimit = 1000;
