@@ -59,7 +59,6 @@ namespace FC1
         {
             outerWheel.Reset();
             innerWheel.Reset();
-            highlight.ResetResult();
 
             ResetWheelComponents();
         }
@@ -108,7 +107,6 @@ namespace FC1
             else
                 bonusValueImg.sprite = bonusValSprite[0];
 
-            resultObj.gameObject.SetActive(false);
             UpdateWinNumber(winNum);
         }
 
