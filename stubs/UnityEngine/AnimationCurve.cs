@@ -6,12 +6,6 @@ public class AnimationCurve
     private readonly float[] times;
     private readonly float[] values;
 
-    public AnimationCurve()
-    {
-        times = new float[0];
-        values = new float[0];
-    }
-
     internal AnimationCurve(float t0, float v0, float t1, float v1)
     {
         times = new[] { t0, t1 };
@@ -20,10 +14,6 @@ public class AnimationCurve
 
     public float Evaluate(float time)
     {
-        if (times.Length == 0)
-        {
-            return 0f;
-        }
         if (time <= times[0])
         {
             return values[0];

@@ -8,11 +8,6 @@ namespace Sfs2X.Entities.Data
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public static SFSObject NewInstance()
-        {
-            return new SFSObject();
-        }
-
         public bool ContainsKey(string key)
         {
             return values.ContainsKey(key);
