@@ -10,7 +10,6 @@ public static class AssetBundleManager
     private static readonly Dictionary<string, (Type root, IDictionary<string, int> lengths, Action<GameObject> sceneData)> bundles =
         new Dictionary<string, (Type, IDictionary<string, int>, Action<GameObject>)>();
     private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-    private static string sourceUrl;
 
     static AssetBundleManager()
     {
@@ -27,7 +26,6 @@ public static class AssetBundleManager
 
     public static void SetSourceAssetBundleURL(string absolutePath)
     {
-        sourceUrl = absolutePath;
     }
 
     public static AssetBundleLoadManifestOperation Initialize()
