@@ -37,7 +37,7 @@ namespace Host
         {
             EngineDriver.Reset();
             Application.Configure(Version, Identifier, ProductName, dataFolder);
-            Server server = new Server(settings ?? new ServerSettings());
+            Server server = new Server(settings);
             server.Register();
             foreach (var bundle in Bundles)
             {
