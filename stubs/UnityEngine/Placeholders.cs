@@ -22,12 +22,7 @@ public static class Placeholders
     public static GameObject Prefab(Type rootComponent, IDictionary<string, int> lengths)
     {
         var go = new GameObject(rootComponent.Name, null, true) { blank = true, lengths = lengths };
-        var added = new List<Component>();
-        go.AddQuiet(rootComponent, added);
-        foreach (var c in added)
-        {
-            FillFields(c, lengths, 0);
-        }
+        AddQuietFilled(go, rootComponent, lengths, 0);
         return go;
     }
 
@@ -42,16 +37,24 @@ public static class Placeholders
     /// <summary>A blank's answer to GetComponent of a missing type: the component added, filled, its life cycle run.</summary>
     internal static Component AddFilled(GameObject go, Type t)
     {
+        var c = AddQuietFilled(go, t, go.lengths, go.fillDepth);
+        LifeCycle.Refresh(go);
+        return c;
+    }
+
+    /// <summary>Adds a t (and its missing required components) without running their life cycle, and fills them
+    /// unless the object lies MaxDepth deep.</summary>
+    private static Component AddQuietFilled(GameObject go, Type t, IDictionary<string, int> lengths, int depth)
+    {
         var added = new List<Component>();
         var c = go.AddQuiet(t, added);
-        if (go.fillDepth < MaxDepth)
+        if (depth < MaxDepth)
         {
             foreach (var a in added)
             {
-                FillFields(a, go.lengths, go.fillDepth);
+                FillFields(a, lengths, depth);
             }
         }
-        LifeCycle.Refresh(go);
         return c;
     }
 
@@ -168,17 +171,7 @@ public static class Placeholders
                     }
                 }
             }
-            var child = NewChild(owner, name, lengths, depth + 1);
-            var added = new List<Component>();
-            var comp = child.AddQuiet(t, added);
-            if (depth + 1 < MaxDepth)
-            {
-                foreach (var a in added)
-                {
-                    FillFields(a, lengths, depth + 1);
-                }
-            }
-            return comp;
+            return AddQuietFilled(NewChild(owner, name, lengths, depth + 1), t, lengths, depth + 1);
         }
         if (t == typeof(AnimationCurve))
         {
