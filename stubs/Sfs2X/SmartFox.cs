@@ -133,7 +133,6 @@ namespace Sfs2X
 
         private void DropSession()
         {
-            StopLagMonitor();
             IsConnected = false;
             server = null;
             LeaveZone();
