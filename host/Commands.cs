@@ -72,13 +72,7 @@ namespace Host
 
         static string WithObject(string path, Action<GameObject> action)
         {
-            GameObject go = EngineDriver.Find(path);
-            if (go == null)
-            {
-                return "no object " + path;
-            }
-            action(go);
-            return "";
+            return WithObject(path, go => { action(go); return ""; });
         }
 
         static string WithObject(string path, Func<GameObject, string> action)
