@@ -68,7 +68,7 @@ namespace Tests
             float left = G.gameTime + Time.time;
             EngineDriver.RunSeconds(10.5f);
             Assert.InRange(left - Time.time - G.gameTime, 2, 4);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace Tests
             Assert.Equal("5000", InPlay);
             Assert.Equal(Constants_FC.NOT_ENOUGH_POINTS, Status);
             Assert.True(Alert.gameObject.activeSelf);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -168,7 +168,7 @@ namespace Tests
             Assert.Equal(100, On("112"));
             Assert.Equal("200", InPlay);
             Assert.Equal((balance - 200).ToString(), Balance);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -185,7 +185,7 @@ namespace Tests
             Assert.Equal("4700", Balance);
             Assert.Equal("300", InPlay);
             Assert.Equal(200, On("00"));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -219,7 +219,7 @@ namespace Tests
             Assert.Matches("^00:1[0-2]$", TextOf(Game + "/timerTxt"));
             Assert.Equal("0", InPlay);
             Assert.Equal(0, On("112"));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -256,7 +256,7 @@ namespace Tests
             PickDay(to, 0, other);
             Click(Game + "/infoPanel/reportViewBtn");
             Until(() => reports.childCount == 1 && Report(reports).betTxt.text == "0.00", 2);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         static ReportItem_JJ Report(Transform reports) => reports.GetChild(0).GetComponent<ReportItem_JJ>();

@@ -119,7 +119,7 @@ namespace Tests
                 Assert.Equal(LobbyState.LOGIN, UI.lobbyState);
                 CloseAlert();
             }
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -162,7 +162,7 @@ namespace Tests
             Until(() => game.balanceTxt.text == "1000", 2);
             Assert.Equal("BOB", UI.header.userNameText.text);
             Until(() => game.timerTxt.text != "", 2);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -190,7 +190,7 @@ namespace Tests
             Until(() => UI.frontPanel.activeSelf && UI.lobbyPanel.gameObject.activeSelf, 2);
             Assert.False(UI.exitPopup.gameObject.activeSelf);
             Assert.False(EngineDriver.QuitRequested);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -271,7 +271,7 @@ namespace Tests
             Login("alice", "alice123");
             Assert.Equal(8, RoomButtons().Count);
             Assert.True(UI.header.gameObject.activeSelf);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Tests
             int left = Shown(game.TimerTxt);
             EngineDriver.RunSeconds(2);
             Assert.Equal(left - 2, Shown(game.TimerTxt));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -83,7 +83,7 @@ namespace Tests
             // 24 is black, even, high, not in the dozen, column or the small spots: 3 spots of 18 pay 50*38/18 each.
             Until(() => game.winDialog.gameObject.activeSelf);
             Assert.Equal((3 * (50 * 38 / 18)).ToString(), game.winDialog.winTxt.text);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -114,7 +114,7 @@ namespace Tests
             Assert.Equal(5000, Shown(game.balanceTxt));
             Assert.Equal(0, Shown(game.txtInPlay));
             Assert.False(game.clearBtn.interactable);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -136,7 +136,7 @@ namespace Tests
             Until(() => game.spinID != round, 25);
             Until(() => game.txtMsg.text == Constants_RT1.PLACE_YOUR_CHIPS, 3);
             Assert.Equal(new[] { "17" }, game.previousBet.Keys);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -165,7 +165,7 @@ namespace Tests
             Chip(1);
             Bet("3");
             Assert.Equal(50, game.seatBetDict["3"]);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -193,7 +193,7 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);
             Assert.Equal(3800, game.infoPanel.reportHistory.Single().wonChips);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Tests
             Assert.InRange(time, 15, 20);
             EngineDriver.RunSeconds(3);
             Assert.Equal(time - 3, int.Parse(game.timerTxt.text));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace Tests
             Click(Game + "randButton0");
             Assert.Equal(Constants_SC.MAX_LIMIT_REACHED, Status);
             Assert.Equal(5000, Balance + InPlay);
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -124,7 +124,7 @@ namespace Tests
             Click(Game + "repeatBtn");
             Assert.Equal("31:20", Bets);
             Assert.Equal((4960, 20), (Balance, InPlay));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -139,7 +139,7 @@ namespace Tests
             Until(() => Status == Constants_SC.BET_ACCEPTED);
             Assert.Equal(140, server.Balance("carol"));
             Assert.Equal((140, 60), (Balance, InPlay));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -167,7 +167,7 @@ namespace Tests
             Assert.Equal((6490, 0), (Balance, InPlay));
             Assert.InRange(int.Parse(game.timerTxt.text), 14, 20);
             Assert.Equal(6490, server.Balance("alice"));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
@@ -198,7 +198,7 @@ namespace Tests
             Assert.Equal(System.DateTime.Now.ToString("1/M/yyyy"), from._currentDate.text);
             ReportItem_SC report = info.reportCont.transform.GetChild(0).GetChild(0).gameObject.GetComponentsInChildren<ReportItem_SC>().Last();
             Assert.Equal(("100.00", "800.00"), (report.betTxt.text, report.wonTxt.text));
-            Assert.Empty(EngineDriver.Errors);
+            NoErrors();
         }
 
         [Fact]
