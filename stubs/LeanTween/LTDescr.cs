@@ -7,6 +7,8 @@ public class LTDescr
     internal readonly GameObject target;
     internal bool removed;
     internal Action onComplete;
+    internal bool orientToPath;
+    internal bool moveCurvedLocal;
     private readonly float time;
     private readonly Func<Action<float>> begin;
     private Action<float> apply;
@@ -57,11 +59,13 @@ public class LTDescr
 
     public LTDescr setOrientToPath(bool doesOrient)
     {
+        orientToPath = doesOrient;
         return this;
     }
 
     public LTDescr setMoveCurvedLocal()
     {
+        moveCurvedLocal = true;
         return this;
     }
 
