@@ -205,6 +205,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				SendClearRequest ();
 				infoPanel.EnablePanel (false);
 				ResetBetButtons ();
+				removeMode = false;
 				EnableBlocker (false);
 				EnableGameButtons (GameUtil.ButtonType.INFO, true);
 				UpdateStatusMsg (Constants_SELNENOR.PLACE_YOUR_CHIPS);
@@ -213,6 +214,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				PlayMusic (GameUtil.Music.NO_MORE_BET);
 				infoPanel.EnablePanel (false);
 				EnableBlocker (true);
+				removeMode = false;
 
 				EnableGameButtons (GameUtil.ButtonType.INFO, false);
 				EnableGameButtons (GameUtil.ButtonType.CLEAR, false);

@@ -175,6 +175,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                     EnableGameButtons(GameUtil.ButtonType.ODD, true);
                     infoPanel.EnablePanel(false);
                     ResetBetButtons();
+                    removeMode = false;
                     EnableBlocker(false);
                     EnableGameButtons(GameUtil.ButtonType.INFO, true);
                     UpdateStatusMsg(Constants_STW.PLACE_YOUR_CHIPS);
@@ -186,6 +187,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                     PlayMusic(GameUtil.Music.NO_MORE_BET);
                     infoPanel.EnablePanel(false);
                     EnableBlocker(true);
+                    removeMode = false;
                     EnableGameButtons(GameUtil.ButtonType.INFO, false);
                     EnableGameButtons(GameUtil.ButtonType.CLEAR, false);
                     EnableGameButtons(GameUtil.ButtonType.REPEAT, false);
@@ -215,9 +217,6 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                     if (winTotal.singleWin > 0)
                     {
                         string seat = winningSeat.GetComponent<Button_STW>().seat;
-                        // winAmnt is computed from the seat's stake at nine times, e.g. a stake of
-                        // 10 gives 90. It throws if the winning seat has no stake.
-                        int winAmnt = seatBetDict[seat] * 9;
                     }
 
                     if (totalWinAmount > 0)

@@ -141,6 +141,9 @@ namespace Tests
             Assert.Equal("50", Seat("47"));
             Assert.Equal("100", Seat("A7"));
             Assert.Equal("4700", Balance);
+            // Remove mode ended with the round: a seat click places the chip.
+            Bet("47");
+            Assert.Equal("100", Seat("47"));
 
             Click(G + "/clearBtn");
             Assert.Equal("", Seat("47"));

@@ -97,6 +97,7 @@ namespace Tests
 
             Bet(1, 4);
             Bet(2, 6);
+            Tap("removeBtn");
             Until(() => Txt("statusMsgTxt") == Constants_STW.NO_MORE_PLAY);
             Until(() => Txt("statusMsgTxt") == Constants_STW.PLACE_YOUR_CHIPS);
             Assert.True(game.repeatBtn.interactable);
@@ -104,6 +105,9 @@ namespace Tests
             Tap("repeatBtn");
             Assert.Equal(new[] { "50", "100" }, new[] { Seat(4), Seat(6) });
             Assert.Equal(int.Parse(balance) - 150, int.Parse(Txt("balanceTxt")));
+            // Remove mode ended with the round: a seat click places the chip.
+            Tap("singleBtnContainer/4");
+            Assert.Equal("150", Seat(4));
             NoErrors();
         }
 
@@ -143,6 +147,17 @@ namespace Tests
             Assert.Equal(new[] { "1430", "0", "" }, new[] { Txt("balanceTxt"), Txt("inplayTxt"), Seat(3) });
             Assert.Equal(1430, server.Balance("bob"));
             Assert.Matches("^00:(09|10)$", Txt("timerTxt"));
+
+            // Bets sent, then the room left and entered again before the result: the win shows without the seat's stake.
+            server.SetNextResult("STW1", "3");
+            Bet(1, 3);
+            Until(() => server.Balance("bob") == 1380);
+            Click("Main Camera/header/closeButton");
+            Until(() => UI.frontPanel.activeSelf && UI.lobbyPanel.gameObject.activeSelf);
+            Click("Main Camera/frontPanel/lobbyPanel/roomContainer/STW1");
+            Until(() => UI.lobbyState == LobbyState.IN_GAME && Txt("statusMsgTxt") == Constants_STW.YOU_WIN);
+            Assert.True(Find(Game + "/wheelController/resultTxt").activeInHierarchy);
+            Assert.True(Find(Game + "/winDialog").activeSelf);
             NoErrors();
         }
 
