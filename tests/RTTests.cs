@@ -114,6 +114,10 @@ namespace Tests
             Assert.Equal(5000, Shown(game.balanceTxt));
             Assert.Equal(0, Shown(game.txtInPlay));
             Assert.False(game.clearBtn.interactable);
+
+            // A round with only group bets is accepted too.
+            Spot("red");
+            Until(() => game.txtMsg.text == Constants_RT1.BET_ACCEPTED);
             NoErrors();
         }
 

@@ -1057,7 +1057,7 @@ namespace RT1
 				case GameDeviceType.NORMAL:
 					// betSaved records whether this client had bets when betting closed; the
 					// countdown shows accepted or not at 3 seconds based on it.
-					if (seatBetDict.Count > 0)
+					if (seatBetDict.Count > 0 || groupBetDict.Count > 0)
 						betSaved = true;
 					else
 						betSaved = false;
