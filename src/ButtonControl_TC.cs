@@ -230,7 +230,7 @@ public class ButtonControl_TC : MonoBehaviour
         // list twice and double the triple total.
         for (int i = 0; i < 10; i++)
         {
-            Button_TC[] tripleButtons = gameS.tripleTabManager.GetTabById(i).gameObject.GetComponentsInChildren<Button_TC>();
+            Button_TC[] tripleButtons = gameS.tripleTabManager.GetTabById(i).gameObject.GetComponentsInChildren<Button_TC>(true);
             foreach (var button in tripleButtons)
             {
                 TripleButtons.Add(button);

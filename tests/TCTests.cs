@@ -133,6 +133,7 @@ namespace Tests
             Assert.Equal((1000 - Staked(game)).ToString(), Text("balanceTxt"));
             Assert.Equal(Staked(game).ToString(), Text("inplayTxt"));
             Assert.Equal("PLAY: 100", TextOf(G + "/buttonControl/single/PlayTxt"));
+            Assert.Equal("PLAY: 110", TextOf(G + "/buttonControl/triple0/PlayTxt"));
             Assert.Equal("20", TextOf(G + "/tripleTabManager/tabs4/472/child1"));
 
             // Five random triple seats of 10 on tab 4 take the place of its bets.

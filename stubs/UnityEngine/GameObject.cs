@@ -161,13 +161,13 @@ public sealed class GameObject : Object
         return blank && activeInHierarchy ? GetComponent<T>() : default;
     }
 
-    /// <summary>Depth first from this object, active objects only.</summary>
-    public T[] GetComponentsInChildren<T>()
+    /// <summary>Depth first from this object, active objects only unless includeInactive.</summary>
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         var found = new List<T>();
         foreach (var go in rect.Walk())
         {
-            if (go.activeInHierarchy)
+            if (includeInactive || go.activeInHierarchy)
             {
                 foreach (var c in go.components)
                 {
