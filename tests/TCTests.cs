@@ -279,6 +279,11 @@ namespace Tests
             Assert.Equal("10TC09", Text("roomIDTxt"));
             EngineDriver.RunSeconds(4);
             Assert.False(game.winDialog.gameObject.activeSelf);
+
+            // Back in the lobby, the header shows the balance the server holds.
+            Click("Main Camera/header/closeButton");
+            Until(() => UI.lobbyState == LobbyState.LOBBY, 2);
+            Assert.Equal("16410", UI.header.balanceText.text);
             NoErrors();
         }
 

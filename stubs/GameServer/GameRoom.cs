@@ -94,6 +94,7 @@ namespace GameServer
             foreach (KeyValuePair<Account, List<PlacedBet>> entry in bets)
             {
                 entry.Key.Balance += entry.Value.Sum(b => b.Chips);
+                server.SendUserVariables(entry.Key);
             }
             bets.Clear();
             Players.Clear();
@@ -187,6 +188,7 @@ namespace GameServer
             }
             int win = won.Values.Sum();
             account.Balance += win;
+            server.SendUserVariables(account);
             server.Record(new RoundRecord
             {
                 User = account.Name,

@@ -130,6 +130,21 @@ namespace GameServer
             session.Client.ReceiveExtension(cmd, data);
         }
 
+        // The user variables name, balance (text) and rooms, sent at login and again whenever the account's balance changes.
+        internal void SendUserVariables(Account account)
+        {
+            Session session = Find(account.Name);
+            if (session != null)
+            {
+                session.Client.ReceiveUserVariables(new Dictionary<string, string>
+                {
+                    { "name", account.Name },
+                    { "balance", account.Balance.ToString() },
+                    { "rooms", string.Join(",", account.Rooms) }
+                });
+            }
+        }
+
         bool ILocalServer.Accept(SmartFox client)
         {
             if (RefuseConnections)
@@ -204,12 +219,7 @@ namespace GameServer
                 session.Account = account;
                 session.UserId = nextUserId++;
                 session.Client.ReceiveLogin(session.UserId, account.Name, login.ZoneName);
-                session.Client.ReceiveUserVariables(new Dictionary<string, string>
-                {
-                    { "name", account.Name },
-                    { "balance", account.Balance.ToString() },
-                    { "rooms", string.Join(",", account.Rooms) }
-                });
+                SendUserVariables(account);
                 session.Client.ReceiveRoomJoin(LobbyRoomId, LobbyRoomName, false);
             }
         }
@@ -310,6 +320,10 @@ namespace GameServer
             reply.PutInt("balance", session.Account.Balance);
             reply.PutInt("inplay", valid ? room.InPlay(session.Account) : 0);
             Send(session, "bet", reply);
+            if (valid)
+            {
+                SendUserVariables(session.Account);
+            }
         }
 
         private void SendPoints(string user, string cmd, int points)
@@ -320,6 +334,11 @@ namespace GameServer
                 SFSObject data = new SFSObject();
                 data.PutInt(cmd, points);
                 Send(session, cmd, data);
+                // In a game the client keeps the balance itself, less the chips it has not sent yet: only the lobby takes it.
+                if (session.Room == null)
+                {
+                    SendUserVariables(session.Account);
+                }
             }
         }
 
