@@ -80,9 +80,9 @@ namespace Tests
             Until(() => game.txtMsg.text == Constants_RT1.BET_ACCEPTED);
             Assert.Equal(10000 - 5550, server.Balance("alice"));
             Assert.Equal(5550, Shown(game.txtInPlay));
-            // 24 is black, even, high, not in the dozen, column or the small spots: 3 spots of 18 pay 50*38/18 each.
+            // 24 is black, even, high, not in the dozen, column or the small spots: 3 spots of 18 pay 50*36/18 each (1 to 1 and the stake back).
             Until(() => game.winDialog.gameObject.activeSelf);
-            Assert.Equal((3 * (50 * 38 / 18)).ToString(), game.winDialog.winTxt.text);
+            Assert.Equal((3 * (50 * 36 / 18)).ToString(), game.winDialog.winTxt.text);
             NoErrors();
         }
 
@@ -151,14 +151,14 @@ namespace Tests
             Until(() => game.winDialog.gameObject.activeSelf, 25);
             WheelR1 wheel = game.wheel.GetComponent<WheelR1>();
             Assert.Same(wheel.placeHolders[37], wheel.ball.transform.parent);
-            Assert.Equal("3800", game.winDialog.winTxt.text);
+            Assert.Equal("3600", game.winDialog.winTxt.text);
             Assert.True(game.gameObject.activeInHierarchy);
 
             Until(() => game.spinID != round, 5);
             Until(() => game.txtMsg.text == Constants_RT1.PLACE_YOUR_CHIPS, 3);
             Assert.Equal("00", game.Result.text);
             Assert.Equal("00", game.gamePlayHis[0].GetChild(1).GetComponent<Text>().text);
-            Assert.Equal(5000 - 200 + 3800, Shown(game.balanceTxt));
+            Assert.Equal(5000 - 200 + 3600, Shown(game.balanceTxt));
             Assert.Equal(game.spinID, game.txtRoomID.text);
             Assert.Equal(int.Parse(round) + 1, int.Parse(game.spinID));
             Assert.Empty(game.seatBetDict);
@@ -184,7 +184,7 @@ namespace Tests
             Transform rows = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0);
             Assert.Equal(1, rows.childCount);
             Assert.Equal("100", game.infoPanel.playTotalT.text);
-            Assert.Equal("3800", game.infoPanel.wonTotalT.text);
+            Assert.Equal("3600", game.infoPanel.wonTotalT.text);
 
             EngineDriver.Click(game.infoPanel.reportBtn.gameObject);
             PickDay(game.infoPanel.reportCalender0, 0, System.DateTime.Now.Day);
@@ -192,7 +192,7 @@ namespace Tests
             EngineDriver.Click(game.infoPanel.reportViewBtn.gameObject);
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);
-            Assert.Equal(3800, game.infoPanel.reportHistory.Single().wonChips);
+            Assert.Equal(3600, game.infoPanel.reportHistory.Single().wonChips);
             NoErrors();
         }
     }

@@ -40,7 +40,8 @@ namespace GameServer
             }
         }
 
-        // The section a seat belongs to and that section's number of outcomes; false for a seat the room lacks.
+        // The section a seat belongs to and that section's number of outcomes (RT1: 36 for its 38 pockets, the table's odds:
+        // 35 to 1 and the stake back on one number); false for a seat the room lacks.
         internal static bool TrySection(string room, string seat, out string section, out int outcomes)
         {
             section = "single";
@@ -83,7 +84,7 @@ namespace GameServer
                     outcomes = 52;
                     return seat.Length >= 2 && seat[0] >= '0' && seat[0] <= '3' && Number(seat.Substring(1), 12);
                 case "RT1":
-                    outcomes = 38;
+                    outcomes = 36;
                     return seat == "00" || Number(seat, 37);
                 default:
                     return false;
