@@ -20,7 +20,7 @@ namespace Host
             return go.AddComponent<T>();
         }
 
-        // Chip values, random buttons' seat counts, TC1's bonus wheel, the wheels' items, and the row and column buttons
+        // Chip values, random buttons' seat counts, TC1's bonus wheel, the wheels' items and spin, and the row and column buttons
         // "R0".."R9", "C0".."C9" of the double section (on the board) and the triple section (on its tabs).
         public static void TC(GameObject root)
         {
@@ -36,6 +36,8 @@ namespace Host
             foreach (Wheel_TC wheel in new[] { game.wheelController.outerWheel, game.wheelController.midWheel, game.wheelController.innerWheel })
             {
                 wheel.gameItemNumber = Slots(10);
+                wheel.randomTime = 2;
+                wheel.swNum = 1;
             }
             for (int i = 0; i < 20; i++)
             {
