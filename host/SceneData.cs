@@ -147,17 +147,23 @@ namespace Host
             }
         }
 
-        // Chip values and the wheels' items: rank i (outer) and suit i (inner) at slot i.
+        // Chip values, the mark "FC" that the history puts into round ids, and the wheels' items and spin: rank i (outer)
+        // and suit i (inner) at slot i.
         public static void FC(GameObject root)
         {
             FC1.GameFC game = root.GetComponent<FC1.GameFC>();
+            game.gameIDMark = "FC";
             int[] chips = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
             for (int i = 0; i < chips.Length; i++)
             {
                 game.betChipsController.betChips[i].chipValue = chips[i];
             }
-            game.wheelController.outerWheel.gameItemNumber = Slots(13);
-            game.wheelController.innerWheel.gameItemNumber = Slots(13);
+            foreach (FC1.Wheel_FC wheel in new[] { game.wheelController.outerWheel, game.wheelController.innerWheel })
+            {
+                wheel.gameItemNumber = Slots(13);
+                wheel.randomTime = 2;
+                wheel.swNum = 0.5f;
+            }
         }
 
         // The bet buttons named by their numbers ("37" is 00), chip values, the wheel's pockets on the ball's path

@@ -200,10 +200,15 @@ namespace Tests
             Bet("00");
             BetPastBalance("01");
 
+            // The wheels turn over time: moving, and the win not shown yet.
+            Transform outer = G.wheelController.outerWheel.transform;
+            float rest = outer.eulerAngles.z;
+            Until(() => outer.eulerAngles.z != rest);
+            Assert.False(G.winDialog.gameObject.activeSelf);
             Until(() => G.winDialog.gameObject.activeSelf);
             float slot = 360f / 13;
-            Assert.Equal(12 * slot, G.wheelController.outerWheel.transform.eulerAngles.z, 2);
-            Assert.Equal(1 * slot, G.wheelController.innerWheel.transform.eulerAngles.z, 2);
+            Assert.Equal(12 * slot, (outer.eulerAngles.z % 360 + 360) % 360, 2);
+            Assert.Equal(1 * slot, (G.wheelController.innerWheel.transform.eulerAngles.z % 360 + 360) % 360, 2);
             Assert.True(G.wheelController.highlight.frame.activeSelf);
             Assert.Equal("K", TextOf(Game + "/wheelController/resultObj/child0"));
             Assert.Equal("5200", G.winDialog.winTxt.text);
@@ -227,6 +232,7 @@ namespace Tests
         {
             Enter(Short());
             server.SetNextResult("FC1", "112");
+            string round = TextOf(Game + "/roomIDTxt");
             Chip(3);
             Bet("112");
             Chip(2);
@@ -238,6 +244,7 @@ namespace Tests
             Transform rows = G.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0);
             Until(() => rows.childCount == 1, 2);
             HistoryItem_FC row = rows.GetChild(0).GetComponent<HistoryItem_FC>();
+            Assert.Equal(round, row.gameIDTxt.text);
             Assert.Equal("150", row.playTxt.text);
             Assert.Equal("5200", row.winTxt.text);
             Assert.Equal("WIN", row.resultTxt.text);
