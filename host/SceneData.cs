@@ -86,6 +86,7 @@ namespace Host
 
         // Seats "vs" (value 0..2, suit 0..3) on the seat container and their wheel buttons "vsW", the three value groups
         // (rowButton, four seats each) and four suit groups (columnButton, three seats each; row marks a three-seat group),
+        // children 0..2 of each seat, group and wheel button (the chip GameJJ makes there is child 3, as their code reads),
         // chip values, and the wheels' items and spin.
         public static void JJ(GameObject root)
         {
@@ -95,17 +96,23 @@ namespace Host
                 game.betButton[i].name = i / 4 + "" + i % 4;
                 game.betButton[i].transform.SetParent(game.betBtnContainer);
                 game.wheelBetButton[i].name = game.betButton[i].name + "W";
+                game.betButton[i].transform.GetChild(2);
+                game.wheelBetButton[i].GetChild(2);
             }
             for (int v = 0; v < 3; v++)
             {
                 game.rowButton[v].tab = v;
                 game.rowButton[v].ConnectButtons = Enumerable.Range(0, 4).Select(s => v + "" + s).ToArray();
+                game.rowButton[v].transform.GetChild(2);
+                game.wheelRowButton[v].GetChild(2);
             }
             for (int s = 0; s < 4; s++)
             {
                 game.columnButton[s].row = true;
                 game.columnButton[s].tab = s;
                 game.columnButton[s].ConnectButtons = Enumerable.Range(0, 3).Select(v => v + "" + s).ToArray();
+                game.columnButton[s].transform.GetChild(2);
+                game.wheelColumnButton[s].GetChild(2);
             }
             int[] chips = { 10, 50, 100, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
             for (int i = 0; i < chips.Length; i++)

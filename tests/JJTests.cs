@@ -162,6 +162,7 @@ namespace Tests
 
             Click(G + "clearBtn");
             Assert.Empty(game.seatBetDict);
+            Assert.Equal("", Find(G + "betBtnContainer/12").GetComponent<Button_JJ>().valueChipG.transform.GetChild(0).GetComponent<Text>().text);
             Assert.Equal("4800", game.balanceTxt.text);
             Assert.Equal("0", game.inplayTxt.text);
             Assert.True(game.repeatBtn.gameObject.activeSelf && game.repeatBtn.interactable);
