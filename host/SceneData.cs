@@ -174,13 +174,19 @@ namespace Host
         }
 
         // The bet buttons named by their numbers ("37" is 00), chip values, the wheel's pockets on the ball's path
-        // (radius 130), Result on its own panel, and the group bet spots on the table with the numbers they cover.
+        // (radius 130), Result on its own panel, the group bet spots on the table with the numbers they cover, and the
+        // chip places " (n)" of numbers 1..12, 13..24, 25..36 on the left, mid and right containers.
         public static void RT(GameObject root)
         {
             RT1.GameR game = root.GetComponent<RT1.GameR>();
             for (int i = 0; i < game.BetButtons.Length; i++)
             {
                 game.BetButtons[i].name = i.ToString();
+            }
+            Transform[] thirds = { game.leftButtonContainer, game.midButtonContainer, game.rightButtonContainer };
+            for (int n = 1; n <= 36; n++)
+            {
+                new GameObject(" (" + n + ")").transform.SetParent(thirds[(n - 1) / 12]);
             }
             int[] chips = { 10, 50, 100, 500, 1000, 5000 };
             for (int i = 0; i < chips.Length; i++)

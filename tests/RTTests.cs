@@ -105,6 +105,7 @@ namespace Tests
             Assert.Equal(200, game.seatBetDict["17"]);
             Assert.Equal(100, game.groupBetDict["red"]);
             Assert.Equal("200", game.BetButtons[17].GetComponent<BetButton>().chipV.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.Same(Find(Game + "/midButtonContainer/ (17)").transform, game.BetButtons[17].GetComponent<BetButton>().chipV.transform.parent);
             Assert.Equal(5000 - 500, Shown(game.balanceTxt));
             Assert.Equal(500, Shown(game.txtInPlay));
 
