@@ -20,7 +20,7 @@ namespace Host
             return go.AddComponent<T>();
         }
 
-        // Chip values, random buttons' seat counts, TC1's bonus wheel, the wheels' items, and the row and column buttons
+        // Chip values, random buttons' seat counts, TC1's bonus wheel, the wheels' items and spin, and the row and column buttons
         // "R0".."R9", "C0".."C9" of the double section (on the board) and the triple section (on its tabs).
         public static void TC(GameObject root)
         {
@@ -36,6 +36,8 @@ namespace Host
             foreach (Wheel_TC wheel in new[] { game.wheelController.outerWheel, game.wheelController.midWheel, game.wheelController.innerWheel })
             {
                 wheel.gameItemNumber = Slots(10);
+                wheel.randomTime = 2;
+                wheel.swNum = 1;
             }
             for (int i = 0; i < 20; i++)
             {
@@ -84,6 +86,7 @@ namespace Host
 
         // Seats "vs" (value 0..2, suit 0..3) on the seat container and their wheel buttons "vsW", the three value groups
         // (rowButton, four seats each) and four suit groups (columnButton, three seats each; row marks a three-seat group),
+        // children 0..2 of each seat, group and wheel button (the chip GameJJ makes there is child 3, as their code reads),
         // chip values, and the wheels' items and spin.
         public static void JJ(GameObject root)
         {
@@ -93,17 +96,23 @@ namespace Host
                 game.betButton[i].name = i / 4 + "" + i % 4;
                 game.betButton[i].transform.SetParent(game.betBtnContainer);
                 game.wheelBetButton[i].name = game.betButton[i].name + "W";
+                game.betButton[i].transform.GetChild(2);
+                game.wheelBetButton[i].GetChild(2);
             }
             for (int v = 0; v < 3; v++)
             {
                 game.rowButton[v].tab = v;
                 game.rowButton[v].ConnectButtons = Enumerable.Range(0, 4).Select(s => v + "" + s).ToArray();
+                game.rowButton[v].transform.GetChild(2);
+                game.wheelRowButton[v].GetChild(2);
             }
             for (int s = 0; s < 4; s++)
             {
                 game.columnButton[s].row = true;
                 game.columnButton[s].tab = s;
                 game.columnButton[s].ConnectButtons = Enumerable.Range(0, 3).Select(v => v + "" + s).ToArray();
+                game.columnButton[s].transform.GetChild(2);
+                game.wheelColumnButton[s].GetChild(2);
             }
             int[] chips = { 10, 50, 100, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
             for (int i = 0; i < chips.Length; i++)
@@ -145,27 +154,39 @@ namespace Host
             }
         }
 
-        // Chip values and the wheels' items: rank i (outer) and suit i (inner) at slot i.
+        // Chip values, the mark "FC" that the history puts into round ids, and the wheels' items and spin: rank i (outer)
+        // and suit i (inner) at slot i.
         public static void FC(GameObject root)
         {
             FC1.GameFC game = root.GetComponent<FC1.GameFC>();
+            game.gameIDMark = "FC";
             int[] chips = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
             for (int i = 0; i < chips.Length; i++)
             {
                 game.betChipsController.betChips[i].chipValue = chips[i];
             }
-            game.wheelController.outerWheel.gameItemNumber = Slots(13);
-            game.wheelController.innerWheel.gameItemNumber = Slots(13);
+            foreach (FC1.Wheel_FC wheel in new[] { game.wheelController.outerWheel, game.wheelController.innerWheel })
+            {
+                wheel.gameItemNumber = Slots(13);
+                wheel.randomTime = 2;
+                wheel.swNum = 0.5f;
+            }
         }
 
         // The bet buttons named by their numbers ("37" is 00), chip values, the wheel's pockets on the ball's path
-        // (radius 130), Result on its own panel, and the group bet spots on the table with the numbers they cover.
+        // (radius 130), Result on its own panel, the group bet spots on the table with the numbers they cover, and the
+        // chip places " (n)" of numbers 1..12, 13..24, 25..36 on the left, mid and right containers.
         public static void RT(GameObject root)
         {
             RT1.GameR game = root.GetComponent<RT1.GameR>();
             for (int i = 0; i < game.BetButtons.Length; i++)
             {
                 game.BetButtons[i].name = i.ToString();
+            }
+            Transform[] thirds = { game.leftButtonContainer, game.midButtonContainer, game.rightButtonContainer };
+            for (int n = 1; n <= 36; n++)
+            {
+                new GameObject(" (" + n + ")").transform.SetParent(thirds[(n - 1) / 12]);
             }
             int[] chips = { 10, 50, 100, 500, 1000, 5000 };
             for (int i = 0; i < chips.Length; i++)
