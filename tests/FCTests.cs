@@ -207,8 +207,8 @@ namespace Tests
             Assert.False(G.winDialog.gameObject.activeSelf);
             Until(() => G.winDialog.gameObject.activeSelf);
             float slot = 360f / 13;
-            Assert.Equal(12 * slot, (outer.eulerAngles.z % 360 + 360) % 360, 2);
-            Assert.Equal(1 * slot, (G.wheelController.innerWheel.transform.eulerAngles.z % 360 + 360) % 360, 2);
+            Assert.Equal(12 * slot, outer.eulerAngles.z, 2);
+            Assert.Equal(1 * slot, G.wheelController.innerWheel.transform.eulerAngles.z, 2);
             Assert.True(G.wheelController.highlight.frame.activeSelf);
             Assert.Equal("K", TextOf(Game + "/wheelController/resultObj/child0"));
             Assert.Equal("5200", G.winDialog.winTxt.text);

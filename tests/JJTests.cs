@@ -114,8 +114,8 @@ namespace Tests
             Assert.Equal("1800", game.winDialog.winTxt.text);
             Assert.Equal("1800", game.winDialog.winSingleTxt.text);
             Assert.Equal(Constants_JJ.YOU_WIN, Status);
-            Assert.Equal(36f, ((game.wheelController.outerWheel.transform.eulerAngles.z % 360) + 360) % 360, 3);
-            Assert.Equal(72f, ((game.wheelController.innerWheel.transform.eulerAngles.z % 360) + 360) % 360, 3);
+            Assert.Equal(36f, game.wheelController.outerWheel.transform.eulerAngles.z, 3);
+            Assert.Equal(72f, game.wheelController.innerWheel.transform.eulerAngles.z, 3);
             Assert.Same(game.winSprite, Find(G + "12W").transform.GetChild(1).GetComponent<Image>().sprite);
             Transform first = game.scoreCard.gamehistoryObjs[0];
             Assert.Same(game.scoreCard.cardValueI[1], first.GetChild(0).GetComponent<Image>().sprite);

@@ -137,7 +137,7 @@ namespace Tests
             Until(() => Txt("statusMsgTxt") == Constants_STW.YOU_WIN);
             Assert.Equal("3", TextOf(Game + "/wheelController/resultTxt"));
             Assert.True(game.wheelController.resultTxt.gameObject.activeInHierarchy);
-            Assert.Equal(108f, game.wheelController.outerWheel.transform.eulerAngles.z % 360f, 1);
+            Assert.Equal(108f, game.wheelController.outerWheel.transform.eulerAngles.z, 1);
             Assert.True(game.wheelController.highlight.highlightFrame.activeSelf);
             Assert.Equal("3", Txt("scoreCard/gamehistoryObjs0/child0"));
             Assert.Equal(new[] { "500", "500", "500" }, new[] { Txt("winTxt"), Txt("winDialog/winTxt"), Txt("winDialog/winSingleTxt") });

@@ -254,8 +254,8 @@ namespace Tests
             Until(() => game.winDialog.gameObject.activeSelf);
             Assert.Equal(new[] { "4", "7", "2" }, new[] { game.wheelController.highlight.outerHightlightTxt.text,
                 game.wheelController.highlight.midHightlightTxt.text, game.wheelController.highlight.innerHightlightTxt.text });
-            Assert.Equal(new[] { 144f, 252f, 72f }, new[] { game.wheelController.outerWheel, game.wheelController.midWheel,
-                game.wheelController.innerWheel }.Select(w => (w.transform.eulerAngles.z % 360 + 360) % 360));
+            Assert.Equal(new[] { 144f, 252f, 72f }, new[] { game.wheelController.outerWheel.transform.eulerAngles.z,
+                game.wheelController.midWheel.transform.eulerAngles.z, game.wheelController.innerWheel.transform.eulerAngles.z });
             Assert.True(Find(G + "/wheelController/resultTxt").activeInHierarchy);
             Assert.Equal("472", TextOf(G + "/wheelController/resultTxt"));
             // Stakes times outcomes: 50 x 10, 10 x 100, 10 x 1000.

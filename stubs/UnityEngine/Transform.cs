@@ -25,9 +25,14 @@ public class Transform : Component, IEnumerable
 
     public Vector3 eulerAngles
     {
-        get => parentT is null ? localEuler : parentT.eulerAngles + localEuler;
+        get => Wrap(parentT is null ? localEuler : parentT.eulerAngles + localEuler);
         set => localEuler = parentT is null ? value : value - parentT.eulerAngles;
     }
+
+    // As in Unity, each angle reads back in [0, 360).
+    private static Vector3 Wrap(Vector3 v) => new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z));
+
+    private static float Wrap(float angle) => (angle % 360 + 360) % 360;
 
     public Transform parent
     {
