@@ -49,6 +49,21 @@ namespace Tests
             Alert.okButton.onClick.Invoke();
         }
 
+        // Enters with short rounds, makes 112 the next result, bets 100 on 112 and 50 on 00 (a bet past the balance refused)
+        // and returns the round's id as the room shows it.
+        string EnterAndBetOn112()
+        {
+            Enter(Short());
+            server.SetNextResult("FC1", "112");
+            string round = TextOf(Game + "/roomIDTxt");
+            Chip(3);
+            Bet("112");
+            Chip(2);
+            Bet("00");
+            BetPastBalance("01");
+            return round;
+        }
+
         [Fact]
         public void EnterShowsBalanceRoomScoreCardAndCountdown()
         {
@@ -191,14 +206,7 @@ namespace Tests
         [Fact]
         public void TheResultSpinsShowsTheWinAndTheNextRoundStarts()
         {
-            Enter(Short());
-            server.SetNextResult("FC1", "112");
-            string round = TextOf(Game + "/roomIDTxt");
-            Chip(3);
-            Bet("112");
-            Chip(2);
-            Bet("00");
-            BetPastBalance("01");
+            string round = EnterAndBetOn112();
 
             // The wheels turn over time: moving, and the win not shown yet.
             Transform outer = G.wheelController.outerWheel.transform;
@@ -230,14 +238,7 @@ namespace Tests
         [Fact]
         public void InfoPanelShowsTodaysHistoryAndAReportForPickedDates()
         {
-            Enter(Short());
-            server.SetNextResult("FC1", "112");
-            string round = TextOf(Game + "/roomIDTxt");
-            Chip(3);
-            Bet("112");
-            Chip(2);
-            Bet("00");
-            BetPastBalance("01");
+            string round = EnterAndBetOn112();
             Until(() => Status == Constants_FC.PLACE_YOUR_CHIPS && G.seatBetDict.Count == 0);
 
             Click(Game + "/infoBtn");
