@@ -21,4 +21,6 @@ public class WWW
     public bool isDone => EngineDriver.frameCount >= doneFrame;
 
     public string text => isDone && answer.data != null ? Encoding.UTF8.GetString(answer.data) : "";
+
+    public string error => isDone ? answer.error : null;
 }
