@@ -191,9 +191,10 @@ public class CalendarController : MonoBehaviour
     }
     public void Reset()
     {
-        DateTime _d = System.DateTime.Now;
+        DateTime _d = System.DateTime.Now.Date;
 
         _currentDate.text = _d.Day + "/" + _d.Month + "/" + _d.Year;
+        dateM = _currentDate.text;
         DateTime origin = new DateTime(1970, 1, 1);
         TimeSpan diffDate = _d - origin;
         date = diffDate.TotalMilliseconds.ToString("####");

@@ -85,8 +85,8 @@ public class UpdatePanel : MonoBehaviour
         bw.Close();
         fs.Close();
         text.text = "Saved in disk";
-        installApp(fileName);
-        Application.Quit();
+        if (installApp(fileName))
+            Application.Quit();
     }
     
 

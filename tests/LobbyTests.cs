@@ -52,8 +52,11 @@ namespace Tests
 
             Start();
             Assert.Equal("alice", UI.loginPanel.userNameField.text);
-            Assert.Equal("alice123", UI.loginPanel.passwordField.text);
             Assert.True(UI.loginPanel.rememberToggle.isOn);
+
+            // The password is not kept on the device.
+            Assert.Equal("", UI.loginPanel.passwordField.text);
+            Assert.DoesNotContain("alice123", File.ReadAllText(Path.Combine(dataFolder, "playerprefs.json")));
         }
 
         [Fact]
@@ -131,10 +134,12 @@ namespace Tests
             Assert.StartsWith("Please upgrade to the latest version", Alert);
             Assert.True(UI.updatePanel.gameObject.activeSelf);
 
-            Until(() => EngineDriver.QuitRequested, 5);
+            Until(() => UI.updatePanel.text.text == "Saved in disk", 5);
             Assert.Equal("BUILD\n", File.ReadAllText(Path.Combine(dataFolder, "Games.apk")));
-            Assert.Equal("Saved in disk", UI.updatePanel.text.text);
             Assert.Contains(EngineDriver.Errors, e => e.Contains("AndroidJavaClass is only available on Android"));
+            // The install failed, so the app stays open.
+            EngineDriver.RunSeconds(1);
+            Assert.False(EngineDriver.QuitRequested);
         }
 
         [Fact]
@@ -261,12 +266,15 @@ namespace Tests
         {
             Start();
             Login("alice", "alice123");
+            EngineDriver.RunSeconds(10);
             server.DropConnection("alice", "idle");
             Until(() => UI.lobbyState == LobbyState.RECONNECTING, 2);
             Assert.True(UI.loginPanel.gameObject.activeInHierarchy);
             Assert.False(UI.header.gameObject.activeSelf);
             Until(() => SFSConnect.IsConnected && !UI.retryConnectionPanel.activeSelf, 5);
             Assert.True(UI.loginPanel.loginButton.interactable);
+            // The reconnect took well under 8 s: it is not taken for a slow connection.
+            Assert.Null(Alert);
 
             Login("alice", "alice123");
             Assert.Equal(8, RoomButtons().Count);

@@ -120,6 +120,7 @@ namespace Aptitude
             sfsConfigData.UseBlueBox = false;
             // Connect is called before the listeners are added; this is safe only because queued
             // events wait for ProcessEvents on the main thread.
+            conAttemptStartTime = Time.time;
             sfs.Connect(sfsConfigData);
 
             sfs.AddEventListener(SFSEvent.CONFIG_LOAD_SUCCESS, OnConfigFileLoaded);
@@ -150,10 +151,9 @@ namespace Aptitude
         //SFSEvent.CONNECTION
         void OnConnection(BaseEvent evt)
         {
-            // Time.time % 60 wraps every minute, so an attempt that starts at 58 and ends at 5
-            // gives a negative span and is not flagged as slow. The start time is set in
-            // OnConfigFileLoaded.
-            conAttemptEndTime = Time.time % 60f;
+            // The start time is set in InitSmartFox when the attempt is made, and again in
+            // OnConfigFileLoaded where a config file is loaded first.
+            conAttemptEndTime = Time.time;
             if ((bool)evt.Params["success"])
             {
                 // Resets the shared failure count so a later drop gets its full retry budget
@@ -376,7 +376,7 @@ namespace Aptitude
         void OnConfigFileLoaded(BaseEvent evt)
         {
             Debug.Log("Config File Found ");
-            conAttemptStartTime = Time.time % 60f;
+            conAttemptStartTime = Time.time;
         }
 
 
@@ -453,11 +453,14 @@ namespace Aptitude
         public void Reconnect()
         {
             // If the client exists and is already connected, listeners are told at once instead of
-            // reconnecting. This throws if nothing is subscribed to onConnection.
+            // reconnecting.
             if (!IsInitialized)
                 InitSmartFox();
             else if (IsConnected)
-                onConnection(true);
+            {
+                if (onConnection != null)
+                    onConnection(true);
+            }
             else
                 InitSmartFox();
         }

@@ -244,8 +244,8 @@ namespace Aptitude {
 
                 foreach(GameObject i in objs) {
                     if(i.GetComponent<Canvas>() != null) {
-                        Debug.Log("obj: " + i.transform.GetChild(0).gameObject.name);
                         if(i.transform.childCount > 0) {
+                            Debug.Log("obj: " + i.transform.GetChild(0).gameObject.name);
                             gameObj = i.transform.GetChild(0).gameObject;
                         }
                     }
@@ -550,7 +550,8 @@ namespace Aptitude {
             if(readString != "") {
                 readObj = JsonMapper.ToObject(readString);
                 string newUName = loginPanel.userNameField.text;
-                string newPass = loginPanel.passwordField.text;
+                // The password is not kept on the device: it is saved empty and typed at each login.
+                string newPass = "";
                 bool newToggle = rememberMe;
                 JsonData savedData = new JsonData(JsonMapper.ToJson(new UserLoginDetails(newUName, newPass, newToggle)));
                 Debug.Log("Saving Data");

@@ -1,4 +1,4 @@
-// The remembered login that UIManager saves in PlayerPrefs as JSON (userName, passWord, rememberMe).
+// The remembered login that UIManager saves in PlayerPrefs as JSON (userName, passWord saved empty, rememberMe).
 namespace Aptitude {
     public class UserLoginDetails {
         public string userName;
