@@ -83,6 +83,14 @@ namespace Tests
             float left = G.gameTime + Time.time;
             EngineDriver.RunSeconds(10.5f);
             Assert.InRange(left - Time.time - G.gameTime, 2, 4);
+
+            // A reconnect while the countdown runs: one countdown goes on, and a bonus result shows its marker.
+            var history = Enumerable.Range(0, 10).Select(i => new GameUtil.SpinHistory("112", i == 0 ? 2 : 1)).ToList();
+            G.UpdateReconnectResponse(5000, 0, "1000", 40, "", 1000, 1000, 1000, false, 1, history, true);
+            EngineDriver.RunSeconds(2.05f);
+            Assert.Equal(38, G.gameTime);
+            Assert.True(G.scoreCard.gamehistoryObjs[0].GetChild(1).gameObject.activeSelf);
+            Assert.False(G.scoreCard.gamehistoryObjs[1].GetChild(1).gameObject.activeSelf);
             NoErrors();
         }
 

@@ -902,6 +902,8 @@ namespace FC1
 			bonusSpin = powerSpinM;
 			bonusValue = bonusSpin ? powerSpinV : 1;
 			UpdateBalance (balance);
+			if (countdownTimerCo != null)
+				StopCoroutine (countdownTimerCo);
 			countdownTimerCo = StartCountdown ();
 			StartCoroutine (countdownTimerCo);
 			gameSpinState = GameUtil.GameSpinState.SESSION;
