@@ -4,6 +4,7 @@ using Aptitude;
 using FC1;
 using GameServer;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -259,6 +260,17 @@ namespace Tests
             Assert.Equal("WIN", row.resultTxt.text);
             Assert.Equal("-5050", TextOf(Game + "/infoPanel/endPTotalT"));
 
+            // A failed request hides the tab's overlay; the public opener also loads on the closed panel.
+            var transport = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(Game + "/infoPanel/historyBtn");
+            EngineDriver.RunSeconds(0.1f);
+            Assert.False(G.infoPanel.historyloadingpanel.activeSelf);
+            WebTransport.Handler = transport;
+            Click(Game + "/infoPanel/closeBtn");
+            G.infoPanel.OnHistoryClicked(false);
+            Until(() => !G.infoPanel.historyloadingpanel.activeSelf, 2);
+
             // A range picked on the two calendars: from the 1st to today, then one day that is not today.
             Click(Game + "/infoPanel/reportBtn");
             CalendarController from = G.infoPanel.reportCalender0, to = G.infoPanel.reportCalender1;
@@ -267,6 +279,14 @@ namespace Tests
             Transform reports = G.infoPanel.reportCont.transform.GetChild(0).GetChild(0);
             Until(() => reports.childCount == 1 && Report(reports).betTxt.text == "150.00", 2);
             Assert.Equal("5200.00", Report(reports).wonTxt.text);
+            // A failed report request hides the overlay and gives the view button back.
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(Game + "/infoPanel/reportBtn");
+            Click(Game + "/infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.1f);
+            Assert.False(G.infoPanel.reportloadingpanel.activeSelf);
+            Assert.True(G.infoPanel.reportViewBtn.interactable);
+            WebTransport.Handler = transport;
             int other = System.DateTime.Now.Day == 1 ? 2 : 1;
             PickDay(from, 0, other);
             PickDay(to, 0, other);

@@ -112,10 +112,10 @@ namespace FC1
             string path = "https://games.example/Admin/api/gameHistory.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&gameName=" + EscapeQueryValue(gameS.gameID) + "&fromDate=" + fromDate + "&toDate=" + toDate;
             Debug.Log(path);
             WWW url= new WWW(path);
-            // The coroutine polls the request each frame; the panel is activated afterwards so it
-            // shows while loading.
-            StartCoroutine(LoadData(url));
+            // The panel is activated first, because a coroutine cannot start on an inactive
+            // object; the coroutine then polls the request each frame.
             gameObject.SetActive(true);
+            StartCoroutine(LoadData(url));
         }
 
         void OnResultClicked()
@@ -146,8 +146,8 @@ namespace FC1
             string toDate = t.TotalMilliseconds.ToString("####");
 
             WWW url = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + fromDate + "&toDate=" + toDate);
-            StartCoroutine(LoadReportData(url));
             gameObject.SetActive(true);
+            StartCoroutine(LoadReportData(url));
         }
         #region Report methods
         /// <summary>
@@ -193,6 +193,12 @@ namespace FC1
         {
             while(!url.isDone)
                 yield return null;
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                reportloadingpanel.SetActive(false);
+                reportViewBtn.interactable = true;
+                yield break;
+            }
 
             // A request that is not finished yields "not loaded", which is not valid JSON, so
             // parsing here relies on the wait loop above.
@@ -271,6 +277,11 @@ namespace FC1
         {
             while(!url.isDone)
                 yield return null;
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                historyloadingpanel.SetActive(false);
+                yield break;
+            }
 
             JsonData jsonObject = JsonMapper.ToObject(jsonData(url));
             
