@@ -185,6 +185,12 @@ public class InfoPanel_STW : MonoBehaviour
         {
             yield return null;
         }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            yield break;
+        }
         string cod = jsonData(url);
         JsonData jsobj = JsonMapper.ToObject(cod);
 
@@ -242,6 +248,11 @@ public class InfoPanel_STW : MonoBehaviour
         while (!url.isDone)
         {
             yield return null;
+        }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            yield break;
         }
         string cod = jsonData(url);
         JsonData jsobj = JsonMapper.ToObject(cod);

@@ -225,6 +225,16 @@ namespace Tests
             EngineDriver.RunSeconds(0.1f);
             report = reports.GetChild(0).GetComponent<ReportObj_STW>();
             Assert.Equal(new[] { "100.00", "500.00" }, new[] { report.betTxt.text, report.wonTxt.text });
+
+            // A failed report request hides the loading panel and gives the view button back.
+            var handler = UnityEngine.Networking.WebTransport.Handler;
+            UnityEngine.Networking.WebTransport.Handler = url => new UnityEngine.Networking.WebAnswer { error = "500 Internal Server Error" };
+            Tap("infoPanel/reportBtn");
+            Tap("infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.1f);
+            UnityEngine.Networking.WebTransport.Handler = handler;
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
             NoErrors();
         }
     }
