@@ -376,7 +376,7 @@ public class InfoPanel_STW : MonoBehaviour
 
         Vector2 prefabSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * gameHistoryList.Count + gameHistoryList.Count * 10);
 
         foreach (GameUtil.GameHistory history in gameHistoryList)
         {
