@@ -131,6 +131,7 @@ namespace Tests
         {
             Enter(limit: 300, bettingSeconds: 10);
             server.SetNextResult("STW1", "3");
+            game.wheelController.bonusType = WheelController_STW.BonusType.BONUS_2;
             Bet(1, 3);
             Bet(0, 4, 4);
             Bet(4, 9);
@@ -139,6 +140,7 @@ namespace Tests
             Assert.True(game.wheelController.resultTxt.gameObject.activeInHierarchy);
             Assert.Equal(108f, game.wheelController.outerWheel.transform.eulerAngles.z, 1);
             Assert.True(game.wheelController.highlight.highlightFrame.activeSelf);
+            Assert.False(game.wheelController.bonusValueImg.gameObject.activeSelf);
             Assert.Equal("3", Txt("scoreCard/gamehistoryObjs0/child0"));
             Assert.Equal(new[] { "500", "500", "500" }, new[] { Txt("winTxt"), Txt("winDialog/winTxt"), Txt("winDialog/winSingleTxt") });
             EngineDriver.RunSeconds(1.5f);
