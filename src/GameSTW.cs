@@ -592,6 +592,10 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         bonusValue = bonusSpin ? powerSpinV : 1;
 
         UpdateBalance(balance);
+        if (countdownTimerCo != null)
+        {
+            StopCoroutine(countdownTimerCo);
+        }
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }

@@ -48,6 +48,13 @@ namespace Tests
             string timer = Txt("timerTxt");
             EngineDriver.RunSeconds(2);
             Assert.NotEqual(timer, Txt("timerTxt"));
+
+            // A reconnect's countdown replaces the running one, so the time still goes down 1 a second.
+            var history = Enumerable.Range(0, 10).Select(i => new GameUtil.SpinHistory(i.ToString(), 1)).ToList();
+            game.UpdateReconnectResponse(1000, 0, "101", (int)game.gameTime, "", 300, 0, 0, false, 1, history, true);
+            float before = game.gameTime;
+            EngineDriver.RunSeconds(2);
+            Assert.InRange(before - game.gameTime, 1, 2);
             NoErrors();
         }
 
