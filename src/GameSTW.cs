@@ -493,12 +493,12 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // A deduction larger than the free balance but covered by chips in play clears the stakes
-        // first to refund them, then deducts. If both together fall short, the balance is left
-        // alone, though the message still reports the deduction.
+        // first to refund them, then deducts; only during COUNTDOWN can they be cleared. Otherwise
+        // the balance is left alone, though the message still reports the deduction.
         if(balance>=data){
             balance = balance - data;
         }
-        else if(balance<data && (balance+ inPlay) >=data)
+        else if(balance<data && (balance+ inPlay) >=data && gameState == GameUtil.GameState.COUNTDOWN)
         {
             UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
             SendClearRequest();

@@ -191,6 +191,16 @@ namespace Tests
             server.SendTransferPoints("bob", 250);
             Until(() => Txt("balanceTxt") == "1150");
             Assert.Equal("Rs.250 has been added to your balance.", Txt("statusMsgTxt"));
+
+            // Past the countdown the stakes are with the server and can't be cleared: a deduction over the free balance is not taken.
+            Tap("betChipsController/betChips2");
+            Tap("evenBtn");
+            Tap("oddBtn");
+            Until(() => Txt("statusMsgTxt") == Constants_STW.NO_MORE_PLAY);
+            Until(() => server.Balance("bob") == 150);
+            server.SendAdjustPoints("bob", 500);
+            Until(() => Txt("statusMsgTxt") == "Rs.500 has been deducted from your balance.");
+            Assert.Equal(new[] { "150", "1000" }, new[] { Txt("balanceTxt"), Txt("inplayTxt") });
             NoErrors();
         }
 
