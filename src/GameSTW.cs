@@ -990,7 +990,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     {
         if ((gameState == GameUtil.GameState.COUNTDOWN))
         {
-            // Old random seats are wiped only when a new array is supplied.
+            // Old random seats are wiped and their stakes refunded only when a new array is supplied.
             if (betArray.Count > 0)
             {
                 foreach (string seat in prevBetSeatList)
@@ -998,6 +998,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                     seatBetDict.Remove(seat);
                     UpdateChipsOnSeat(seat, 0);
                 }
+                balance = balance + prevRandBets;
+                inPlay = inPlay - prevRandBets;
             }
             SFSObject obj = new SFSObject();
             obj.PutSFSArray("bets", betArray);
@@ -1005,10 +1007,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
             obj.PutInt("tab_index", tripleBetTabIndex);
             obj.PutUtfString("cmd", "randomBet");
 
-            // The previous random stakes are refunded first, and only accepted entries are charged
-            // back. Entries over the single limit are skipped and reported afterwards.
-            balance = balance + prevRandBets;
-            inPlay = inPlay - prevRandBets;
+            // Only accepted entries are charged back. Entries over the single limit are skipped and
+            // reported afterwards.
             int totBetSum = 0;
             bool betExceeds = false;
 
