@@ -493,12 +493,12 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // A deduction larger than the free balance but covered by chips in play clears the stakes
-        // first to refund them, then deducts. If both together fall short, the balance is left
-        // alone, though the message still reports the deduction.
+        // first to refund them, then deducts; only during COUNTDOWN can they be cleared. Otherwise
+        // the balance is left alone, though the message still reports the deduction.
         if(balance>=data){
             balance = balance - data;
         }
-        else if(balance<data && (balance+ inPlay) >=data)
+        else if(balance<data && (balance+ inPlay) >=data && gameState == GameUtil.GameState.COUNTDOWN)
         {
             UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
             SendClearRequest();
@@ -592,6 +592,10 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         bonusValue = bonusSpin ? powerSpinV : 1;
 
         UpdateBalance(balance);
+        if (countdownTimerCo != null)
+        {
+            StopCoroutine(countdownTimerCo);
+        }
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }
@@ -986,7 +990,7 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     {
         if ((gameState == GameUtil.GameState.COUNTDOWN))
         {
-            // Old random seats are wiped only when a new array is supplied.
+            // Old random seats are wiped and their stakes refunded only when a new array is supplied.
             if (betArray.Count > 0)
             {
                 foreach (string seat in prevBetSeatList)
@@ -994,6 +998,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                     seatBetDict.Remove(seat);
                     UpdateChipsOnSeat(seat, 0);
                 }
+                balance = balance + prevRandBets;
+                inPlay = inPlay - prevRandBets;
             }
             SFSObject obj = new SFSObject();
             obj.PutSFSArray("bets", betArray);
@@ -1001,10 +1007,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
             obj.PutInt("tab_index", tripleBetTabIndex);
             obj.PutUtfString("cmd", "randomBet");
 
-            // The previous random stakes are refunded first, and only accepted entries are charged
-            // back. Entries over the single limit are skipped and reported afterwards.
-            balance = balance + prevRandBets;
-            inPlay = inPlay - prevRandBets;
+            // Only accepted entries are charged back. Entries over the single limit are skipped and
+            // reported afterwards.
             int totBetSum = 0;
             bool betExceeds = false;
 

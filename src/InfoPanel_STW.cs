@@ -185,6 +185,12 @@ public class InfoPanel_STW : MonoBehaviour
         {
             yield return null;
         }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            yield break;
+        }
         string cod = jsonData(url);
         JsonData jsobj = JsonMapper.ToObject(cod);
 
@@ -242,6 +248,11 @@ public class InfoPanel_STW : MonoBehaviour
         while (!url.isDone)
         {
             yield return null;
+        }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            yield break;
         }
         string cod = jsonData(url);
         JsonData jsobj = JsonMapper.ToObject(cod);
@@ -365,7 +376,7 @@ public class InfoPanel_STW : MonoBehaviour
 
         Vector2 prefabSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * gameHistoryList.Count + gameHistoryList.Count * 10);
 
         foreach (GameUtil.GameHistory history in gameHistoryList)
         {

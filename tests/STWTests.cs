@@ -48,6 +48,13 @@ namespace Tests
             string timer = Txt("timerTxt");
             EngineDriver.RunSeconds(2);
             Assert.NotEqual(timer, Txt("timerTxt"));
+
+            // A reconnect's countdown replaces the running one, so the time still goes down 1 a second.
+            var history = Enumerable.Range(0, 10).Select(i => new GameUtil.SpinHistory(i.ToString(), 1)).ToList();
+            game.UpdateReconnectResponse(1000, 0, "101", (int)game.gameTime, "", 300, 0, 0, false, 1, history, true);
+            float before = game.gameTime;
+            EngineDriver.RunSeconds(2);
+            Assert.InRange(before - game.gameTime, 1, 2);
             NoErrors();
         }
 
@@ -131,6 +138,7 @@ namespace Tests
         {
             Enter(limit: 300, bettingSeconds: 10);
             server.SetNextResult("STW1", "3");
+            game.wheelController.bonusType = WheelController_STW.BonusType.BONUS_2;
             Bet(1, 3);
             Bet(0, 4, 4);
             Bet(4, 9);
@@ -139,6 +147,7 @@ namespace Tests
             Assert.True(game.wheelController.resultTxt.gameObject.activeInHierarchy);
             Assert.Equal(108f, game.wheelController.outerWheel.transform.eulerAngles.z, 1);
             Assert.True(game.wheelController.highlight.highlightFrame.activeSelf);
+            Assert.False(game.wheelController.bonusValueImg.gameObject.activeSelf);
             Assert.Equal("3", Txt("scoreCard/gamehistoryObjs0/child0"));
             Assert.Equal(new[] { "500", "500", "500" }, new[] { Txt("winTxt"), Txt("winDialog/winTxt"), Txt("winDialog/winSingleTxt") });
             EngineDriver.RunSeconds(1.5f);
@@ -182,6 +191,16 @@ namespace Tests
             server.SendTransferPoints("bob", 250);
             Until(() => Txt("balanceTxt") == "1150");
             Assert.Equal("Rs.250 has been added to your balance.", Txt("statusMsgTxt"));
+
+            // Past the countdown the stakes are with the server and can't be cleared: a deduction over the free balance is not taken.
+            Tap("betChipsController/betChips2");
+            Tap("evenBtn");
+            Tap("oddBtn");
+            Until(() => Txt("statusMsgTxt") == Constants_STW.NO_MORE_PLAY);
+            Until(() => server.Balance("bob") == 150);
+            server.SendAdjustPoints("bob", 500);
+            Until(() => Txt("statusMsgTxt") == "Rs.500 has been deducted from your balance.");
+            Assert.Equal(new[] { "150", "1000" }, new[] { Txt("balanceTxt"), Txt("inplayTxt") });
             NoErrors();
         }
 
@@ -225,6 +244,16 @@ namespace Tests
             EngineDriver.RunSeconds(0.1f);
             report = reports.GetChild(0).GetComponent<ReportObj_STW>();
             Assert.Equal(new[] { "100.00", "500.00" }, new[] { report.betTxt.text, report.wonTxt.text });
+
+            // A failed report request hides the loading panel and gives the view button back.
+            var handler = UnityEngine.Networking.WebTransport.Handler;
+            UnityEngine.Networking.WebTransport.Handler = url => new UnityEngine.Networking.WebAnswer { error = "500 Internal Server Error" };
+            Tap("infoPanel/reportBtn");
+            Tap("infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.1f);
+            UnityEngine.Networking.WebTransport.Handler = handler;
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
             NoErrors();
         }
     }
