@@ -1,8 +1,11 @@
 // SC's jobs (room SC1), run through the host's scene on simulated time.
 using System.Linq;
+using Aptitude;
 using GameServer;
+using GameUtil;
 using SC1;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -186,6 +189,19 @@ namespace Tests
             HistoryItem_SC row = info.gameHistoryCont.transform.GetChild(0).GetChild(0).gameObject.GetComponentInChildren<HistoryItem_SC>();
             Assert.Equal(("100", "800", "WIN"), (row.playTxt.text, row.winTxt.text, row.resultTxt.text));
             Assert.Equal("100", info.playTotalT.text);
+            Assert.Equal(info.historyPrefab.GetComponent<RectTransform>().sizeDelta.y + 10,
+                info.gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
+
+            // Failed requests hide the loading overlays and give the view button back.
+            System.Func<string, WebAnswer> web = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(Game + "infoPanel/historyBtn");
+            Click(Game + "infoPanel/reportBtn");
+            Click(Game + "infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.5f);
+            Assert.False(info.historyloadingpanel.activeSelf || info.reportloadingpanel.activeSelf);
+            Assert.True(info.reportViewBtn.interactable);
+            WebTransport.Handler = web;
 
             Click(Game + "infoPanel/reportBtn");
             EngineDriver.RunSeconds(0.5f);

@@ -161,6 +161,12 @@ namespace SC1
             {
                 yield return null;
             }
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                reportloadingpanel.SetActive(false);
+                reportViewBtn.interactable = true;
+                yield break;
+            }
 
             // If the body is not valid JSON or a key is missing, this throws, the coroutine stops,
             // and the view button stays disabled.
@@ -222,6 +228,11 @@ namespace SC1
             while (!url.isDone)
             {
                 yield return null;
+            }
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                historyloadingpanel.SetActive(false);
+                yield break;
             }
 
             JsonData jsondata = JsonMapper.ToObject(jsonData(url));
@@ -340,11 +351,11 @@ namespace SC1
             int sNo = 0;
             int playTotal = 0, winTotal = 0, endPTotal = 0;
 
-            Vector2 itemSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50f);  //height of one cell
+            Vector2 itemSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, historyPrefab.GetComponent<RectTransform>().sizeDelta.y);  //height of one cell
             Debug.Log("count: " + gameHistoryList.Count);  //total number of entries
-            // Height is 50 × (count + count × 10), which is 550 per row. For example, 2 rows give
-            // 1100.
-            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, (itemSize.y) * (gameHistoryList.Count+ (gameHistoryList.Count)*10)); //!! important follow this 
+            // Height is the row height plus 10 spacing, times the row count, as the rows are
+            // placed below. For example, 2 rows of 50 give 120.
+            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, (itemSize.y + 10) * (gameHistoryList.Count)); //!! important follow this 
             foreach (GameUtil.GameHistory gameHistroy in gameHistoryList)
             {
                 GameObject instGO = Instantiate(historyPrefab) as GameObject;
