@@ -243,6 +243,15 @@ namespace Tests
             Click(Game + "columnButton3", right: true);
             Assert.Equal("00:10,10:10,20:10", Bets);
             Assert.Equal(0, game.rowButton[0].GetTotalWinAmt());
+
+            // After a group undo, a seat's undo takes back its own chip and leaves the group's counts.
+            Click(Game + "rowButton1");
+            Click(Game + "rowButton1");
+            Click(Game + "rowButton1", right: true);
+            Click(Game + "11");
+            Click(Game + "11", right: true);
+            Assert.Equal("00:10,01:10,10:10,11:10,20:10,21:10,31:10", Bets);
+            Assert.Equal(10, game.rowButton[1].GetTotalWinAmt());
         }
 
         [Fact]

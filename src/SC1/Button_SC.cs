@@ -228,6 +228,7 @@ namespace SC1
                             }
                             gameS.UpdateTotalBalanceGroup();
                         }
+                        parentName.RemoveAt(groupBetCount);
                     }
                     gameS.PlayMusic(GameUtil.Music.UNDO);
                     // LastOrDefault gives 0 when the history is empty, but the Count check above

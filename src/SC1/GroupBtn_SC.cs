@@ -170,6 +170,11 @@ namespace SC1
                         if (GameObject.Find(x).GetComponent<Button_SC>()) // get that button 
                         {
                             GameObject.Find(x).GetComponent<Button_SC>().groupBetCount--;  // Deacrese group Count
+                            List<string> parents = GameObject.Find(x).GetComponent<Button_SC>().parentName;
+                            if (parents.LastIndexOf(name) >= 0)
+                            {
+                                parents.RemoveAt(parents.LastIndexOf(name));  // and this group's last click with it
+                            }
                             UpdateTotalAmount();  // update total amount on button 
                         }
                         // Every seat that has a bet gets the same last group chip, because a group
