@@ -57,6 +57,20 @@ namespace Tests
             Assert.InRange(time, 15, 20);
             EngineDriver.RunSeconds(3);
             Assert.Equal(time - 3, int.Parse(game.timerTxt.text));
+
+            // A reconnect restarts the countdown in place of the running one.
+            UI.UpdateReconnectResponse("alice", Balance, 0, "1001", game.gameTime, "", 1000, 1000, 1000, false, 1,
+                Enumerable.Repeat(new SpinHistory("21", 1), 10).ToList(), true);
+            time = game.gameTime;
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(time - 2, game.gameTime);
+
+            // A lag correction from 7 to 5 still closes betting at the next tick.
+            Until(() => game.gameTime == 7);
+            UI.UpdateGameTimer(2, true);
+            EngineDriver.RunSeconds(1.2f);
+            Click(Game + "00");
+            Assert.Empty(game.seatBetDict);
             NoErrors();
         }
 

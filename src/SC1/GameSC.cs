@@ -970,6 +970,10 @@ namespace SC1
 
             UpdateBalance(balance);
 
+            if (countdownTimerCo != null)
+            {
+                StopCoroutine(countdownTimerCo);
+            }
             countdownTimerCo = StartCountdown();
             StartCoroutine(countdownTimerCo);
             gameSpinState = GameSpinState.SESSION;
@@ -1262,7 +1266,7 @@ namespace SC1
                 // second after start. A start value of 20 shows 19 after the first tick.
                 UpdateGameTimer(1, false);
 
-                // Threshold checks use exact equality, so each fires once per round. That holds
+                // The 15 and 4 checks use exact equality, so each fires once per round. That holds
                 // only because the timer falls by exactly one each tick.
                 if (this.gameTime == 15)
                 {
@@ -1270,10 +1274,10 @@ namespace SC1
                     UpdateStatusMsg(Constants_SC.LAST_CHANCE);
                 }
 
-                // Betting closes when five seconds remain. This matches the five-second cut-off
-                // that the init and reconnect handlers use to decide whether to open betting at
-                // all.
-                if (this.gameTime <= 5 && this.gameTime == 5)
+                // Betting closes when five seconds or fewer remain, once, even when a time
+                // correction skips five. This matches the five-second cut-off that the init and
+                // reconnect handlers use to decide whether to open betting at all.
+                if (this.gameTime <= 5 && this.gameState == GameState.COUNTDOWN)
                 {
                     ChangeState(GameState.STOP_BETTING);
                 }
