@@ -75,6 +75,32 @@ namespace Tests
         }
 
         [Fact]
+        public void InitialisedAgainTheGameBindsItsButtonsAndSeatsOnce()
+        {
+            Enter();
+            game.InitGame(game.gameID);
+            GameController.Instance.SendSpawnRequest();
+            Until(() => !game.buttonBlocker.activeSelf);
+            int time = game.gameTime;
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(time - 2, game.gameTime);
+
+            Chip(0);
+            Click(Game + "00");
+            Click(Game + "doubleBtn");
+            Assert.Equal("00:20", Bets);
+            // Ten distinct seats each time: no seat is drawn twice.
+            for (int i = 0; i < 3; i++)
+            {
+                Click(Game + "randButton3");
+                Assert.Equal((10, 100), (game.seatBetDict.Count, InPlay));
+            }
+            Click(Game + "clearBtn");
+            Assert.Equal((5000, 0), (Balance, InPlay));
+            NoErrors();
+        }
+
+        [Fact]
         public void ChipSeatRowColumnAndRandomBetsWithNotEnoughPointsAndLimitErrors()
         {
             Enter(doubleLimit: 100);

@@ -77,7 +77,8 @@ namespace SC1
             GameSC.betButtons.Add(this);
             betHistory = new LinkedList<int>();
 
-            //Add event listener on button on click event
+            //Add event listener on button on click event, once however often the game is initialised
+            GetComponent<Button>().onClick.RemoveAllListeners();
             GetComponent<Button>().onClick.AddListener(ButtonClick);
 
             //Update button state to normal state

@@ -199,6 +199,7 @@ namespace SC1
                             // not fire the toggle action twice.
                             autoClaimToggle.onValueChanged.RemoveAllListeners();
                             autoClaimToggle.onValueChanged.AddListener((bool changed) => AutoClaimToggle());
+                            printT.onValueChanged.RemoveAllListeners();
                             printT.onValueChanged.AddListener((bool changed) => PrintToggle());
                             break;
                         case GameDeviceType.NORMAL:
@@ -215,6 +216,12 @@ namespace SC1
                     betButtons.Clear();
                     grpBetButtons.Clear();
 
+                    // As with the toggles, a repeated initialisation replaces the listeners.
+                    clearBtn.onClick.RemoveAllListeners();
+                    doubleBtn.onClick.RemoveAllListeners();
+                    repeatBtn.onClick.RemoveAllListeners();
+                    infoBtn.onClick.RemoveAllListeners();
+                    exitBtn.onClick.RemoveAllListeners();
                     clearBtn.onClick.AddListener(() => { OnClearBtnClick(); PlayMusic(Music.UNDO); });
                     doubleBtn.onClick.AddListener(() => { OnDoubleBtnClick(); PlayMusic(Music.BUTTON); });
                     repeatBtn.onClick.AddListener(() => { OnRepeatBtnClick(); PlayMusic(Music.BUTTON); });
@@ -326,6 +333,7 @@ namespace SC1
         /// </summary>
         void InitSec1BetSlots()
         {
+            section1Slots.Clear();
             for (int i = 0; i < 4; i++)
             {
                 section1Slots.Add(i.ToString("D2"));
@@ -474,6 +482,7 @@ namespace SC1
             {
                 int randomChip = secRandBetChips[i];
                 Button randButton = randButtons[i];
+                randButtons[i].onClick.RemoveAllListeners();
                 randButtons[i].onClick.AddListener
                 (
                         () => RandBet(section, randomChip, randButton)
@@ -916,6 +925,10 @@ namespace SC1
 
             UpdateBalance(balance);
 
+            if (countdownTimerCo != null)
+            {
+                StopCoroutine(countdownTimerCo);
+            }
             countdownTimerCo = StartCountdown();
             StartCoroutine(countdownTimerCo);
             gameSpinState = GameSpinState.SESSION;
