@@ -686,7 +686,7 @@ namespace SC1
         public void OnBetBtnClick()
         {
             SendAllBetRequest();
-            SendClearRequest();
+            SendClearRequest(true);
         }
 
         void OnClearBtnClick()

@@ -114,9 +114,6 @@ namespace SC1
         {
             //  Sent Bet request to the server 
             gameS.PlayMusic(GameUtil.Music.BUTTON);
-            // The chip is captured before sending so the local record matches the value the
-            // request used.
-            lastBet = gameS.betChipsController.curSelectedChip;
             gameS.SendBetArrayRequest(2, row, tab, name, OnError);
         }
 

@@ -18,8 +18,9 @@ namespace SC1
             
             winTxt.text = winChips.ToString();
             winSingleTxt.text = winChips.ToString();
-            // Hides the panel after 4 seconds. A second call within that time queues another
-            // Invoke, so the earlier one can hide the panel early.
+            // Hides the panel after 4 seconds. A second call within that time cancels the
+            // earlier Invoke, so the panel stays 4 seconds from the latest call.
+            this.CancelInvoke("DisablePanel");
             this.Invoke("DisablePanel", 4f);
         }
         internal void DisablePanel(){
