@@ -1,8 +1,11 @@
 // SC's jobs (room SC1), run through the host's scene on simulated time.
 using System.Linq;
+using Aptitude;
 using GameServer;
+using GameUtil;
 using SC1;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -54,6 +57,46 @@ namespace Tests
             Assert.InRange(time, 15, 20);
             EngineDriver.RunSeconds(3);
             Assert.Equal(time - 3, int.Parse(game.timerTxt.text));
+
+            // A reconnect restarts the countdown in place of the running one.
+            UI.UpdateReconnectResponse("alice", Balance, 0, "1001", game.gameTime, "", 1000, 1000, 1000, false, 1,
+                Enumerable.Repeat(new SpinHistory("21", 1), 10).ToList(), true);
+            time = game.gameTime;
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(time - 2, game.gameTime);
+
+            // A lag correction from 7 to 5 still closes betting at the next tick.
+            Until(() => game.gameTime == 7);
+            UI.UpdateGameTimer(2, true);
+            EngineDriver.RunSeconds(1.2f);
+            Click(Game + "00");
+            Assert.Empty(game.seatBetDict);
+            NoErrors();
+        }
+
+        [Fact]
+        public void InitialisedAgainTheGameBindsItsButtonsAndSeatsOnce()
+        {
+            Enter();
+            game.InitGame(game.gameID);
+            GameController.Instance.SendSpawnRequest();
+            Until(() => !game.buttonBlocker.activeSelf);
+            int time = game.gameTime;
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(time - 2, game.gameTime);
+
+            Chip(0);
+            Click(Game + "00");
+            Click(Game + "doubleBtn");
+            Assert.Equal("00:20", Bets);
+            // Ten distinct seats each time: no seat is drawn twice.
+            for (int i = 0; i < 3; i++)
+            {
+                Click(Game + "randButton3");
+                Assert.Equal((10, 100), (game.seatBetDict.Count, InPlay));
+            }
+            Click(Game + "clearBtn");
+            Assert.Equal((5000, 0), (Balance, InPlay));
             NoErrors();
         }
 
@@ -186,6 +229,19 @@ namespace Tests
             HistoryItem_SC row = info.gameHistoryCont.transform.GetChild(0).GetChild(0).gameObject.GetComponentInChildren<HistoryItem_SC>();
             Assert.Equal(("100", "800", "WIN"), (row.playTxt.text, row.winTxt.text, row.resultTxt.text));
             Assert.Equal("100", info.playTotalT.text);
+            Assert.Equal(info.historyPrefab.GetComponent<RectTransform>().sizeDelta.y + 10,
+                info.gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
+
+            // Failed requests hide the loading overlays and give the view button back.
+            System.Func<string, WebAnswer> web = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(Game + "infoPanel/historyBtn");
+            Click(Game + "infoPanel/reportBtn");
+            Click(Game + "infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.5f);
+            Assert.False(info.historyloadingpanel.activeSelf || info.reportloadingpanel.activeSelf);
+            Assert.True(info.reportViewBtn.interactable);
+            WebTransport.Handler = web;
 
             Click(Game + "infoPanel/reportBtn");
             EngineDriver.RunSeconds(0.5f);
@@ -227,6 +283,15 @@ namespace Tests
             Click(Game + "columnButton3", right: true);
             Assert.Equal("00:10,10:10,20:10", Bets);
             Assert.Equal(0, game.rowButton[0].GetTotalWinAmt());
+
+            // After a group undo, a seat's undo takes back its own chip and leaves the group's counts.
+            Click(Game + "rowButton1");
+            Click(Game + "rowButton1");
+            Click(Game + "rowButton1", right: true);
+            Click(Game + "11");
+            Click(Game + "11", right: true);
+            Assert.Equal("00:10,01:10,10:10,11:10,20:10,21:10,31:10", Bets);
+            Assert.Equal(10, game.rowButton[1].GetTotalWinAmt());
         }
 
         [Fact]

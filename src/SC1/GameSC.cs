@@ -199,6 +199,7 @@ namespace SC1
                             // not fire the toggle action twice.
                             autoClaimToggle.onValueChanged.RemoveAllListeners();
                             autoClaimToggle.onValueChanged.AddListener((bool changed) => AutoClaimToggle());
+                            printT.onValueChanged.RemoveAllListeners();
                             printT.onValueChanged.AddListener((bool changed) => PrintToggle());
                             break;
                         case GameDeviceType.NORMAL:
@@ -215,6 +216,12 @@ namespace SC1
                     betButtons.Clear();
                     grpBetButtons.Clear();
 
+                    // As with the toggles, a repeated initialisation replaces the listeners.
+                    clearBtn.onClick.RemoveAllListeners();
+                    doubleBtn.onClick.RemoveAllListeners();
+                    repeatBtn.onClick.RemoveAllListeners();
+                    infoBtn.onClick.RemoveAllListeners();
+                    exitBtn.onClick.RemoveAllListeners();
                     clearBtn.onClick.AddListener(() => { OnClearBtnClick(); PlayMusic(Music.UNDO); });
                     doubleBtn.onClick.AddListener(() => { OnDoubleBtnClick(); PlayMusic(Music.BUTTON); });
                     repeatBtn.onClick.AddListener(() => { OnRepeatBtnClick(); PlayMusic(Music.BUTTON); });
@@ -326,6 +333,7 @@ namespace SC1
         /// </summary>
         void InitSec1BetSlots()
         {
+            section1Slots.Clear();
             for (int i = 0; i < 4; i++)
             {
                 section1Slots.Add(i.ToString("D2"));
@@ -474,6 +482,7 @@ namespace SC1
             {
                 int randomChip = secRandBetChips[i];
                 Button randButton = randButtons[i];
+                randButtons[i].onClick.RemoveAllListeners();
                 randButtons[i].onClick.AddListener
                 (
                         () => RandBet(section, randomChip, randButton)
@@ -677,7 +686,7 @@ namespace SC1
         public void OnBetBtnClick()
         {
             SendAllBetRequest();
-            SendClearRequest();
+            SendClearRequest(true);
         }
 
         void OnClearBtnClick()
@@ -916,6 +925,10 @@ namespace SC1
 
             UpdateBalance(balance);
 
+            if (countdownTimerCo != null)
+            {
+                StopCoroutine(countdownTimerCo);
+            }
             countdownTimerCo = StartCountdown();
             StartCoroutine(countdownTimerCo);
             gameSpinState = GameSpinState.SESSION;
@@ -970,6 +983,10 @@ namespace SC1
 
             UpdateBalance(balance);
 
+            if (countdownTimerCo != null)
+            {
+                StopCoroutine(countdownTimerCo);
+            }
             countdownTimerCo = StartCountdown();
             StartCoroutine(countdownTimerCo);
             gameSpinState = GameSpinState.SESSION;
@@ -1262,7 +1279,7 @@ namespace SC1
                 // second after start. A start value of 20 shows 19 after the first tick.
                 UpdateGameTimer(1, false);
 
-                // Threshold checks use exact equality, so each fires once per round. That holds
+                // The 15 and 4 checks use exact equality, so each fires once per round. That holds
                 // only because the timer falls by exactly one each tick.
                 if (this.gameTime == 15)
                 {
@@ -1270,10 +1287,10 @@ namespace SC1
                     UpdateStatusMsg(Constants_SC.LAST_CHANCE);
                 }
 
-                // Betting closes when five seconds remain. This matches the five-second cut-off
-                // that the init and reconnect handlers use to decide whether to open betting at
-                // all.
-                if (this.gameTime <= 5 && this.gameTime == 5)
+                // Betting closes when five seconds or fewer remain, once, even when a time
+                // correction skips five. This matches the five-second cut-off that the init and
+                // reconnect handlers use to decide whether to open betting at all.
+                if (this.gameTime <= 5 && this.gameState == GameState.COUNTDOWN)
                 {
                     ChangeState(GameState.STOP_BETTING);
                 }
