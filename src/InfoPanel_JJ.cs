@@ -201,6 +201,12 @@ public class InfoPanel_JJ : MonoBehaviour
 		{
 			yield return null;
 		}
+		if (!string.IsNullOrEmpty(url.error))
+		{
+			reportloadingpanel.SetActive(false);
+			reportViewBtn.interactable = true;
+			yield break;
+		}
 
 		JsonData rObjs = JsonMapper.ToObject(jsonData(url));
 
@@ -265,6 +271,11 @@ public class InfoPanel_JJ : MonoBehaviour
 		while (!url.isDone)
 		{
 			yield return null;
+		}
+		if (!string.IsNullOrEmpty(url.error))
+		{
+			historyloadingpanel.SetActive(false);
+			yield break;
 		}
 
 		JsonData history = JsonMapper.ToObject(jsonData(url));
@@ -387,11 +398,10 @@ public class InfoPanel_JJ : MonoBehaviour
 		int totalPlay = 0;
 		int totalWon = 0;
 		int totalEndP = 0;
-		// Row height is fixed at 50 here, no matter how tall the prefab is.
-		Vector2 itemDimensions = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
+		Vector2 itemDimensions = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, historyPrefab.GetComponent<RectTransform>().sizeDelta.y);
 		Debug.Log("count: " + gameHistoryList.Count);
-		// Height is 50 × (n + 10n), i.e. 550 per row; e.g. 4 rows give 2200.
-		gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemDimensions.x, itemDimensions.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+		// Content height is (prefab height + 10) per row, as the rows are placed below.
+		gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemDimensions.x, (itemDimensions.y + 10) * gameHistoryList.Count);
 
 		foreach (GameUtil.GameHistory gameHistoryObj in gameHistoryList)
 		{

@@ -1,8 +1,10 @@
 // JJ (room JJ1): each job run from the lobby through the host's scene on simulated time.
 using System;
 using System.Linq;
+using Aptitude;
 using GameServer;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -214,6 +216,7 @@ namespace Tests
             HistoryItem_JJ item = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<HistoryItem_JJ>();
             Assert.Matches("^[0-9]+JJ[0-9]+$", item.gameIDTxt.text);
             Assert.Equal("WIN", item.resultTxt.text);
+            Assert.Equal((item.GetComponent<RectTransform>().sizeDelta.y + 10) * GameController.Instance.gameHistory.Count, game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 
             Click(G + "infoPanel/reportBtn");
             Until(() => !game.infoPanel.reportloadingpanel.activeSelf, 2);
@@ -228,6 +231,23 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal("150.00", ReportText(r => r.betTxt).text);
             Assert.Equal("1200.00", ReportText(r => r.wonTxt).text);
+
+            // Failed requests hide the loading overlays and give the view button back.
+            Func<string, WebAnswer> web = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(G + "infoPanel/historyBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
+            Click(G + "infoPanel/reportBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Click(G + "infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
+            WebTransport.Handler = web;
+            Click(G + "infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            Assert.Equal("150.00", ReportText(r => r.betTxt).text);
             NoErrors();
         }
 
