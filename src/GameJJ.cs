@@ -704,6 +704,10 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
         this.bonusValue = bonusSpin ? powerSpinV : 1;
 
         UpdateBalance(balance);
+        if (countdownTimerCo != null)
+        {
+            StopCoroutine(countdownTimerCo);
+        }
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }

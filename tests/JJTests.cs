@@ -44,6 +44,11 @@ namespace Tests
             int shown = int.Parse(game.timerTxt.text);
             EngineDriver.RunSeconds(3);
             Assert.Equal(shown - 3, int.Parse(game.timerTxt.text));
+
+            // A reconnect while the countdown runs leaves one countdown.
+            game.UpdateReconnectResponse(5000, 0, "1001", shown - 3, "", 1000, 1000, 1000, false, 1, Enumerable.Repeat(new GameUtil.SpinHistory("12", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(shown - 5, int.Parse(game.timerTxt.text));
             NoErrors();
         }
 
