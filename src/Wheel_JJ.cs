@@ -24,9 +24,7 @@ public class Wheel_JJ : MonoBehaviour
 
     void Awake()
     {
-		// Integer division: with 37 prizes the step is 9, not 9.73, so slots drift from true even
-		// spacing.
-		anglePerItem = 360 / prize.Count;
+		anglePerItem = 360f / prize.Count;
     }
 
     public void StartRotation(string number)

@@ -1,8 +1,11 @@
 // JJ (room JJ1): each job run from the lobby through the host's scene on simulated time.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Aptitude;
+using AssetBundles;
 using GameServer;
+using Host;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -15,10 +18,14 @@ namespace Tests
         const string G = "Main Camera/gameContainer/GameJJ(Clone)/";
         GameJJ game;
 
-        // Logs alice in, enters JJ1 and waits for the countdown.
-        void Enter(float bettingSeconds = 20)
+        // Logs alice in, enters JJ1 (its scene data changed by scene, where given) and waits for the countdown.
+        void Enter(float bettingSeconds = 20, Action<GameJJ> scene = null)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, StopBettingBefore = 3, ResultSeconds = 5 });
+            if (scene != null)
+            {
+                AssetBundleManager.Register("jj1", typeof(GameJJ), MainScene.Bundles["jj1"].lengths, root => { SceneData.JJ(root); scene(root.GetComponent<GameJJ>()); });
+            }
             game = EnterRoom<GameJJ>("alice", "alice123", "JJ1", g => g.statusMsgTxt.text == Constants_JJ.PLACE_YOUR_CHIPS);
         }
 
@@ -111,7 +118,8 @@ namespace Tests
         [Fact]
         public void TheWheelStopsOnTheResultTheWinShowsAndTheNextRoundStarts()
         {
-            Enter(10);
+            // Seven prizes a wheel, which do not divide 360.
+            Enter(10, g => g.wheelController.outerWheel.prize = g.wheelController.innerWheel.prize = new List<int>(new int[7]));
             server.SetNextResult("JJ1", "12");
             Chip(100);
             Seat("12");
@@ -121,8 +129,8 @@ namespace Tests
             Assert.Equal("1800", game.winDialog.winTxt.text);
             Assert.Equal("1800", game.winDialog.winSingleTxt.text);
             Assert.Equal(Constants_JJ.YOU_WIN, Status);
-            Assert.Equal(36f, game.wheelController.outerWheel.transform.eulerAngles.z, 3);
-            Assert.Equal(72f, game.wheelController.innerWheel.transform.eulerAngles.z, 3);
+            Assert.Equal(360f / 7, game.wheelController.outerWheel.transform.eulerAngles.z, 3);
+            Assert.Equal(720f / 7, game.wheelController.innerWheel.transform.eulerAngles.z, 3);
             Assert.Same(game.winSprite, Find(G + "12W").transform.GetChild(1).GetComponent<Image>().sprite);
             Transform first = game.scoreCard.gamehistoryObjs[0];
             Assert.Same(game.scoreCard.cardValueI[1], first.GetChild(0).GetComponent<Image>().sprite);
