@@ -1139,7 +1139,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
             {
                 
 
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if (seatBetDict.ContainsKey(seat))
                 {
@@ -1171,8 +1171,8 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     {
         if (gameState == GameUtil.GameState.COUNTDOWN)
         {
-            // Old random seats are cleared only when new bets arrived, so an empty array keeps the
-            // old chips shown even though prevRandBets is still refunded below.
+            // Old random seats are cleared and refunded only when new bets arrived, so an empty
+            // array keeps the old chips shown and staked.
             if (betArray.Count > 0)
             {
                 foreach (string seatN in prevBetSeatList)
@@ -1180,14 +1180,14 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                     seatBetDict.Remove(seatN);
                     UpdateChipsOnSeat(seatN, 0);
                 }
+                balance += prevRandBets;
+                inPlay -= prevRandBets;
             }
             SFSObject dataObject = new SFSObject();
             dataObject.PutSFSArray("bets", betArray);
             dataObject.PutInt("section", section);
             dataObject.PutInt("tab_index", tripleBetTabIndex);
             dataObject.PutUtfString("cmd", "randomBet");
-            balance += prevRandBets;
-            inPlay -= prevRandBets;
             int tChips = 0;
             bool maxlimitReached = false;
             // This null check comes after betArray.Count has already been read above, so a null
