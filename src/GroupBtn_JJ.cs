@@ -125,7 +125,6 @@ public class GroupBtn_JJ : MonoBehaviour
 
 
         gameS.PlayMusic(GameUtil.Music.BUTTON);
-        lastBet = gameS.betChipsController.curSelectedChip;
 
         // The bet is sent with the button name as its seat; the displayed stake changes only when
         // ValueUpdates is called later, not here.
@@ -289,8 +288,8 @@ public class GroupBtn_JJ : MonoBehaviour
 
 
 
-        // Runs after the loop above and overrides it: a position keeps its background only if
-        // another group on it still has a chip value, whatever its own bet.
+        // Runs after the loop above: a position keeps its background if it holds its own bet or
+        // another group on it still has a chip value.
         for (var i = 0; i < ConnectButtons.Length; i++)
         {
             Button_JJ b = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
@@ -307,7 +306,7 @@ public class GroupBtn_JJ : MonoBehaviour
             }
 
 
-            if (counter > 0)
+            if (counter > 0 || b.betButtonValue > 0)
             {
                 b.EnableBetBG(true);
             }
