@@ -1,8 +1,13 @@
 // JJ (room JJ1): each job run from the lobby through the host's scene on simulated time.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Aptitude;
+using AssetBundles;
 using GameServer;
+using Host;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,10 +18,14 @@ namespace Tests
         const string G = "Main Camera/gameContainer/GameJJ(Clone)/";
         GameJJ game;
 
-        // Logs alice in, enters JJ1 and waits for the countdown.
-        void Enter(float bettingSeconds = 20)
+        // Logs alice in, enters JJ1 (its scene data changed by scene, where given) and waits for the countdown.
+        void Enter(float bettingSeconds = 20, Action<GameJJ> scene = null)
         {
             Start(new ServerSettings { BettingSeconds = bettingSeconds, StopBettingBefore = 3, ResultSeconds = 5 });
+            if (scene != null)
+            {
+                AssetBundleManager.Register("jj1", typeof(GameJJ), MainScene.Bundles["jj1"].lengths, root => { SceneData.JJ(root); scene(root.GetComponent<GameJJ>()); });
+            }
             game = EnterRoom<GameJJ>("alice", "alice123", "JJ1", g => g.statusMsgTxt.text == Constants_JJ.PLACE_YOUR_CHIPS);
         }
 
@@ -42,6 +51,11 @@ namespace Tests
             int shown = int.Parse(game.timerTxt.text);
             EngineDriver.RunSeconds(3);
             Assert.Equal(shown - 3, int.Parse(game.timerTxt.text));
+
+            // A reconnect while the countdown runs leaves one countdown.
+            game.UpdateReconnectResponse(5000, 0, "1001", shown - 3, "", 1000, 1000, 1000, false, 1, Enumerable.Repeat(new GameUtil.SpinHistory("12", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(shown - 5, int.Parse(game.timerTxt.text));
             NoErrors();
         }
 
@@ -104,7 +118,8 @@ namespace Tests
         [Fact]
         public void TheWheelStopsOnTheResultTheWinShowsAndTheNextRoundStarts()
         {
-            Enter(10);
+            // Seven prizes a wheel, which do not divide 360.
+            Enter(10, g => g.wheelController.outerWheel.prize = g.wheelController.innerWheel.prize = new List<int>(new int[7]));
             server.SetNextResult("JJ1", "12");
             Chip(100);
             Seat("12");
@@ -114,8 +129,8 @@ namespace Tests
             Assert.Equal("1800", game.winDialog.winTxt.text);
             Assert.Equal("1800", game.winDialog.winSingleTxt.text);
             Assert.Equal(Constants_JJ.YOU_WIN, Status);
-            Assert.Equal(36f, game.wheelController.outerWheel.transform.eulerAngles.z, 3);
-            Assert.Equal(72f, game.wheelController.innerWheel.transform.eulerAngles.z, 3);
+            Assert.Equal(360f / 7, game.wheelController.outerWheel.transform.eulerAngles.z, 3);
+            Assert.Equal(720f / 7, game.wheelController.innerWheel.transform.eulerAngles.z, 3);
             Assert.Same(game.winSprite, Find(G + "12W").transform.GetChild(1).GetComponent<Image>().sprite);
             Transform first = game.scoreCard.gamehistoryObjs[0];
             Assert.Same(game.scoreCard.cardValueI[1], first.GetChild(0).GetComponent<Image>().sprite);
@@ -214,6 +229,7 @@ namespace Tests
             HistoryItem_JJ item = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<HistoryItem_JJ>();
             Assert.Matches("^[0-9]+JJ[0-9]+$", item.gameIDTxt.text);
             Assert.Equal("WIN", item.resultTxt.text);
+            Assert.Equal((item.GetComponent<RectTransform>().sizeDelta.y + 10) * GameController.Instance.gameHistory.Count, game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 
             Click(G + "infoPanel/reportBtn");
             Until(() => !game.infoPanel.reportloadingpanel.activeSelf, 2);
@@ -228,6 +244,23 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal("150.00", ReportText(r => r.betTxt).text);
             Assert.Equal("1200.00", ReportText(r => r.wonTxt).text);
+
+            // Failed requests hide the loading overlays and give the view button back.
+            Func<string, WebAnswer> web = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(G + "infoPanel/historyBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
+            Click(G + "infoPanel/reportBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Click(G + "infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.2f);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
+            WebTransport.Handler = web;
+            Click(G + "infoPanel/reportViewBtn");
+            Until(() => game.infoPanel.reportViewBtn.interactable, 2);
+            Assert.Equal("150.00", ReportText(r => r.betTxt).text);
             NoErrors();
         }
 
