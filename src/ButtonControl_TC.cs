@@ -187,6 +187,9 @@ public class ButtonControl_TC : MonoBehaviour
         }
         else
         {
+            // Buttons gathered before the game was initialised again are destroyed by now: gather the new ones.
+            if (!singleButtons[0])
+                BetButtonChipValues();
             singleInPlay = singleInplayValue();
             doubleInplay = doubleInplayValue();
             tripleInplay = tripleInplayValue();
@@ -226,8 +229,9 @@ public class ButtonControl_TC : MonoBehaviour
     {
         singleButtons = gameS.singleBtnContainer.GetComponentsInChildren<Button_TC>();
         doublebuttons = gameS.doubleBtnContainer.GetComponentsInChildren<Button_TC>();
-        // Triple buttons are gathered from tabs 0 to 9. Calling this again would add them to the
-        // list twice and double the triple total.
+        // Triple buttons are gathered from tabs 0 to 9, into an emptied list, so gathering again
+        // counts each button once.
+        TripleButtons.Clear();
         for (int i = 0; i < 10; i++)
         {
             Button_TC[] tripleButtons = gameS.tripleTabManager.GetTabById(i).gameObject.GetComponentsInChildren<Button_TC>(true);

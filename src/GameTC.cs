@@ -161,26 +161,31 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 betButtons.Clear();
                 infoPanel.EnablePanel(false);
                 removeMode = false;
+                clearBtn.onClick.RemoveAllListeners();
                 clearBtn.onClick.AddListener(() =>
                 {
                     OnClearBtnClick();
                     PlayMusic(GameUtil.Music.UNDO);
                 });
+                doubleBtn.onClick.RemoveAllListeners();
                 doubleBtn.onClick.AddListener(() =>
                 {
                     OnDoubleBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                repeatBtn.onClick.RemoveAllListeners();
                 repeatBtn.onClick.AddListener(() =>
                 {
                     OnRepeatBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                removeBtn.onClick.RemoveAllListeners();
                 removeBtn.onClick.AddListener(() =>
                 {
                     OnRemoveBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                infoBtn.onClick.RemoveAllListeners();
                 infoBtn.onClick.AddListener(() =>
                 {
                     OnInfoBtnClick();
@@ -365,7 +370,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         for (int i = 0; i < singleBtnContainer.childCount; i++)
         {
-            Destroy(singleBtnContainer.GetChild(0).gameObject);
+            Destroy(singleBtnContainer.GetChild(i).gameObject);
         }
 
         string clr = "";
@@ -416,7 +421,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         for (int i = 0; i < doubleBtnContainer.childCount; i++)
         {
-            Destroy(doubleBtnContainer.GetChild(0).gameObject);
+            Destroy(doubleBtnContainer.GetChild(i).gameObject);
         }
 
         string clr = "";
@@ -474,6 +479,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         for (int i = 0; i < 10; i++)
         {
+            for (int j = 0; j < tripleTabManager.tabs[i].transform.childCount; j++)
+            {
+                Destroy(tripleTabManager.tabs[i].transform.GetChild(j).gameObject);
+            }
+
             string clr = "";
 
             for (int j = 0; j < 100; j++)
@@ -545,6 +555,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         for (int i = 0; i < randButtons.Length; i++)
         {
             Button randButton = randButtons[i];
+            randButtons[i].onClick.RemoveAllListeners();
             randButtons[i].onClick.AddListener(() =>
             {
                 PlayMusic(GameUtil.Music.BUTTON);
@@ -678,12 +689,14 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     void InitSec2BetSlots()
     {
+        section2Slots.Clear();
         for (int i = 0; i < 100; i++)
             section2Slots.Add(i.ToString("D2"));
     }
 
     void InitSec3BetSlots()
     {
+        section3Slots.Clear();
         for (int i = 0; i < 1000; i++)
             section3Slots.Add(i.ToString("D3"));
     }
@@ -997,6 +1010,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         bonusValue = bonusSpin ? powerSpinV : 1;
         UpdateBalance(balance);
 
+        if (countdownTimerCo != null)
+            StopCoroutine(countdownTimerCo);
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }

@@ -206,6 +206,36 @@ namespace Tests
         }
 
         [Fact]
+        public void InitGameAgainBuildsOneBoardWithOneActionPerClick()
+        {
+            GameTC game = Enter("alice", "alice123");
+
+            // As UIManager does for a game it makes: init, then ask for the round.
+            game.InitGame(game.gameID);
+            GameController.Instance.SendSpawnRequest();
+            Until(() => !game.buttonBlocker.activeSelf, 2);
+            // One countdown runs: 2 s take 2 off the timer.
+            float time = game.gameTime;
+            EngineDriver.RunSeconds(2);
+            Assert.Equal(time - 2, game.gameTime);
+            Assert.Equal(10, game.singleBtnContainer.childCount);
+            Assert.Equal(100, game.doubleBtnContainer.childCount);
+            Assert.Equal(100, game.tripleTabManager.tabs[4].transform.childCount);
+
+            Chip(1);
+            Bet("3");
+            Click(G + "/doubleBtn");
+            Assert.Equal(100, game.seatBetDict["3"]);
+            Assert.Equal("PLAY: 100", TextOf(G + "/buttonControl/single/PlayTxt"));
+            // Fifty random double seats, all different.
+            Chip(0);
+            Click(G + "/doubleRandomButton9");
+            Assert.Equal(50, game.seatBetDict.Count(b => b.Key.Length == 2 && b.Value == 10));
+            Assert.Equal((5000 - 600).ToString(), Text("balanceTxt"));
+            NoErrors();
+        }
+
+        [Fact]
         public void StopBettingSendsTheBetsAndTheServerAcceptsThem()
         {
             GameTC game = Enter("bob", "bob123");
