@@ -1061,6 +1061,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         bonusSpin = powerSpinM;
         bonusValue = bonusSpin ? powerSpinV : 1;
         UpdateBalance(balance);
+        if (countdownTimerCo != null)
+            StopCoroutine(countdownTimerCo);
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }

@@ -76,6 +76,12 @@ namespace Tests
                 Assert.Matches("^[0-9]$", box.GetChild(2).GetComponent<Text>().text);
             }
             Assert.Equal(WheelController_TC.BonusType.BONUS_2, game.wheelController.bonusType);
+
+            // A reconnect response (as GameController passes it) restarts the countdown in place of the running one.
+            game.UpdateReconnectResponse(GameController.Instance.playerBalance, 0, "10", 15, "", 1000, 1000, 1000, false, 1,
+                Enumerable.Repeat(new GameUtil.SpinHistory("472", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal(13, game.gameTime);
             NoErrors();
         }
 
