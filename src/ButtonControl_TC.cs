@@ -27,6 +27,7 @@ public class ButtonControl_TC : MonoBehaviour
     Transform lastpos;
     int lastButtonID;
     bool isTrayOpen;
+    Coroutine[] setActiveCo = new Coroutine[3];
     public int singleInPlay;
     public int doubleInplay;
     public int tripleInplay;
@@ -405,12 +406,11 @@ public class ButtonControl_TC : MonoBehaviour
 
     IEnumerator CloseActiveTray(int buttonID)
     {
-        // StopCoroutine with a string does not stop coroutines started from an IEnumerator, so the
-        // earlier setActive runs stay alive.
-        StopCoroutine("setActive");
+        // Each tray's setActive is kept, so a later open or close of that tray can stop it.
+        if (setActiveCo[lastButtonID] != null) StopCoroutine(setActiveCo[lastButtonID]);
         LeanTween.cancel(lastCurrentObj);
         LeanTween.move(lastCurrentObj, lastpos, 0.5f);
-        StartCoroutine(setActive(lastCurrentObj, false, lastButtonID));
+        setActiveCo[lastButtonID] = StartCoroutine(setActive(lastCurrentObj, false, lastButtonID));
         BetTrayArrows[lastButtonID].sprite = open;
         // Waits 1s, twice the 0.5s close tween, so the old tray has finished and been parked
         // before the new one slides in.
@@ -420,11 +420,11 @@ public class ButtonControl_TC : MonoBehaviour
 
     private void CloseTray(int buttonID)
     {
-        StopCoroutine("setActive");
+        if (setActiveCo[buttonID] != null) StopCoroutine(setActiveCo[buttonID]);
         // This cancels tweens on the RectTransform, while the move below targets the GameObject.
         LeanTween.cancel(currentBC(buttonID).GetComponent<RectTransform>());
         LeanTween.move(currentBC(buttonID), startPos[buttonID].position, 0.5f);
-        StartCoroutine(setActive(currentBC(buttonID), false, buttonID));
+        setActiveCo[buttonID] = StartCoroutine(setActive(currentBC(buttonID), false, buttonID));
         BetTrayArrows[buttonID].sprite = open;
         isTrayOpen = false;
         lastCurrentObj = null;
@@ -451,7 +451,7 @@ public class ButtonControl_TC : MonoBehaviour
 
     private void OpenTray(int buttonID)
     {
-        StopCoroutine("setActive");
+        if (setActiveCo[buttonID] != null) StopCoroutine(setActiveCo[buttonID]);
         LeanTween.cancel(currentBC(buttonID));
         BetTrayArrows[buttonID].sprite = close;
         buttonActivateO(buttonID);

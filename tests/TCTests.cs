@@ -242,6 +242,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ATrayClosedAndOpenedAgainBeforeItsSlideEndsStaysOpen()
+        {
+            GameTC game = Enter("bob", "bob123");
+            ButtonControl_TC trays = game.buttonControl;
+            // Where the scene puts them: parked on the left, open at the end position.
+            trays.defaultLeftPos.position = new Vector3(-500, 0, 0);
+            trays.endPos[2].position = new Vector3(200, 0, 0);
+
+            // The triple tray's button, as the scene wires it: open, close, and open again 0.2 s into the close slide.
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(1);
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(0.2f);
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(1);
+            Assert.Equal(200, game.tripleTabManager.tripleContainer.position.x);
+            NoErrors();
+        }
+
+        [Fact]
         public void StopBettingSendsTheBetsAndTheServerAcceptsThem()
         {
             GameTC game = Enter("bob", "bob123");
