@@ -348,9 +348,8 @@ public class InfoPanel_TC : MonoBehaviour
 			50
 		);
 		Debug.Log("count: " + gameHistoryList.Count);
-		// The height is 50 × (n + 10n) = 550 per row, while rows are spaced by their own height
-		// plus 10.
-		gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+		// Each row takes its height of 50 plus 10 of spacing, as the rows are placed below.
+		gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, (prefabSize.y + 10) * (gameHistoryList.Count));
 		foreach (GameHistory gameHistory in gameHistoryList)
 		{
 			GameObject go = Instantiate(historyPrefab) as GameObject;

@@ -367,6 +367,8 @@ namespace Tests
             Assert.Equal(1, rows.childCount);
             HistoryItem_TC row = rows.GetChild(0).GetComponent<HistoryItem_TC>();
             Assert.Equal(new[] { "10TC01", "60", "1500", "-1440" }, new[] { row.gameIDTxt.text, row.playTxt.text, row.winTxt.text, row.endTxt.text });
+            // The content holds the row of 50 and its spacing of 10.
+            Assert.Equal(60, ((RectTransform)rows).sizeDelta.y);
             Assert.Equal("60", game.infoPanel.playTotalT.text);
 
             // From the first of last month to today: the round played counts.
