@@ -128,7 +128,7 @@ public class WheelController_TC : MonoBehaviour
                 resultTxt.transform.localPosition = Vector3.zero;
                 break;
             case BonusType.BONUS_2:
-                bonusValueImg.gameObject.SetActive(true);
+                bonusValueImg.gameObject.SetActive(gameS.playerBonus);
                 resultTxt.transform.localPosition = new Vector3(0, 10, 0);
                 break;
             case BonusType.NO_BONUS:

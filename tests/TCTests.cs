@@ -313,6 +313,8 @@ namespace Tests
             Assert.Equal(new[] { 144f, 252f, 72f }, new[] { game.wheelController.outerWheel.transform.eulerAngles.z,
                 game.wheelController.midWheel.transform.eulerAngles.z, game.wheelController.innerWheel.transform.eulerAngles.z });
             Assert.True(Find(G + "/wheelController/resultTxt").activeInHierarchy);
+            // The player has no bonus: TC1's bonus wheel shows no bonus value.
+            Assert.False(game.wheelController.bonusValueImg.gameObject.activeSelf);
             Assert.Equal("472", TextOf(G + "/wheelController/resultTxt"));
             // Stakes times outcomes: 50 x 10, 10 x 100, 10 x 1000.
             Assert.Equal("11500", TextOf(G + "/winDialog/winTxt"));
