@@ -928,8 +928,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     /// <summary>
     /// If the balance covers the deduction, it is taken directly. If only balance plus chips in
-    /// play covers it, bets are cleared first (which refunds in-play during COUNTDOWN) and then the
-    /// amount is taken. If neither covers it, nothing is deducted.
+    /// play covers it during COUNTDOWN, bets are cleared first (which refunds in-play) and then the
+    /// amount is taken. Otherwise nothing is deducted.
     /// </summary>
     public void UpdateAdjustPointResponse(int data)
     {
@@ -937,7 +937,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             balance -= data;
         }
-        else if (balance < data && (balance + inPlay) >= data)
+        else if (balance < data && (balance + inPlay) >= data && gameState == GameUtil.GameState.COUNTDOWN)
         {
             UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
             SendClearRequest();
@@ -1797,8 +1797,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             try
             {
-                // ValidateRebet checks the previous round's total against the balance as it stands
-                // before the current bets are refunded below.
+                // ValidateRebet checks the previous round's total against the balance plus the
+                // current bets, which are refunded below.
                 ValidateRebet();
                 int totalChipsRequiredForRebet = 0;
                 int totalChipsToBeClearForRebet = 0;
@@ -2042,7 +2042,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             chipsRequired += ss.Value;
         }
 
-        if (chipsRequired > balance)
+        if (chipsRequired > balance + totalChipsToBeClearForRebet)
         {
             throw new GameUtil.NotEnoughCoinsException();
         }
@@ -2142,6 +2142,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 existingBetOnSeat -= chip;
                 seatBetDict[seat] = existingBetOnSeat;
                 OnUndo(seat, existingBetOnSeat);
+                if (existingBetOnSeat <= 0)
+                    seatBetDict.Remove(seat);
 
                 UpdateButtonControlInplay(seat.Length, existingBetOnSeat, true);
             }
