@@ -161,26 +161,31 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 betButtons.Clear();
                 infoPanel.EnablePanel(false);
                 removeMode = false;
+                clearBtn.onClick.RemoveAllListeners();
                 clearBtn.onClick.AddListener(() =>
                 {
                     OnClearBtnClick();
                     PlayMusic(GameUtil.Music.UNDO);
                 });
+                doubleBtn.onClick.RemoveAllListeners();
                 doubleBtn.onClick.AddListener(() =>
                 {
                     OnDoubleBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                repeatBtn.onClick.RemoveAllListeners();
                 repeatBtn.onClick.AddListener(() =>
                 {
                     OnRepeatBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                removeBtn.onClick.RemoveAllListeners();
                 removeBtn.onClick.AddListener(() =>
                 {
                     OnRemoveBtnClick();
                     PlayMusic(GameUtil.Music.BUTTON);
                 });
+                infoBtn.onClick.RemoveAllListeners();
                 infoBtn.onClick.AddListener(() =>
                 {
                     OnInfoBtnClick();
@@ -365,7 +370,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         for (int i = 0; i < singleBtnContainer.childCount; i++)
         {
-            Destroy(singleBtnContainer.GetChild(0).gameObject);
+            Destroy(singleBtnContainer.GetChild(i).gameObject);
         }
 
         string clr = "";
@@ -416,7 +421,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         for (int i = 0; i < doubleBtnContainer.childCount; i++)
         {
-            Destroy(doubleBtnContainer.GetChild(0).gameObject);
+            Destroy(doubleBtnContainer.GetChild(i).gameObject);
         }
 
         string clr = "";
@@ -474,6 +479,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         for (int i = 0; i < 10; i++)
         {
+            for (int j = 0; j < tripleTabManager.tabs[i].transform.childCount; j++)
+            {
+                Destroy(tripleTabManager.tabs[i].transform.GetChild(j).gameObject);
+            }
+
             string clr = "";
 
             for (int j = 0; j < 100; j++)
@@ -545,6 +555,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         for (int i = 0; i < randButtons.Length; i++)
         {
             Button randButton = randButtons[i];
+            randButtons[i].onClick.RemoveAllListeners();
             randButtons[i].onClick.AddListener(() =>
             {
                 PlayMusic(GameUtil.Music.BUTTON);
@@ -678,12 +689,14 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     void InitSec2BetSlots()
     {
+        section2Slots.Clear();
         for (int i = 0; i < 100; i++)
             section2Slots.Add(i.ToString("D2"));
     }
 
     void InitSec3BetSlots()
     {
+        section3Slots.Clear();
         for (int i = 0; i < 1000; i++)
             section3Slots.Add(i.ToString("D3"));
     }
@@ -915,8 +928,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     /// <summary>
     /// If the balance covers the deduction, it is taken directly. If only balance plus chips in
-    /// play covers it, bets are cleared first (which refunds in-play during COUNTDOWN) and then the
-    /// amount is taken. If neither covers it, nothing is deducted.
+    /// play covers it during COUNTDOWN, bets are cleared first (which refunds in-play) and then the
+    /// amount is taken. Otherwise nothing is deducted.
     /// </summary>
     public void UpdateAdjustPointResponse(int data)
     {
@@ -924,7 +937,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             balance -= data;
         }
-        else if (balance < data && (balance + inPlay) >= data)
+        else if (balance < data && (balance + inPlay) >= data && gameState == GameUtil.GameState.COUNTDOWN)
         {
             UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
             SendClearRequest();
@@ -997,6 +1010,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         bonusValue = bonusSpin ? powerSpinV : 1;
         UpdateBalance(balance);
 
+        if (countdownTimerCo != null)
+            StopCoroutine(countdownTimerCo);
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }
@@ -1046,6 +1061,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         bonusSpin = powerSpinM;
         bonusValue = bonusSpin ? powerSpinV : 1;
         UpdateBalance(balance);
+        if (countdownTimerCo != null)
+            StopCoroutine(countdownTimerCo);
         countdownTimerCo = StartCountdown();
         StartCoroutine(countdownTimerCo);
     }
@@ -1780,8 +1797,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             try
             {
-                // ValidateRebet checks the previous round's total against the balance as it stands
-                // before the current bets are refunded below.
+                // ValidateRebet checks the previous round's total against the balance plus the
+                // current bets, which are refunded below.
                 ValidateRebet();
                 int totalChipsRequiredForRebet = 0;
                 int totalChipsToBeClearForRebet = 0;
@@ -2025,7 +2042,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             chipsRequired += ss.Value;
         }
 
-        if (chipsRequired > balance)
+        if (chipsRequired > balance + totalChipsToBeClearForRebet)
         {
             throw new GameUtil.NotEnoughCoinsException();
         }
@@ -2125,6 +2142,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 existingBetOnSeat -= chip;
                 seatBetDict[seat] = existingBetOnSeat;
                 OnUndo(seat, existingBetOnSeat);
+                if (existingBetOnSeat <= 0)
+                    seatBetDict.Remove(seat);
 
                 UpdateButtonControlInplay(seat.Length, existingBetOnSeat, true);
             }

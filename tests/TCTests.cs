@@ -76,6 +76,12 @@ namespace Tests
                 Assert.Matches("^[0-9]$", box.GetChild(2).GetComponent<Text>().text);
             }
             Assert.Equal(WheelController_TC.BonusType.BONUS_2, game.wheelController.bonusType);
+
+            // A reconnect response (as GameController passes it) restarts the countdown in place of the running one.
+            game.UpdateReconnectResponse(GameController.Instance.playerBalance, 0, "10", 15, "", 1000, 1000, 1000, false, 1,
+                Enumerable.Repeat(new GameUtil.SpinHistory("472", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal(13, game.gameTime);
             NoErrors();
         }
 
@@ -206,6 +212,56 @@ namespace Tests
         }
 
         [Fact]
+        public void InitGameAgainBuildsOneBoardWithOneActionPerClick()
+        {
+            GameTC game = Enter("alice", "alice123");
+
+            // As UIManager does for a game it makes: init, then ask for the round.
+            game.InitGame(game.gameID);
+            GameController.Instance.SendSpawnRequest();
+            Until(() => !game.buttonBlocker.activeSelf, 2);
+            // One countdown runs: 2 s take 2 off the timer.
+            float time = game.gameTime;
+            EngineDriver.RunSeconds(2);
+            Assert.Equal(time - 2, game.gameTime);
+            Assert.Equal(10, game.singleBtnContainer.childCount);
+            Assert.Equal(100, game.doubleBtnContainer.childCount);
+            Assert.Equal(100, game.tripleTabManager.tabs[4].transform.childCount);
+
+            Chip(1);
+            Bet("3");
+            Click(G + "/doubleBtn");
+            Assert.Equal(100, game.seatBetDict["3"]);
+            Assert.Equal("PLAY: 100", TextOf(G + "/buttonControl/single/PlayTxt"));
+            // Fifty random double seats, all different.
+            Chip(0);
+            Click(G + "/doubleRandomButton9");
+            Assert.Equal(50, game.seatBetDict.Count(b => b.Key.Length == 2 && b.Value == 10));
+            Assert.Equal((5000 - 600).ToString(), Text("balanceTxt"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ATrayClosedAndOpenedAgainBeforeItsSlideEndsStaysOpen()
+        {
+            GameTC game = Enter("bob", "bob123");
+            ButtonControl_TC trays = game.buttonControl;
+            // Where the scene puts them: parked on the left, open at the end position.
+            trays.defaultLeftPos.position = new Vector3(-500, 0, 0);
+            trays.endPos[2].position = new Vector3(200, 0, 0);
+
+            // The triple tray's button, as the scene wires it: open, close, and open again 0.2 s into the close slide.
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(1);
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(0.2f);
+            trays.ButtonContainersOpen(2);
+            EngineDriver.RunSeconds(1);
+            Assert.Equal(200, game.tripleTabManager.tripleContainer.position.x);
+            NoErrors();
+        }
+
+        [Fact]
         public void StopBettingSendsTheBetsAndTheServerAcceptsThem()
         {
             GameTC game = Enter("bob", "bob123");
@@ -257,6 +313,8 @@ namespace Tests
             Assert.Equal(new[] { 144f, 252f, 72f }, new[] { game.wheelController.outerWheel.transform.eulerAngles.z,
                 game.wheelController.midWheel.transform.eulerAngles.z, game.wheelController.innerWheel.transform.eulerAngles.z });
             Assert.True(Find(G + "/wheelController/resultTxt").activeInHierarchy);
+            // The player has no bonus: TC1's bonus wheel shows no bonus value.
+            Assert.False(game.wheelController.bonusValueImg.gameObject.activeSelf);
             Assert.Equal("472", TextOf(G + "/wheelController/resultTxt"));
             // Stakes times outcomes: 50 x 10, 10 x 100, 10 x 1000.
             Assert.Equal("11500", TextOf(G + "/winDialog/winTxt"));
@@ -311,6 +369,8 @@ namespace Tests
             Assert.Equal(1, rows.childCount);
             HistoryItem_TC row = rows.GetChild(0).GetComponent<HistoryItem_TC>();
             Assert.Equal(new[] { "10TC01", "60", "1500", "-1440" }, new[] { row.gameIDTxt.text, row.playTxt.text, row.winTxt.text, row.endTxt.text });
+            // The content holds the row of 50 and its spacing of 10.
+            Assert.Equal(60, ((RectTransform)rows).sizeDelta.y);
             Assert.Equal("60", game.infoPanel.playTotalT.text);
 
             // From the first of last month to today: the round played counts.
