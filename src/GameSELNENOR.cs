@@ -829,6 +829,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		// With bonus mode off the multiplier passed to the wheel is 1.
 		bonusValue = (bonusSpin) ? powerSpinV : 1;
 		UpdateBalance (balance);
+		if (countdownTimerCo != null)
+			StopCoroutine (countdownTimerCo);
 		countdownTimerCo = StartCountdown ();
 		StartCoroutine (countdownTimerCo);
 	}
@@ -867,6 +869,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		bonusSpin = powerSpinM;
 		bonusValue = (bonusSpin) ? powerSpinV : 1;
 		UpdateBalance (balance);
+		if (countdownTimerCo != null)
+			StopCoroutine (countdownTimerCo);
 		countdownTimerCo = StartCountdown ();
 		StartCoroutine (countdownTimerCo);
 	}

@@ -55,6 +55,12 @@ namespace Tests
             Assert.InRange(timer, 17, 20);
             EngineDriver.RunSeconds(3);
             Assert.Equal((timer - 3).ToString("00"), Game.timerTxt.text);
+
+            // A reconnect's countdown replaces the running one.
+            timer = int.Parse(Game.timerTxt.text);
+            Game.UpdateReconnectResponse(5000, 0, "1004", timer, "", 1000, 1000, 1000, false, 1, Enumerable.Repeat(new GameUtil.SpinHistory("47", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal((timer - 2).ToString("00"), Game.timerTxt.text);
             NoErrors();
         }
 
