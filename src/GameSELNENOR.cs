@@ -154,6 +154,12 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				infoPanel.EnablePanel (false);
 
 				//BUTTON LISTENER
+				clearBtn.onClick.RemoveAllListeners ();
+				doubleBtn.onClick.RemoveAllListeners ();
+				repeatBtn.onClick.RemoveAllListeners ();
+				removeBtn.onClick.RemoveAllListeners ();
+				infoBtn.onClick.RemoveAllListeners ();
+				exitBtn.onClick.RemoveAllListeners ();
 				clearBtn.onClick.AddListener (() => {
 					OnClearBtnClick ();
 					PlayMusic (GameUtil.Music.UNDO);
@@ -171,9 +177,6 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				});
 				infoBtn.onClick.AddListener (() => {
 					OnInfoBtnClick (); PlayMusic (GameUtil.Music.BUTTON);
-				});
-				removeBtn.onClick.AddListener (() => {
-					OnRemoveClick (); PlayMusic (GameUtil.Music.UNDO);
 				});
 				exitBtn.onClick.AddListener (UIManager.Instance.CloseGame);
 
@@ -454,6 +457,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	{
 		for (int i = 0; i < randButtons.Length; i++) {
 			Button randButton = randButtons [i];
+			randButtons [i].onClick.RemoveAllListeners ();
 			randButtons [i].onClick.AddListener (() => {
 				PlayMusic (GameUtil.Music.BUTTON);
 				RandBet (section, randButton.GetComponent<RandomButton_SELNENOR> ().totalButtons, randButton);
@@ -544,6 +548,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 	private void InitSec2BetSlots ()
 	{
+		section2Slots.Clear ();
 		for (int i = 0; i < 100; i++) {
 			section2Slots.Add (i.ToString ("D2"));
 		}

@@ -102,6 +102,35 @@ namespace Tests
         }
 
         [Fact]
+        public void InitGameAgainKeepsOneHandlerPerButtonOneSlotPerSeatAndOneCountdown()
+        {
+            Enter(30);
+            // As UIManager does on entering: init the game, then ask the server for its state.
+            Game.InitGame(Game.gameID);
+            Aptitude.GameController.Instance.SendSpawnRequest();
+            EngineDriver.RunSeconds(0.5f);
+            int timer = int.Parse(Game.timerTxt.text);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal((timer - 2).ToString("00"), Game.timerTxt.text);
+
+            Chip(50);
+            Bet("47");
+            Click(G + "/doubleBtn");
+            Assert.Equal("100", Seat("47"));
+            Assert.Equal("4900", Balance);
+            Click(G + "/removeBtn");
+            Assert.Same(Game.audioManager.buttonClip, Game.audioManager.effectsAudioSource.lastOneShot);
+
+            // A random bet on as many seats as the section has covers each seat once.
+            Game.doubleRandomButton[1].GetComponent<RandomButton_SELNENOR>().totalButtons = 100;
+            Chip(10);
+            Click(G + "/doubleRandomButton1");
+            Assert.Equal(100, Game.seatBetDict.Count);
+            Assert.Equal("4000", Balance);
+            NoErrors();
+        }
+
+        [Fact]
         public void RandomBetReportsNotEnoughPointsOnlyWhenSeatsWereLeftOut()
         {
             Enter();
