@@ -177,6 +177,12 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         {
             yield return null;
         }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            yield break;
+        }
 
         JsonData reportListData = JsonMapper.ToObject(jsonData(url));
 
@@ -228,6 +234,11 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         while (!url.isDone)
         {
             yield return null;
+        }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            yield break;
         }
 
         JsonData data = JsonMapper.ToObject(jsonData(url));
