@@ -1182,7 +1182,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	{
 		if (gameState == GameUtil.GameState.COUNTDOWN) { // allowed
 			try {
-				ValidateSingleBet (currentBet, seat);
+				// Checked as the change from the stake it replaces, so the limit meets the new amount alone.
+				ValidateSingleBet (currentBet - (seatBetDict.ContainsKey (seat) ? seatBetDict [seat] : 0), seat);
 
 				//for repealed chips we have to remove and renew the chips
 				if (seatBetDict.ContainsKey (seat)) {
@@ -1344,7 +1345,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 					int doubledChips = chip * 2;
 					Debug.Log ("doubledChips: " + doubledChips);
 
-					switch (seat.Length) {
+					switch (seat.TrimStart ('A', 'B').Length) {
 						case 1:
 							if (doubledChips > singleBetLimit)
 								maxLimitReachedTemp = true;
@@ -1509,7 +1510,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			chipsRequired += seatBetDict [seat];
 		}
 
-		switch (seat.Length) {
+		switch (seat.TrimStart ('A', 'B').Length) {
 			case 1:
 				if (chipsRequired > singleBetLimit) {
 					throw new GameUtil.MaxLimitReachedException ();

@@ -22,9 +22,9 @@ namespace Tests
             G + (seat[0] == 'A' ? "/andarBetContainer/" : seat[0] == 'B' ? "/baharBetContainer/" : "/doubleBetContainer/") + seat;
 
         // Logs alice in and enters AB1.
-        void Enter(float bettingSeconds = 20)
+        void Enter(float bettingSeconds = 20, int singleBetLimit = 1000)
         {
-            Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3 });
+            Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3, SingleBetLimit = singleBetLimit });
             EnterRoom<GameSELNENOR>("alice", "alice123", "AB1", g => g.statusMsgTxt.text == Constants_SELNENOR.PLACE_YOUR_CHIPS);
         }
 
@@ -98,6 +98,26 @@ namespace Tests
             Assert.Equal(Constants_SELNENOR.NOT_ENOUGH_POINTS, Status);
             Assert.Equal("50", Seat("A7"));
             Assert.Equal("4650", Balance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SeatsMeetTheirSectionsLimitWithTheAmountTheyWillHold()
+        {
+            Enter(singleBetLimit: 500);
+            Chip(500);
+            Bet("A7", "47", "47");
+            Assert.Equal("1000", Seat("47"));
+            Bet("A7");
+            Assert.Equal(Constants_SELNENOR.MAX_LIMIT_REACHED, Status);
+            Click(G + "/doubleBtn");
+            Assert.Equal("500", Seat("A7"));
+            Assert.Equal("3500", Balance);
+
+            // A fixed amount on a seat replaces its stake, so only the new amount meets the limit.
+            Game.SendBetRequest("47", 800, Find(SeatPath("47")).GetComponent<Button_SELNENOR>().OnError);
+            Assert.Equal("800", Seat("47"));
+            Assert.Equal("3700", Balance);
             NoErrors();
         }
 
