@@ -45,7 +45,7 @@ public class Button_SELNENOR : MonoBehaviour
             }
             else
             {
-                transform.GetChild(1).GetComponent<Text>().color = new Color32(255, 0, 255, 255);
+                transform.GetChild(1).GetComponent<Text>().color = new Color32(255, 0, 0, 255);
             }
         }
         GetComponent<Button>().onClick.AddListener(ButtonClick);

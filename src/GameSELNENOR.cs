@@ -713,7 +713,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void Blink (bool enable)
 	{
 		if (enable) {
-			statusBlinker.gameObject.SetActive (false);
+			statusBlinker.gameObject.SetActive (true);
 			statusBlinker.Play ("StatusBlinker");
 		} else {
 			statusBlinker.gameObject.SetActive (false);

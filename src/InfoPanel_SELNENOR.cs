@@ -352,7 +352,7 @@ public class InfoPanel_SELNENOR : MonoBehaviour
             gameHistoryCont.transform.GetChild(0).GetChild(0).
             GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(dimen.x, dimen.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(dimen.x, dimen.y * gameHistoryList.Count + gameHistoryList.Count * 10);
         foreach (GameUtil.GameHistory gameHistory in gameHistoryList)
         {
             GameObject item = Instantiate(historyPrefab);
