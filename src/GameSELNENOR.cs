@@ -154,6 +154,12 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				infoPanel.EnablePanel (false);
 
 				//BUTTON LISTENER
+				clearBtn.onClick.RemoveAllListeners ();
+				doubleBtn.onClick.RemoveAllListeners ();
+				repeatBtn.onClick.RemoveAllListeners ();
+				removeBtn.onClick.RemoveAllListeners ();
+				infoBtn.onClick.RemoveAllListeners ();
+				exitBtn.onClick.RemoveAllListeners ();
 				clearBtn.onClick.AddListener (() => {
 					OnClearBtnClick ();
 					PlayMusic (GameUtil.Music.UNDO);
@@ -171,9 +177,6 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				});
 				infoBtn.onClick.AddListener (() => {
 					OnInfoBtnClick (); PlayMusic (GameUtil.Music.BUTTON);
-				});
-				removeBtn.onClick.AddListener (() => {
-					OnRemoveClick (); PlayMusic (GameUtil.Music.UNDO);
 				});
 				exitBtn.onClick.AddListener (UIManager.Instance.CloseGame);
 
@@ -454,6 +457,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	{
 		for (int i = 0; i < randButtons.Length; i++) {
 			Button randButton = randButtons [i];
+			randButtons [i].onClick.RemoveAllListeners ();
 			randButtons [i].onClick.AddListener (() => {
 				PlayMusic (GameUtil.Music.BUTTON);
 				RandBet (section, randButton.GetComponent<RandomButton_SELNENOR> ().totalButtons, randButton);
@@ -544,6 +548,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 	private void InitSec2BetSlots ()
 	{
+		section2Slots.Clear ();
 		for (int i = 0; i < 100; i++) {
 			section2Slots.Add (i.ToString ("D2"));
 		}
@@ -708,7 +713,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void Blink (bool enable)
 	{
 		if (enable) {
-			statusBlinker.gameObject.SetActive (false);
+			statusBlinker.gameObject.SetActive (true);
 			statusBlinker.Play ("StatusBlinker");
 		} else {
 			statusBlinker.gameObject.SetActive (false);
@@ -829,6 +834,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		// With bonus mode off the multiplier passed to the wheel is 1.
 		bonusValue = (bonusSpin) ? powerSpinV : 1;
 		UpdateBalance (balance);
+		if (countdownTimerCo != null)
+			StopCoroutine (countdownTimerCo);
 		countdownTimerCo = StartCountdown ();
 		StartCoroutine (countdownTimerCo);
 	}
@@ -867,6 +874,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		bonusSpin = powerSpinM;
 		bonusValue = (bonusSpin) ? powerSpinV : 1;
 		UpdateBalance (balance);
+		if (countdownTimerCo != null)
+			StopCoroutine (countdownTimerCo);
 		countdownTimerCo = StartCountdown ();
 		StartCoroutine (countdownTimerCo);
 	}
@@ -1173,7 +1182,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	{
 		if (gameState == GameUtil.GameState.COUNTDOWN) { // allowed
 			try {
-				ValidateSingleBet (currentBet, seat);
+				// Checked as the change from the stake it replaces, so the limit meets the new amount alone.
+				ValidateSingleBet (currentBet - (seatBetDict.ContainsKey (seat) ? seatBetDict [seat] : 0), seat);
 
 				//for repealed chips we have to remove and renew the chips
 				if (seatBetDict.ContainsKey (seat)) {
@@ -1335,7 +1345,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 					int doubledChips = chip * 2;
 					Debug.Log ("doubledChips: " + doubledChips);
 
-					switch (seat.Length) {
+					switch (seat.TrimStart ('A', 'B').Length) {
 						case 1:
 							if (doubledChips > singleBetLimit)
 								maxLimitReachedTemp = true;
@@ -1500,7 +1510,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			chipsRequired += seatBetDict [seat];
 		}
 
-		switch (seat.Length) {
+		switch (seat.TrimStart ('A', 'B').Length) {
 			case 1:
 				if (chipsRequired > singleBetLimit) {
 					throw new GameUtil.MaxLimitReachedException ();

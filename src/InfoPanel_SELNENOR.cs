@@ -177,6 +177,12 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         {
             yield return null;
         }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            yield break;
+        }
 
         JsonData reportListData = JsonMapper.ToObject(jsonData(url));
 
@@ -228,6 +234,11 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         while (!url.isDone)
         {
             yield return null;
+        }
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            yield break;
         }
 
         JsonData data = JsonMapper.ToObject(jsonData(url));
@@ -341,7 +352,7 @@ public class InfoPanel_SELNENOR : MonoBehaviour
             gameHistoryCont.transform.GetChild(0).GetChild(0).
             GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(dimen.x, dimen.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(dimen.x, dimen.y * gameHistoryList.Count + gameHistoryList.Count * 10);
         foreach (GameUtil.GameHistory gameHistory in gameHistoryList)
         {
             GameObject item = Instantiate(historyPrefab);

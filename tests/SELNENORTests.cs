@@ -22,9 +22,9 @@ namespace Tests
             G + (seat[0] == 'A' ? "/andarBetContainer/" : seat[0] == 'B' ? "/baharBetContainer/" : "/doubleBetContainer/") + seat;
 
         // Logs alice in and enters AB1.
-        void Enter(float bettingSeconds = 20)
+        void Enter(float bettingSeconds = 20, int singleBetLimit = 1000)
         {
-            Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3 });
+            Start(new ServerSettings { BettingSeconds = bettingSeconds, ResultSeconds = 3, SingleBetLimit = singleBetLimit });
             EnterRoom<GameSELNENOR>("alice", "alice123", "AB1", g => g.statusMsgTxt.text == Constants_SELNENOR.PLACE_YOUR_CHIPS);
         }
 
@@ -55,6 +55,12 @@ namespace Tests
             Assert.InRange(timer, 17, 20);
             EngineDriver.RunSeconds(3);
             Assert.Equal((timer - 3).ToString("00"), Game.timerTxt.text);
+
+            // A reconnect's countdown replaces the running one.
+            timer = int.Parse(Game.timerTxt.text);
+            Game.UpdateReconnectResponse(5000, 0, "1004", timer, "", 1000, 1000, 1000, false, 1, Enumerable.Repeat(new GameUtil.SpinHistory("47", 1), 10).ToList(), true);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal((timer - 2).ToString("00"), Game.timerTxt.text);
             NoErrors();
         }
 
@@ -92,6 +98,55 @@ namespace Tests
             Assert.Equal(Constants_SELNENOR.NOT_ENOUGH_POINTS, Status);
             Assert.Equal("50", Seat("A7"));
             Assert.Equal("4650", Balance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SeatsMeetTheirSectionsLimitWithTheAmountTheyWillHold()
+        {
+            Enter(singleBetLimit: 500);
+            Chip(500);
+            Bet("A7", "47", "47");
+            Assert.Equal("1000", Seat("47"));
+            Bet("A7");
+            Assert.Equal(Constants_SELNENOR.MAX_LIMIT_REACHED, Status);
+            Click(G + "/doubleBtn");
+            Assert.Equal("500", Seat("A7"));
+            Assert.Equal("3500", Balance);
+
+            // A fixed amount on a seat replaces its stake, so only the new amount meets the limit.
+            Game.SendBetRequest("47", 800, Find(SeatPath("47")).GetComponent<Button_SELNENOR>().OnError);
+            Assert.Equal("800", Seat("47"));
+            Assert.Equal("3700", Balance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void InitGameAgainKeepsOneHandlerPerButtonOneSlotPerSeatAndOneCountdown()
+        {
+            Enter(30);
+            // As UIManager does on entering: init the game, then ask the server for its state.
+            Game.InitGame(Game.gameID);
+            Aptitude.GameController.Instance.SendSpawnRequest();
+            EngineDriver.RunSeconds(0.5f);
+            int timer = int.Parse(Game.timerTxt.text);
+            EngineDriver.RunSeconds(2);
+            Assert.Equal((timer - 2).ToString("00"), Game.timerTxt.text);
+
+            Chip(50);
+            Bet("47");
+            Click(G + "/doubleBtn");
+            Assert.Equal("100", Seat("47"));
+            Assert.Equal("4900", Balance);
+            Click(G + "/removeBtn");
+            Assert.Same(Game.audioManager.buttonClip, Game.audioManager.effectsAudioSource.lastOneShot);
+
+            // A random bet on as many seats as the section has covers each seat once.
+            Game.doubleRandomButton[1].GetComponent<RandomButton_SELNENOR>().totalButtons = 100;
+            Chip(10);
+            Click(G + "/doubleRandomButton1");
+            Assert.Equal(100, Game.seatBetDict.Count);
+            Assert.Equal("4000", Balance);
             NoErrors();
         }
 
@@ -239,6 +294,19 @@ namespace Tests
             Until(() => info.reportViewBtn.interactable);
             Assert.Equal("200.00", ReportItem(info).betTxt.text);
             Assert.Equal("10000.00", ReportItem(info).wonTxt.text);
+
+            // A failed request hides its loading panel and gives the view button back.
+            var handler = UnityEngine.Networking.WebTransport.Handler;
+            UnityEngine.Networking.WebTransport.Handler = url => new UnityEngine.Networking.WebAnswer { error = "500 Internal Server Error" };
+            Click(G + "/infoPanel/historyBtn");
+            Click(G + "/infoPanel/reportViewBtn");
+            EngineDriver.RunSeconds(0.1f);
+            Assert.False(info.historyloadingpanel.activeSelf);
+            Assert.True(info.reportViewBtn.interactable);
+            UnityEngine.Networking.WebTransport.Handler = handler;
+            Click(G + "/infoPanel/historyBtn");
+            Until(() => !info.historyloadingpanel.activeSelf);
+            Assert.Equal("200", info.playTotalT.text);
             NoErrors();
         }
 
