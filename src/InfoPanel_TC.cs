@@ -187,7 +187,12 @@ public class InfoPanel_TC : MonoBehaviour
 		Debug.Log(url.url);
 		while (!url.isDone)
 			yield return null;
-
+		if (!string.IsNullOrEmpty(url.error))
+		{
+			reportloadingpanel.SetActive(false);
+			reportViewBtn.interactable = true;
+			yield break;
+		}
 
 		JsonData data = JsonMapper.ToObject(jsonData(url));
 		
@@ -245,8 +250,12 @@ public class InfoPanel_TC : MonoBehaviour
 	{
 		while (!url.isDone)
 			yield return null;
+		if (!string.IsNullOrEmpty(url.error))
+		{
+			historyloadingpanel.SetActive(false);
+			yield break;
+		}
 
-		// If the body is not valid JSON, parsing throws and the loading panel stays visible.
 		JsonData data = JsonMapper.ToObject(jsonData(url));
 
 		GameController.Instance.gameHistory.Clear();

@@ -4,6 +4,7 @@ using System.Linq;
 using Aptitude;
 using GameServer;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -392,6 +393,17 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             EngineDriver.RunSeconds(0.1f);
             Assert.Equal("0.00", LastReport().betTxt.text);
+
+            // A failed request hides the tab's loading panel and gives the view button back.
+            var transport = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            Click(G + "/infoPanel/reportViewBtn");
+            Click(G + "/infoPanel/historyBtn");
+            EngineDriver.RunSeconds(0.1f);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
+            WebTransport.Handler = transport;
             NoErrors();
         }
 
