@@ -1,5 +1,7 @@
 // RT1 (roulette, RT1.GameR): its jobs run through the host's scene on simulated time.
+using System.Collections.Generic;
 using System.Linq;
+using Aptitude;
 using GameServer;
 using RT1;
 using UnityEngine;
@@ -41,6 +43,12 @@ namespace Tests
             int left = Shown(game.TimerTxt);
             EngineDriver.RunSeconds(2);
             Assert.Equal(left - 2, Shown(game.TimerTxt));
+
+            // A reconnect's countdown replaces the running one (the values as GameController passes them).
+            left = Shown(game.TimerTxt);
+            game.UpdateReconnectResponse(5000, 0, game.spinID, left, "", 0, 0, 0, false, 1, new List<GameUtil.SpinHistory>(), true);
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(left - 2, Shown(game.TimerTxt));
             NoErrors();
         }
 
@@ -64,7 +72,18 @@ namespace Tests
             Assert.Equal(10000 - 11 * 50, game.balance);
             Assert.Equal(550, Shown(game.txtInPlay));
 
+            // The keyboard field's amount replaces the seat's stake (BetButton calls this overload), within the limit.
+            game.SendBetRequest("17", 3000, e => { });
+            game.SendBetRequest("17", 5000, e => { });
+            Assert.Equal(5000, game.seatBetDict["17"]);
+            Assert.Equal(10000 - 10 * 50 - 5000, game.balance);
+            game.SendBetRequest("17", 50, e => { });
+            // A spot's stake counts towards its limit too.
             Chip(5);
+            Spot("black");
+            Assert.Equal(Constants_RT1.MAX_LIMIT_REACHED, game.txtMsg.text);
+            Assert.Equal(50, game.groupBetDict["black"]);
+
             Bet("20");
             Chip(4);
             Bet("20");
@@ -198,6 +217,12 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);
             Assert.Equal(3600, game.infoPanel.reportHistory.Single().wonChips);
+
+            // Esc with the panel open leaves the game only through the exit popup, as in the other games.
+            EngineDriver.PressKey(KeyCode.Escape);
+            EngineDriver.RunSeconds(0.1f);
+            Assert.Equal(LobbyState.IN_GAME, UI.lobbyState);
+            Assert.True(UI.exitPopup.gameObject.activeSelf);
             NoErrors();
         }
     }

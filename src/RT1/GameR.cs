@@ -454,13 +454,6 @@ namespace RT1
 					DisableInputFields();
 				}
 			}
-
-			// Escape is checked both here and in UpdateKeyMapping; this check runs every frame, in
-			// every state, and quits at once.
-			if (Input.GetKey(KeyCode.Escape))
-			{
-				Quit();
-			}
 		}
 
 		private void UpdateKeyMapping()
@@ -789,6 +782,7 @@ namespace RT1
 			this.balance = balance;
 			UpdateBalance(balance);
 
+			if (countdownTimerCo != null) StopCoroutine(countdownTimerCo);
 			countdownTimerCo = StartCountdown();
 			StartCoroutine(countdownTimerCo);
 			loadingPanel.SetActive(false);
@@ -1822,7 +1816,7 @@ namespace RT1
 			{
 				try
 				{
-					ValidateSingleBet(currentBet, seat);
+					ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
 					// This overload replaces a seat's stake instead of adding to it, so the old
 					// stake is first returned to balance and taken off in-play before the new
@@ -2055,12 +2049,12 @@ namespace RT1
 				throw new NotEnoughCoinsException();
 			}
 
-			if (seatBetDict.ContainsKey(seat))
+			Dictionary<string, int> bets = groupB ? groupBetDict : seatBetDict;
+			if (bets.ContainsKey(seat))
 			{
 				// The 5000 limit applies to the seat's total after this bet, not to the chip
-				// alone. Group bets are looked up in seatBetDict, so their existing stake is not
-				// added here.
-				chip += seatBetDict[seat];
+				// alone; a group bet's stake is in groupBetDict.
+				chip += bets[seat];
 			}
 
 			if (chip > 5000)
