@@ -5,6 +5,7 @@ using Aptitude;
 using GameServer;
 using RT1;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -203,10 +204,23 @@ namespace Tests
             Until(() => game.spinID != round, 25);
             EngineDriver.RunSeconds(2);
 
+            // Failed requests hide the loading panels and give the view button back.
+            var handler = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
             Click(Game + "/infoBtn");
+            EngineDriver.Click(game.infoPanel.reportBtn.gameObject);
+            EngineDriver.Click(game.infoPanel.reportViewBtn.gameObject);
+            EngineDriver.RunSeconds(0.1f);
+            Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
+            WebTransport.Handler = handler;
+
+            EngineDriver.Click(game.infoPanel.historyBtn.gameObject);
             Until(() => !game.infoPanel.historyloadingpanel.activeSelf, 2);
             Transform rows = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0);
             Assert.Equal(1, rows.childCount);
+            Assert.Equal(game.infoPanel.historyPrefab.GetComponent<RectTransform>().sizeDelta.y + 10, rows.GetComponent<RectTransform>().sizeDelta.y);
             Assert.Equal("100", game.infoPanel.playTotalT.text);
             Assert.Equal("3600", game.infoPanel.wonTotalT.text);
 

@@ -105,8 +105,8 @@ namespace RT1 {
             string url = "https://games.example/Admin/api/gameHistory.php?" + "username=" + Aptitude.GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + dateFrom + "&toDate=" + dateTo;
             Debug.Log(url);
             WWW www = new WWW(url);
-            // The loading panel is hidden only by PopulateGameHistory, so it stays up if the
-            // response cannot be parsed.
+            // The loading panel is hidden by PopulateGameHistory, or by LoadData when the request
+            // fails; it stays up if the response cannot be parsed.
             StartCoroutine(LoadData(www));
             gameObject.SetActive(true);
         }
@@ -142,7 +142,7 @@ namespace RT1 {
         public void OnViewReportPressed()
         {
             gameS.PlayMusic ( GameUtil.Music.INFO_BTN );
-            // The view button is re-enabled only after the report loads, so a second request
+            // The view button is re-enabled only after the report loads or fails, so a second request
             // cannot start while one is pending.
             reportViewBtn.interactable = false;
             reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
@@ -168,8 +168,13 @@ namespace RT1 {
             {
                 yield return null;
             }
-            // A request that fails or returns text that is not JSON makes ToObject throw, and the
-            // code after it never runs.
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                reportloadingpanel.SetActive(false);
+                reportViewBtn.interactable = true;
+                yield break;
+            }
+            // Text that is not JSON makes ToObject throw, and the code after it never runs.
             JsonData reportLog = JsonMapper.ToObject(jsonData(url));
             reportHistory.Clear();
 
@@ -230,6 +235,11 @@ namespace RT1 {
             while (!url.isDone)
             {
                 yield return null;
+            }
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                historyloadingpanel.SetActive(false);
+                yield break;
             }
             JsonData snapshot = JsonMapper.ToObject(jsonData(url));
             // The shared history list is cleared first so a reload replaces rows instead of adding
@@ -347,11 +357,11 @@ namespace RT1 {
             int count = 0; int totalplayC = 0; int totalwonC = 0; int totalendC = 0;
 
             Vector2 size = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x,
-             50);
+             historyPrefab.GetComponent<RectTransform>().sizeDelta.y);
             Debug.Log("count: " + gameHistoryList.Count);
-            // The height is 50 times the count times 11, the same as 50 times (count + 10×count);
-            // for example 4 games give 2200.
-            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+            // The content height is the row height plus 10 spacing for each row, as the rows are
+            // placed below; for example 4 rows of 50 give 240.
+            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, (size.y + 10) * gameHistoryList.Count);
 
             foreach (GameUtil.GameHistory gameHist in gameHistoryList)
             {
