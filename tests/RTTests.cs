@@ -136,8 +136,14 @@ namespace Tests
             Assert.Equal(0, Shown(game.txtInPlay));
             Assert.False(game.clearBtn.interactable);
 
+            // A chip destroyed (as BetChip.MoveToParent does) is made again and shows the next bet.
+            ButtonConnecter red = Find(Game + "/buttonContainer/red").GetComponent<ButtonConnecter>();
+            Object.Destroy(red.chipV);
+            EngineDriver.RunSeconds(0.1f);
             // A round with only group bets is accepted too.
             Spot("red");
+            Assert.True(red.chipV != null && red.chipV.activeSelf);
+            Assert.Equal("100", red.chipV.transform.GetChild(0).GetComponent<Text>().text);
             Until(() => game.txtMsg.text == Constants_RT1.BET_ACCEPTED);
             NoErrors();
         }

@@ -636,7 +636,7 @@ namespace RT1
 		}
 		/// <summary>
 		/// An empty field clears the seat: through the server if a bet exists, locally otherwise.
-		/// Any other text must parse as an int or int.Parse throws.
+		/// Any other text is sent as the seat's new amount; text that is not an int goes to OnError.
 		/// </summary>
 		void SendBetRequest(string chipData)
 		{
@@ -645,8 +645,11 @@ namespace RT1
 				if (chipData.Length > 0)
 				{
 					Debug.Log(chipData);
-					int parsedData = int.Parse(chipData == "" ? "0" : chipData);
-					gameS.SendBetRequest(this.gameObject.name, parsedData, OnError);
+					int parsedData;
+					if (int.TryParse(chipData, out parsedData))
+						gameS.SendBetRequest(this.gameObject.name, parsedData, OnError);
+					else
+						OnError(new System.FormatException(chipData));
 				}
 				else
 				{
@@ -808,6 +811,10 @@ namespace RT1
 		{
 			if (chip > 0)
 			{
+				if (!chipV)
+				{
+					updateChip();
+				}
 				ChipValue = chip;
 
 				if (Aptitude.UIManager.Instance.inputType == Aptitude.InputType.KEYBOARD)

@@ -311,6 +311,10 @@ namespace RT1
         {
             if (chip > 0)
             {
+                if (!chipV)
+                {
+                    updateChipV();
+                }
                 ChipValue = chip;
 
                 if (!undo)
@@ -326,15 +330,8 @@ namespace RT1
                         chipV.GetComponent<BetChip>().chipHighLightTxt.transform.parent.gameObject.SetActive(true);
                 }
 
-                if (chipV)
-                {
-                    chipV.SetActive(true);
-                    chipV.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
-                }
-                else
-                {
-                    updateChipV();
-                }
+                chipV.SetActive(true);
+                chipV.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
                 if (lastBet > 0)
                     chipV.GetComponent<BetChip>().EnableChipHighlightValue();
                 chipV.GetComponent<BetChip>().chipHighLightTxt.text = chip.ToString();
