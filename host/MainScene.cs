@@ -28,7 +28,7 @@ namespace Host
                 { "selnenor1", (typeof(GameSELNENOR), new Dictionary<string, int> { { "BetChipController_SELNENOR.betChips", 6 }, { "GameSELNENOR.doubleRandomButton", 2 } }, SceneData.SELNENOR) },
                 { "sc1", (typeof(SC1.GameSC), new Dictionary<string, int> { { "GameSC.betButton", 16 }, { "GameSC.rowButton", 4 }, { "GameSC.columnButton", 4 }, { "GameSC.randButton", 4 } }, SceneData.SC) },
                 { "fc1", (typeof(FC1.GameFC), new Dictionary<string, int> { { "randButton", 4 }, { "CardSuiteI", 4 }, { "betButtonSuites", 4 }, { "Wheel_FC.gameItemNumber", 13 }, { "Wheel_FC.prize", 13 } }, SceneData.FC) },
-                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int> { { "BetButtons", 38 }, { "placeHolders", 38 }, { "numberClips", 38 }, { "gamePlayHis", 10 }, { "gameItemNumber", 38 }, { "selectedChip", 6 } }, SceneData.RT) },
+                { "rt1", (typeof(RT1.GameR), new Dictionary<string, int> { { "BetButtons", 38 }, { "placeHolders", 38 }, { "numberClips", 38 }, { "gamePlayHis", 10 }, { "gameItemNumber", 38 }, { "prize", 38 }, { "selectedChip", 6 } }, SceneData.RT) },
             };
 
         // Resets the engine, sets the application settings, starts and registers the server,

@@ -174,6 +174,15 @@ namespace Tests
         public void ResultSpinsToTheServersNumberShowsTheWinAndTheNextRoundStarts()
         {
             Enter();
+            // A reset of the bonus slot while it settles leaves it at its rest place.
+            game.bonusSlot.EnablePanle(true);
+            game.bonusSlot.stop = true;
+            EngineDriver.RunSeconds(0.2f);
+            game.bonusSlot.Reset();
+            EngineDriver.RunSeconds(1);
+            Assert.Equal(game.bonusSlot.defaultpos, game.bonusSlot.transform.localPosition.y);
+
+            game.spinScriptCS.gameItemNumber[37] = 19;
             Chip(2);
             Bet("37");
             Bet("8");
@@ -184,6 +193,10 @@ namespace Tests
             Assert.Same(wheel.placeHolders[37], wheel.ball.transform.parent);
             Assert.Equal("3600", game.winDialog.winTxt.text);
             Assert.True(game.gameObject.activeInHierarchy);
+            // The 38-pocket wheel turns to its item (two back, as the immediate path sets it), and the animated path to it.
+            Assert.Equal(17 * 360f / 38, game.spinScriptCS.transform.eulerAngles.z, 2);
+            game.spinScriptCS.startRotation("37", 1);
+            Assert.Equal(19 * 360f / 38, game.spinScriptCS.transform.eulerAngles.z, 2);
 
             Until(() => game.spinID != round, 5);
             Until(() => game.txtMsg.text == Constants_RT1.PLACE_YOUR_CHIPS, 3);

@@ -71,11 +71,12 @@ namespace RT1
 
         /// <summary>
         /// Cancels any settling tween before snapping to defaultpos, otherwise the tween would pull
-        /// it back.
+        /// it back; stop is cleared too, as the cancelled tween's callback no longer does it.
         /// </summary>
         public void Reset()
         {
             LeanTween.cancel(this.gameObject);
+            stop = false;
             this.transform.localPosition = new Vector3(this.transform.localPosition.x, defaultpos, this.transform.localPosition.z);
         }
 

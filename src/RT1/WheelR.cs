@@ -54,9 +54,11 @@ namespace RT1
         public void StartWheelSpin(int speed)
         {
             // Both the wheel and its image get the same rotation so they stay aligned; a larger
-            // speed means a longer, slower turn.
-            LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
-            LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
+            // speed means a longer, slower turn, which replaces the one running.
+            LeanTween.cancel(gameObject);
+            LeanTween.cancel(wheelImage);
+            LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.clamp);
+            LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.clamp);
         }
         public void StopWheelSpin()
         {

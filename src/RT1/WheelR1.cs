@@ -34,8 +34,10 @@ namespace RT1
         }
 
         public void StartWheelSpin(int speed) {
-            LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
-            LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
+            LeanTween.cancel(gameObject);
+            LeanTween.cancel(wheelImage);
+            LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.clamp);
+            LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.clamp);
         }
 
         public void StopWheelSpin() {
