@@ -15,6 +15,8 @@ namespace RT1 {
         }
 
         public void EnablePopup ( string data ) {
+            // A close still shrinking would hide the popup opened again.
+            LeanTween.cancel(popUp);
             gameObject.SetActive(true);
             msgTxt.text = data;
             // The popup scales from zero to full size over half a second each time it opens.
