@@ -1,8 +1,11 @@
 // RT1 (roulette, RT1.GameR): its jobs run through the host's scene on simulated time.
+using System.Collections.Generic;
 using System.Linq;
+using Aptitude;
 using GameServer;
 using RT1;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -41,6 +44,12 @@ namespace Tests
             int left = Shown(game.TimerTxt);
             EngineDriver.RunSeconds(2);
             Assert.Equal(left - 2, Shown(game.TimerTxt));
+
+            // A reconnect's countdown replaces the running one (the values as GameController passes them).
+            left = Shown(game.TimerTxt);
+            game.UpdateReconnectResponse(5000, 0, game.spinID, left, "", 0, 0, 0, false, 1, new List<GameUtil.SpinHistory>(), true);
+            EngineDriver.RunSeconds(2.5f);
+            Assert.Equal(left - 2, Shown(game.TimerTxt));
             NoErrors();
         }
 
@@ -64,7 +73,18 @@ namespace Tests
             Assert.Equal(10000 - 11 * 50, game.balance);
             Assert.Equal(550, Shown(game.txtInPlay));
 
+            // The keyboard field's amount replaces the seat's stake (BetButton calls this overload), within the limit.
+            game.SendBetRequest("17", 3000, e => { });
+            game.SendBetRequest("17", 5000, e => { });
+            Assert.Equal(5000, game.seatBetDict["17"]);
+            Assert.Equal(10000 - 10 * 50 - 5000, game.balance);
+            game.SendBetRequest("17", 50, e => { });
+            // A spot's stake counts towards its limit too.
             Chip(5);
+            Spot("black");
+            Assert.Equal(Constants_RT1.MAX_LIMIT_REACHED, game.txtMsg.text);
+            Assert.Equal(50, game.groupBetDict["black"]);
+
             Bet("20");
             Chip(4);
             Bet("20");
@@ -116,8 +136,14 @@ namespace Tests
             Assert.Equal(0, Shown(game.txtInPlay));
             Assert.False(game.clearBtn.interactable);
 
+            // A chip destroyed (as BetChip.MoveToParent does) is made again and shows the next bet.
+            ButtonConnecter red = Find(Game + "/buttonContainer/red").GetComponent<ButtonConnecter>();
+            Object.Destroy(red.chipV);
+            EngineDriver.RunSeconds(0.1f);
             // A round with only group bets is accepted too.
             Spot("red");
+            Assert.True(red.chipV != null && red.chipV.activeSelf);
+            Assert.Equal("100", red.chipV.transform.GetChild(0).GetComponent<Text>().text);
             Until(() => game.txtMsg.text == Constants_RT1.BET_ACCEPTED);
             NoErrors();
         }
@@ -148,6 +174,15 @@ namespace Tests
         public void ResultSpinsToTheServersNumberShowsTheWinAndTheNextRoundStarts()
         {
             Enter();
+            // A reset of the bonus slot while it settles leaves it at its rest place.
+            game.bonusSlot.EnablePanle(true);
+            game.bonusSlot.stop = true;
+            EngineDriver.RunSeconds(0.2f);
+            game.bonusSlot.Reset();
+            EngineDriver.RunSeconds(1);
+            Assert.Equal(game.bonusSlot.defaultpos, game.bonusSlot.transform.localPosition.y);
+
+            game.spinScriptCS.gameItemNumber[37] = 19;
             Chip(2);
             Bet("37");
             Bet("8");
@@ -158,6 +193,10 @@ namespace Tests
             Assert.Same(wheel.placeHolders[37], wheel.ball.transform.parent);
             Assert.Equal("3600", game.winDialog.winTxt.text);
             Assert.True(game.gameObject.activeInHierarchy);
+            // The 38-pocket wheel turns to its item (two back, as the immediate path sets it), and the animated path to it.
+            Assert.Equal(17 * 360f / 38, game.spinScriptCS.transform.eulerAngles.z, 2);
+            game.spinScriptCS.startRotation("37", 1);
+            Assert.Equal(19 * 360f / 38, game.spinScriptCS.transform.eulerAngles.z, 2);
 
             Until(() => game.spinID != round, 5);
             Until(() => game.txtMsg.text == Constants_RT1.PLACE_YOUR_CHIPS, 3);
@@ -184,10 +223,23 @@ namespace Tests
             Until(() => game.spinID != round, 25);
             EngineDriver.RunSeconds(2);
 
+            // Failed requests hide the loading panels and give the view button back.
+            var handler = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
             Click(Game + "/infoBtn");
+            EngineDriver.Click(game.infoPanel.reportBtn.gameObject);
+            EngineDriver.Click(game.infoPanel.reportViewBtn.gameObject);
+            EngineDriver.RunSeconds(0.1f);
+            Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
+            Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
+            Assert.True(game.infoPanel.reportViewBtn.interactable);
+            WebTransport.Handler = handler;
+
+            EngineDriver.Click(game.infoPanel.historyBtn.gameObject);
             Until(() => !game.infoPanel.historyloadingpanel.activeSelf, 2);
             Transform rows = game.infoPanel.gameHistoryCont.transform.GetChild(0).GetChild(0);
             Assert.Equal(1, rows.childCount);
+            Assert.Equal(game.infoPanel.historyPrefab.GetComponent<RectTransform>().sizeDelta.y + 10, rows.GetComponent<RectTransform>().sizeDelta.y);
             Assert.Equal("100", game.infoPanel.playTotalT.text);
             Assert.Equal("3600", game.infoPanel.wonTotalT.text);
 
@@ -198,6 +250,12 @@ namespace Tests
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);
             Assert.Equal(3600, game.infoPanel.reportHistory.Single().wonChips);
+
+            // Esc with the panel open leaves the game only through the exit popup, as in the other games.
+            EngineDriver.PressKey(KeyCode.Escape);
+            EngineDriver.RunSeconds(0.1f);
+            Assert.Equal(LobbyState.IN_GAME, UI.lobbyState);
+            Assert.True(UI.exitPopup.gameObject.activeSelf);
             NoErrors();
         }
     }
