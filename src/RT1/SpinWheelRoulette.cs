@@ -41,59 +41,61 @@ namespace RT1 {
         {
             try
             {
-                List<Vector3> points = new List<Vector3>();
-                // The ball is moved up to the parent so it is not rotated with the wheel while
-                // it circles.
-                ball.SetParent ( transform.parent );
-                ball.SetSiblingIndex ( 1 );
-                int winNumberIndex = 0;
-                for (int i = 0; i < numbers.Length; i++)
                 {
-                    // Both sides are parsed, so a number that is not numeric throws and is
-                    // logged by the catch below.
-                    if (int.Parse(numbers[i]) == int.Parse(number))
+                    List<Vector3> points = new List<Vector3>();
+                    // The ball is moved up to the parent so it is not rotated with the wheel while
+                    // it circles.
+                    ball.SetParent ( transform.parent );
+                    ball.SetSiblingIndex ( 1 );
+                    int winNumberIndex = 0;
+                    for (int i = 0; i < numbers.Length; i++)
                     {
-                        winNumberIndex = i;
+                        // Both sides are parsed, so a number that is not numeric throws and is
+                        // logged by the catch below.
+                        if (int.Parse(numbers[i]) == int.Parse(number))
+                        {
+                            winNumberIndex = i;
+                        }
                     }
-                }
 
-                // The path runs backward through the points and then forward again;
-                // LTBezierPath expects the point count to fit its curve groups.
-                for (int i = ballmovePath.Length - 1; i > -1; i--)
-                {
-                    points.Add(ballmovePath[i].localPosition);
-                }
-                for (int i = 0; i < ballmovePath.Length; i++)
-                {
-                    points.Add(ballmovePath[i].localPosition);
-                }
-                
-                 
-                Debug.Log(number + " " + points.Count + " " + this.gameObject.name);
-                LTBezierPath ltPath = new LTBezierPath(points.ToArray());
-                ball.gameObject.SetActive ( true );
-                // Five one-second loops, and then the ball is re-parented to the winning
-                // pocket and eased into its centre.
-                LeanTween.moveLocal(ball.gameObject, ltPath.pts, 1f).setOrientToPath(false).setRepeat(5)
-                .setOnComplete(() => {
-                    Debug.Log("Ball Spin Done");
-                    LeanTween.cancel(ball.gameObject);
+                    // The path runs backward through the points and then forward again;
+                    // LTBezierPath expects the point count to fit its curve groups.
+                    for (int i = ballmovePath.Length - 1; i > -1; i--)
+                    {
+                        points.Add(ballmovePath[i].localPosition);
+                    }
+                    for (int i = 0; i < ballmovePath.Length; i++)
+                    {
+                        points.Add(ballmovePath[i].localPosition);
+                    }
+                    
+                     
+                    Debug.Log(number + " " + points.Count + " " + this.gameObject.name);
+                    LTBezierPath ltPath = new LTBezierPath(points.ToArray());
                     ball.gameObject.SetActive ( true );
-                    ball.SetParent ( placeHolders[winNumberIndex] );
-                    LeanTween.moveLocal(ball.gameObject, new Vector3(0,0,0), 1f).setOnComplete(() => {
-                        ball.localPosition = new Vector3 (0,0,0);
+                    // Five one-second loops, and then the ball is re-parented to the winning
+                    // pocket and eased into its centre.
+                    LeanTween.moveLocal(ball.gameObject, ltPath.pts, 1f).setOrientToPath(false).setRepeat(5)
+                    .setOnComplete(() => {
+                        Debug.Log("Ball Spin Done");
+                        LeanTween.cancel(ball.gameObject);
+                        ball.gameObject.SetActive ( true );
+                        ball.SetParent ( placeHolders[winNumberIndex] );
+                        LeanTween.moveLocal(ball.gameObject, new Vector3(0,0,0), 1f).setOnComplete(() => {
+                            ball.localPosition = new Vector3 (0,0,0);
+                        });
                     });
-                });
-                itemNumber = gameItemNumber[this.temp];
-                if ( plus ) {
-                    // The target is randomTime full turns plus the item's offset, for example
-                    // 3 turns and item 5 at 9 give 1125 degrees.
-                    maxAngle = 360 * randomTime + (itemNumber * anglePerItem);
-                } else {
-                    maxAngle = (-360 * randomTime) + (itemNumber * anglePerItem);
-                }
-                StartCoroutine ( SpinTheWheel ( swNum * randomTime , maxAngle, number, wheelIndex) );
+                    itemNumber = gameItemNumber[this.temp];
+                    if ( plus ) {
+                        // The target is randomTime full turns plus the item's offset, for example
+                        // 3 turns and item 5 at 9 give 1125 degrees.
+                        maxAngle = 360 * randomTime + (itemNumber * anglePerItem);
+                    } else {
+                        maxAngle = (-360 * randomTime) + (itemNumber * anglePerItem);
+                    }
+                    StartCoroutine ( SpinTheWheel ( swNum * randomTime , maxAngle, number, wheelIndex) );
 
+                }
             }catch (System.Exception e)
             {
                 Debug.Log(e);
