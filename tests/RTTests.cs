@@ -251,11 +251,12 @@ namespace Tests
             Assert.Equal(100, game.infoPanel.reportHistory.Single().playChips);
             Assert.Equal(3600, game.infoPanel.reportHistory.Single().wonChips);
 
-            // Esc with the panel open leaves the game only through the exit popup, as in the other games.
+            // In keyboard mode Esc closes the open info panel, and the game stays.
+            UI.inputType = InputType.KEYBOARD;
             EngineDriver.PressKey(KeyCode.Escape);
             EngineDriver.RunSeconds(0.1f);
+            Assert.False(game.infoPanel.gameObject.activeSelf);
             Assert.Equal(LobbyState.IN_GAME, UI.lobbyState);
-            Assert.True(UI.exitPopup.gameObject.activeSelf);
             NoErrors();
         }
     }

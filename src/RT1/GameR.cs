@@ -454,6 +454,13 @@ namespace RT1
 					DisableInputFields();
 				}
 			}
+
+			// Escape is also checked in UpdateKeyMapping, which in keyboard mode closes an open info
+			// panel before it quits; in the other input mode a press quits here, once.
+			if (Input.GetKeyUp(KeyCode.Escape) && UIManager.Instance.inputType != InputType.KEYBOARD)
+			{
+				Quit();
+			}
 		}
 
 		private void UpdateKeyMapping()
@@ -633,7 +640,7 @@ namespace RT1
 			if(balance >= data)
 			{
 				balance = balance - data;
-			}else if(balance < data && (balance + inPlay) >= data){
+			}else if(balance < data && (balance + inPlay) >= data && gameState == GameState.COUNTDOWN){
 				UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT,"Insufficient Balance..\nContact admin.");
 				SendClearRequest();
 				balance = balance - data;
@@ -2160,9 +2167,9 @@ namespace RT1
 			{
 				chipsRequired += kvp.Value;
 			}
-			// The amount needed is compared with the balance before the current bets are refunded.
-			// validateChip adds up those current bets but plays no part in the check.
-			if (chipsRequired > balance)
+			// The amount needed is compared with the balance plus the current bets, validateChip,
+			// which are refunded first.
+			if (chipsRequired > balance + validateChip)
 			{
 				throw new NotEnoughCoinsException();
 			}
