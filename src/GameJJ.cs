@@ -591,7 +591,8 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
 
     /// <summary>
     /// Deducts an amount pushed from outside. When balance alone is short but balance plus inPlay
-    /// would cover it, the bets are cleared to free those chips first and then the amount is taken.
+    /// would cover it during COUNTDOWN, the bets are cleared to free those chips first and then the
+    /// amount is taken.
     /// When even that is not enough, the balance is left as it is but the deducted message is still
     /// shown.
     /// </summary>
@@ -599,7 +600,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     {
         if (balance >= data)
             balance -= data;
-        else if (balance < data && balance + inPlay >= data )
+        else if (balance < data && balance + inPlay >= data && gameState == GameUtil.GameState.COUNTDOWN)
         {
             UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
             SendClearRequest();

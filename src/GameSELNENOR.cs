@@ -774,11 +774,11 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void UpdateAdjustPointResponse (int data)
 	{
 		// When balance cannot cover the deduction but balance plus stakes can, bets are cleared
-		// first so the deduction can come from the refunded stakes; if neither covers it, balance
-		// is left unchanged.
+		// first so the deduction can come from the refunded stakes, which only COUNTDOWN allows;
+		// otherwise balance is left unchanged.
 		if (balance >= data) {
 			balance = balance - data;
-		} else if ((balance < data) && ((balance + inPlay) >= data)) {
+		} else if ((balance < data) && ((balance + inPlay) >= data) && gameState == GameUtil.GameState.COUNTDOWN) {
 			UIManager.Instance.ShowPopup (PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
 			SendClearRequest ();
 			balance = balance - data;
@@ -1626,9 +1626,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		foreach (var prevBetting in previousBetDict) {
 			n += prevBetting.Value;
 		}
-		// Only the previous round's total is checked against balance; refunds of current stakes
-		// are not counted toward it.
-		if (n > balance) {
+		// The previous round's total is checked against balance plus the current stakes, which
+		// are refunded first.
+		if (n > balance + secTotal) {
 			throw new GameUtil.NotEnoughCoinsException ();
 		}
 

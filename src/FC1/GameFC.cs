@@ -779,12 +779,12 @@ namespace FC1
 		public void UpdateAdjustPointResponse (int data)
 		{
 			// If the balance can't cover the deduction but balance plus in-play can, the bets are
-			// cleared to refund them and the deduction is then applied. If neither covers it,
-			// nothing is deducted.
+			// cleared to refund them, which only COUNTDOWN allows, and the deduction is then
+			// applied. Otherwise nothing is deducted.
 			if (balance >= data) {
 				balance -= data;
 			} else if (balance < data) {
-				if ((balance + inPlay) >= data) {
+				if ((balance + inPlay) >= data && gameState == GameUtil.GameState.COUNTDOWN) {
 					UIManager.Instance.ShowPopup (PopupManager.PopupType.ALERT, "Insufficient Balance..\nContact admin.");
 					SendClearRequest ();
 					balance -= data;

@@ -843,8 +843,8 @@ namespace SC1
 
         /// <summary>
         /// The deduction is applied from the free balance first. If that is too small but balance
-        /// plus stakes covers it, stakes are refunded via SendClearRequest before subtracting.
-        /// Example: balance 30, inPlay 50, data 60 gives a refund to 80 and then 20 left. If
+        /// plus stakes covers it during COUNTDOWN, stakes are refunded via SendClearRequest before
+        /// subtracting. Example: balance 30, inPlay 50, data 60 gives a refund to 80 and then 20 left. If
         /// neither case holds, the balance is left unchanged but the message still reports the
         /// deduction.
         /// </summary>
@@ -854,7 +854,7 @@ namespace SC1
             {
                 balance -= data;
             }
-            else if (balance < data && (balance + inPlay) >= data)
+            else if (balance < data && (balance + inPlay) >= data && gameState == GameState.COUNTDOWN)
             {
                 SendClearRequest();
                 balance -= data;
@@ -2071,7 +2071,8 @@ namespace SC1
                 prevBet += p.Value;
             }
 
-            if (prevBet > balance)
+            // The current stakes, chipsRequired, are refunded first, so they count toward the balance.
+            if (prevBet > balance + chipsRequired)
             {
                 throw new NotEnoughCoinsException();
             }
