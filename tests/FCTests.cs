@@ -4,7 +4,6 @@ using Aptitude;
 using FC1;
 using GameServer;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -261,12 +260,8 @@ namespace Tests
             Assert.Equal("-5050", TextOf(Game + "/infoPanel/endPTotalT"));
 
             // A failed request hides the tab's overlay; the public opener also loads on the closed panel.
-            var transport = WebTransport.Handler;
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(Game + "/infoPanel/historyBtn");
-            EngineDriver.RunSeconds(0.1f);
+            ClickWithRequestsFailing(Game + "/infoPanel/historyBtn");
             Assert.False(G.infoPanel.historyloadingpanel.activeSelf);
-            WebTransport.Handler = transport;
             Click(Game + "/infoPanel/closeBtn");
             G.infoPanel.OnHistoryClicked(false);
             Until(() => !G.infoPanel.historyloadingpanel.activeSelf, 2);
@@ -280,13 +275,9 @@ namespace Tests
             Until(() => reports.childCount == 1 && Report(reports).betTxt.text == "150.00", 2);
             Assert.Equal("5200.00", Report(reports).wonTxt.text);
             // A failed report request hides the overlay and gives the view button back.
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(Game + "/infoPanel/reportBtn");
-            Click(Game + "/infoPanel/reportViewBtn");
-            EngineDriver.RunSeconds(0.1f);
+            ClickWithRequestsFailing(Game + "/infoPanel/reportBtn", Game + "/infoPanel/reportViewBtn");
             Assert.False(G.infoPanel.reportloadingpanel.activeSelf);
             Assert.True(G.infoPanel.reportViewBtn.interactable);
-            WebTransport.Handler = transport;
             int other = System.DateTime.Now.Day == 1 ? 2 : 1;
             PickDay(from, 0, other);
             PickDay(to, 0, other);

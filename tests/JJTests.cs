@@ -7,7 +7,6 @@ using AssetBundles;
 using GameServer;
 using Host;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -246,18 +245,10 @@ namespace Tests
             Assert.Equal("1200.00", ReportText(r => r.wonTxt).text);
 
             // Failed requests hide the loading overlays and give the view button back.
-            Func<string, WebAnswer> web = WebTransport.Handler;
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(G + "infoPanel/historyBtn");
-            EngineDriver.RunSeconds(0.2f);
+            ClickWithRequestsFailing(G + "infoPanel/historyBtn", G + "infoPanel/reportBtn", G + "infoPanel/reportViewBtn");
             Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
-            Click(G + "infoPanel/reportBtn");
-            EngineDriver.RunSeconds(0.2f);
             Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
-            Click(G + "infoPanel/reportViewBtn");
-            EngineDriver.RunSeconds(0.2f);
             Assert.True(game.infoPanel.reportViewBtn.interactable);
-            WebTransport.Handler = web;
             Click(G + "infoPanel/reportViewBtn");
             Until(() => game.infoPanel.reportViewBtn.interactable, 2);
             Assert.Equal("150.00", ReportText(r => r.betTxt).text);

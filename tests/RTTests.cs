@@ -5,7 +5,6 @@ using Aptitude;
 using GameServer;
 using RT1;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -224,16 +223,10 @@ namespace Tests
             EngineDriver.RunSeconds(2);
 
             // Failed requests hide the loading panels and give the view button back.
-            var handler = WebTransport.Handler;
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(Game + "/infoBtn");
-            EngineDriver.Click(game.infoPanel.reportBtn.gameObject);
-            EngineDriver.Click(game.infoPanel.reportViewBtn.gameObject);
-            EngineDriver.RunSeconds(0.1f);
+            ClickWithRequestsFailing(Game + "/infoBtn", Game + "/infoPanel/reportBtn", Game + "/infoPanel/reportViewBtn");
             Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
             Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
             Assert.True(game.infoPanel.reportViewBtn.interactable);
-            WebTransport.Handler = handler;
 
             EngineDriver.Click(game.infoPanel.historyBtn.gameObject);
             Until(() => !game.infoPanel.historyloadingpanel.activeSelf, 2);

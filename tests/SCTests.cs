@@ -5,7 +5,6 @@ using GameServer;
 using GameUtil;
 using SC1;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -233,15 +232,9 @@ namespace Tests
                 info.gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 
             // Failed requests hide the loading overlays and give the view button back.
-            System.Func<string, WebAnswer> web = WebTransport.Handler;
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(Game + "infoPanel/historyBtn");
-            Click(Game + "infoPanel/reportBtn");
-            Click(Game + "infoPanel/reportViewBtn");
-            EngineDriver.RunSeconds(0.5f);
+            ClickWithRequestsFailing(Game + "infoPanel/historyBtn", Game + "infoPanel/reportBtn", Game + "infoPanel/reportViewBtn");
             Assert.False(info.historyloadingpanel.activeSelf || info.reportloadingpanel.activeSelf);
             Assert.True(info.reportViewBtn.interactable);
-            WebTransport.Handler = web;
 
             Click(Game + "infoPanel/reportBtn");
             EngineDriver.RunSeconds(0.5f);

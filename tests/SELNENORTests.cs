@@ -296,14 +296,9 @@ namespace Tests
             Assert.Equal("10000.00", ReportItem(info).wonTxt.text);
 
             // A failed request hides its loading panel and gives the view button back.
-            var handler = UnityEngine.Networking.WebTransport.Handler;
-            UnityEngine.Networking.WebTransport.Handler = url => new UnityEngine.Networking.WebAnswer { error = "500 Internal Server Error" };
-            Click(G + "/infoPanel/historyBtn");
-            Click(G + "/infoPanel/reportViewBtn");
-            EngineDriver.RunSeconds(0.1f);
+            ClickWithRequestsFailing(G + "/infoPanel/historyBtn", G + "/infoPanel/reportViewBtn");
             Assert.False(info.historyloadingpanel.activeSelf);
             Assert.True(info.reportViewBtn.interactable);
-            UnityEngine.Networking.WebTransport.Handler = handler;
             Click(G + "/infoPanel/historyBtn");
             Until(() => !info.historyloadingpanel.activeSelf);
             Assert.Equal("200", info.playTotalT.text);

@@ -246,12 +246,7 @@ namespace Tests
             Assert.Equal(new[] { "100.00", "500.00" }, new[] { report.betTxt.text, report.wonTxt.text });
 
             // A failed report request hides the loading panel and gives the view button back.
-            var handler = UnityEngine.Networking.WebTransport.Handler;
-            UnityEngine.Networking.WebTransport.Handler = url => new UnityEngine.Networking.WebAnswer { error = "500 Internal Server Error" };
-            Tap("infoPanel/reportBtn");
-            Tap("infoPanel/reportViewBtn");
-            EngineDriver.RunSeconds(0.1f);
-            UnityEngine.Networking.WebTransport.Handler = handler;
+            ClickWithRequestsFailing(Game + "/infoPanel/reportBtn", Game + "/infoPanel/reportViewBtn");
             Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
             Assert.True(game.infoPanel.reportViewBtn.interactable);
             NoErrors();

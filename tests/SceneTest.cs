@@ -6,6 +6,7 @@ using Aptitude;
 using GameServer;
 using Host;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -91,6 +92,19 @@ namespace Tests
             }
             calendar._dateItems.First(d => d.activeSelf && d.GetComponentInChildren<Text>().text == day.ToString())
                 .GetComponent<CalendarDateItem>().OnDateItemClick();
+        }
+
+        // Clicks the paths with every web request failing, runs a little for the answers and puts the transport back.
+        protected static void ClickWithRequestsFailing(params string[] paths)
+        {
+            Func<string, WebAnswer> transport = WebTransport.Handler;
+            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
+            foreach (string path in paths)
+            {
+                Click(path);
+            }
+            EngineDriver.RunSeconds(0.2f);
+            WebTransport.Handler = transport;
         }
 
         // No exception was caught from game code.

@@ -4,7 +4,6 @@ using System.Linq;
 using Aptitude;
 using GameServer;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -395,15 +394,10 @@ namespace Tests
             Assert.Equal("0.00", LastReport().betTxt.text);
 
             // A failed request hides the tab's loading panel and gives the view button back.
-            var transport = WebTransport.Handler;
-            WebTransport.Handler = url => new WebAnswer { error = "500 Internal Server Error" };
-            Click(G + "/infoPanel/reportViewBtn");
-            Click(G + "/infoPanel/historyBtn");
-            EngineDriver.RunSeconds(0.1f);
+            ClickWithRequestsFailing(G + "/infoPanel/reportViewBtn", G + "/infoPanel/historyBtn");
             Assert.True(game.infoPanel.reportViewBtn.interactable);
             Assert.False(game.infoPanel.reportloadingpanel.activeSelf);
             Assert.False(game.infoPanel.historyloadingpanel.activeSelf);
-            WebTransport.Handler = transport;
             NoErrors();
         }
 
