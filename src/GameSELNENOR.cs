@@ -657,12 +657,6 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		infoPanel.EnablePanel (true);
 	}
 
-	private void OnRemoveClick ()
-	{
-		removeMode = true;
-		EnableGameButtons (GameUtil.ButtonType.REMOVE, false);
-		betChipsController.chipHighlight.gameObject.SetActive (false);
-	}
 	#endregion
 
 	#region Labels

@@ -168,9 +168,10 @@ namespace SC1
                         {
                             GameObject.Find(x).GetComponent<Button_SC>().groupBetCount--;  // Deacrese group Count
                             List<string> parents = GameObject.Find(x).GetComponent<Button_SC>().parentName;
-                            if (parents.LastIndexOf(name) >= 0)
+                            int last = parents.LastIndexOf(name);
+                            if (last >= 0)
                             {
-                                parents.RemoveAt(parents.LastIndexOf(name));  // and this group's last click with it
+                                parents.RemoveAt(last);  // and this group's last click with it
                             }
                             UpdateTotalAmount();  // update total amount on button 
                         }
