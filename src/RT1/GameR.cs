@@ -715,9 +715,9 @@ namespace RT1
 			UpdateTimer(gameTime);
 			UpdateInPlayChips(inplay);
 
-			int l = spinID.Length / 2;
-			string a = spinID.Substring(0, l);
-			string b = spinID.Substring(l, spinID.Length - l);
+			int half = spinID.Length / 2;
+			string a = spinID.Substring(0, half);
+			string b = spinID.Substring(half, spinID.Length - half);
 			spinID = a + b;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
@@ -781,9 +781,9 @@ namespace RT1
 			UpdateTimer(gameTime);
 			UpdateInPlayChips(inplay);
 
-			int l = spinID.Length / 2;
-			string a = spinID.Substring(0, l);
-			string b = spinID.Substring(l, spinID.Length - l);
+			int half = spinID.Length / 2;
+			string a = spinID.Substring(0, half);
+			string b = spinID.Substring(half, spinID.Length - half);
 			spinID = a + b;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
@@ -876,9 +876,9 @@ namespace RT1
 			if (countdownTimerCo != null) StopCoroutine(countdownTimerCo);
 			countdownTimerCo = StartCountdown();
 			string a = roomID;
-			int l = a.Length / 2;
-			string b = a.Substring(0, l);
-			string c = a.Substring(l, a.Length - l);
+			int half = a.Length / 2;
+			string b = a.Substring(0, half);
+			string c = a.Substring(half, a.Length - half);
 			spinID = b + c;
 
 			//for rebeat count
@@ -1481,9 +1481,9 @@ namespace RT1
 			// reads "12R34".
 			if (roomid.Length >= 2)
 			{
-				int l = roomid.Length / 2;
-				string firstHalf = roomid.Substring(0, l);
-				string secondHaf = roomid.Substring(l, roomid.Length - l);
+				int half = roomid.Length / 2;
+				string firstHalf = roomid.Substring(0, half);
+				string secondHaf = roomid.Substring(half, roomid.Length - half);
 
 				roomid = firstHalf + gameIDMark + secondHaf;
 			}
