@@ -716,9 +716,9 @@ namespace RT1
 			UpdateInPlayChips(inplay);
 
 			int half = spinID.Length / 2;
-			string a = spinID.Substring(0, half);
+			string firstHalf = spinID.Substring(0, half);
 			string b = spinID.Substring(half, spinID.Length - half);
-			spinID = a + b;
+			spinID = firstHalf + b;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
 			UpdateBalance(balance);
@@ -782,9 +782,9 @@ namespace RT1
 			UpdateInPlayChips(inplay);
 
 			int half = spinID.Length / 2;
-			string a = spinID.Substring(0, half);
+			string firstHalf = spinID.Substring(0, half);
 			string b = spinID.Substring(half, spinID.Length - half);
-			spinID = a + b;
+			spinID = firstHalf + b;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
 			UpdateBalance(balance);
