@@ -717,8 +717,8 @@ namespace RT1
 
 			int half = spinID.Length / 2;
 			string firstHalf = spinID.Substring(0, half);
-			string b = spinID.Substring(half, spinID.Length - half);
-			spinID = firstHalf + b;
+			string secondHalf = spinID.Substring(half, spinID.Length - half);
+			spinID = firstHalf + secondHalf;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
 			UpdateBalance(balance);
@@ -783,8 +783,8 @@ namespace RT1
 
 			int half = spinID.Length / 2;
 			string firstHalf = spinID.Substring(0, half);
-			string b = spinID.Substring(half, spinID.Length - half);
-			spinID = firstHalf + b;
+			string secondHalf = spinID.Substring(half, spinID.Length - half);
+			spinID = firstHalf + secondHalf;
 			Debug.Log(spinID + " :spinID");
 			this.balance = balance;
 			UpdateBalance(balance);
