@@ -875,10 +875,9 @@ namespace RT1
 			}
 			if (countdownTimerCo != null) StopCoroutine(countdownTimerCo);
 			countdownTimerCo = StartCountdown();
-			string a = roomID;
-			int half = a.Length / 2;
-			string b = a.Substring(0, half);
-			string c = a.Substring(half, a.Length - half);
+			int half = roomID.Length / 2;
+			string b = roomID.Substring(0, half);
+			string c = roomID.Substring(half, roomID.Length - half);
 			spinID = b + c;
 
 			//for rebeat count
