@@ -876,9 +876,9 @@ namespace RT1
 			if (countdownTimerCo != null) StopCoroutine(countdownTimerCo);
 			countdownTimerCo = StartCountdown();
 			int half = roomID.Length / 2;
-			string b = roomID.Substring(0, half);
+			string firstHalf = roomID.Substring(0, half);
 			string c = roomID.Substring(half, roomID.Length - half);
-			spinID = b + c;
+			spinID = firstHalf + c;
 
 			//for rebeat count
 			if (seatBetDict.Count > 0)
