@@ -877,8 +877,8 @@ namespace RT1
 			countdownTimerCo = StartCountdown();
 			int half = roomID.Length / 2;
 			string firstHalf = roomID.Substring(0, half);
-			string c = roomID.Substring(half, roomID.Length - half);
-			spinID = firstHalf + c;
+			string secondHalf = roomID.Substring(half, roomID.Length - half);
+			spinID = firstHalf + secondHalf;
 
 			//for rebeat count
 			if (seatBetDict.Count > 0)
