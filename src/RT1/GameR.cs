@@ -1195,9 +1195,9 @@ namespace RT1
 			}
 			// Group bet visuals are found by a scene-wide search, so group chips are cleared even
 			// though they are not in BetButtons.
-			ButtonConnecter[] nbb = FindObjectsOfType<ButtonConnecter>();
+			ButtonConnecter[] groupButtons = FindObjectsOfType<ButtonConnecter>();
 
-			foreach (ButtonConnecter nb in nbb)
+			foreach (ButtonConnecter nb in groupButtons)
 			{
 				nb.clear();
 			}
