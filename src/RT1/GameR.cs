@@ -1197,9 +1197,9 @@ namespace RT1
 			// though they are not in BetButtons.
 			ButtonConnecter[] groupButtons = FindObjectsOfType<ButtonConnecter>();
 
-			foreach (ButtonConnecter nb in groupButtons)
+			foreach (ButtonConnecter groupButton in groupButtons)
 			{
-				nb.clear();
+				groupButton.clear();
 			}
 
 
