@@ -1253,11 +1253,11 @@ namespace RT1
 				GameObject.Find(seatNo).GetComponent<ButtonConnecter>().valueUpdates(chip, false, false);
 			}
 		}
-		private void UpdateSpinHistory(List<SpinHistory> dt)
+		private void UpdateSpinHistory(List<SpinHistory> spinHistory)
 		{
 			spinHistoryDict.Clear();
 			int i = 0;
-			foreach (SpinHistory sp in dt)
+			foreach (SpinHistory sp in spinHistory)
 			{
 				spinHistoryDict.Add(i, sp);
 				i++;
