@@ -1797,16 +1797,16 @@ namespace RT1
 					UpdateBalance(balance);
 					UpdateInPlayChips(inPlay);
 
-					int tc = 0;
+					int totalChips = 0;
 
 					if (seatBetDict.ContainsKey(seat))
 					{
-						tc = seatBetDict[seat];
+						totalChips = seatBetDict[seat];
 					}
-					tc += chip;
+					totalChips += chip;
 
-					seatBetDict[seat] = tc;
-					UpdateChipsOnSeat(seat, tc);
+					seatBetDict[seat] = totalChips;
+					UpdateChipsOnSeat(seat, totalChips);
 				}
 				catch (Exception ex)
 				{
@@ -1859,16 +1859,16 @@ namespace RT1
 					UpdateBalance(balance);
 					UpdateInPlayChips(inPlay);
 
-					int tc = 0;
+					int totalChips = 0;
 
 					if (groupBetDict.ContainsKey(seat))
 					{
-						tc = groupBetDict[seat];
+						totalChips = groupBetDict[seat];
 					}
-					tc += chip;
+					totalChips += chip;
 
-					groupBetDict[seat] = tc;
-					UpdateChipsOnSeat(GroupName, tc);
+					groupBetDict[seat] = totalChips;
+					UpdateChipsOnSeat(GroupName, totalChips);
 				}
 				catch (Exception ex)
 				{
