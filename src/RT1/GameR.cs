@@ -1638,16 +1638,16 @@ namespace RT1
 
 					int actualChipUsed = 0;
 					bool isMaxLimitReached = false;
-					foreach (string k in dataList)
+					foreach (string seat in dataList)
 					{
 						bool isMaxLimit = false;
 						int chip = 0;
 
 
-						if (seatBetDict.ContainsKey(k))
-							chip = seatBetDict[k];
+						if (seatBetDict.ContainsKey(seat))
+							chip = seatBetDict[seat];
 						else
-							chip = groupBetDict[k];
+							chip = groupBetDict[seat];
 
 						// Doubling a bet adds its current value again, so a 300 bet becomes 600
 						// and costs 300 more. Any seat that would pass the 5000 limit is left as
@@ -1659,14 +1659,14 @@ namespace RT1
 
 						if (!isMaxLimit)
 						{
-							UpdateChipsOnSeat(k, newBetval);
+							UpdateChipsOnSeat(seat, newBetval);
 							// Group bets are keyed by names that are not plain numbers; the keys
 							// "0", "37" and "1" to "36" are single-number seats and go to
 							// seatBetDict.
-							if (isGroupKey(k))
-								groupBetDict[k] = newBetval;
+							if (isGroupKey(seat))
+								groupBetDict[seat] = newBetval;
 							else
-								seatBetDict[k] = newBetval;
+								seatBetDict[seat] = newBetval;
 
 							actualChipUsed += chip;
 						}
