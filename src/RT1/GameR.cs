@@ -333,7 +333,7 @@ namespace RT1
 		public int tripleBetWinChips { get; set; }
 		public int totalBetWinChips { get; set; }//To calculate the chips that is to be posted
 
-		public void HighLightWonNumber(string number, int totalWin, int s, int d, int t)
+		public void HighLightWonNumber(string number, int totalWin, int singleWin, int doubleWin, int tripleWin)
 		{
 			//For displaying the highlighter image
 			totalBetWinChips = 0;
