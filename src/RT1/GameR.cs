@@ -321,7 +321,7 @@ namespace RT1
 			}
 		}
 
-		private void OnError(Exception obj)
+		private void OnError(Exception e)
 		{
 			popupRT.EnablePopup("Insufficient balance, Please topup your account.");
 
