@@ -2082,16 +2082,16 @@ namespace RT1
 
 			for (int i = 0; i < 10; i++)
 			{
-				string a = null;
+				string seat = null;
 				if (name == "E")
 				{
-					a = (i).ToString();
-					tmpSeats.Add(a);
+					seat = (i).ToString();
+					tmpSeats.Add(seat);
 				}
 				else
 				{
-					a = (i).ToString();
-					tmpSeats.Add(a);
+					seat = (i).ToString();
+					tmpSeats.Add(seat);
 				}
 			}
 
