@@ -2097,10 +2097,10 @@ namespace RT1
 
 			foreach (string s in tmpSeats)
 			{
-				int chip1 = curChip;
+				int seatChip = curChip;
 				try
 				{
-					ValidateSingleBet(chip1, s);
+					ValidateSingleBet(seatChip, s);
 				}
 				catch (Exception ex)
 				{
