@@ -94,7 +94,7 @@ namespace RT1
             Ball.gameObject.SetActive(true);
             Ball1.gameObject.SetActive(false);
             Ball1.transform.localPosition = new Vector3(0, -175f, -10);
-            int p = int.Parse(lucky);
+            int luckyNumber = int.Parse(lucky);
             List<Vector3> phPt = new List<Vector3>();
             List<Vector3> mPt = new List<Vector3>();
             List<Vector3> oPt = new List<Vector3>();
@@ -105,7 +105,7 @@ namespace RT1
             int toBeChangedIndex, difference, outerStartIndex;
             for (int i = 0; i < numbers.Length; i++)
             {
-                if (numbers[i] == p) index = i;
+                if (numbers[i] == luckyNumber) index = i;
             }
             toBeChangedIndex = 0;
             difference = 0;
