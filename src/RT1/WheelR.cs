@@ -317,9 +317,9 @@ namespace RT1
         void SpinWheel1(string lucky)
         {
             List<Vector3> pPts = new List<Vector3>();
-            int p = int.Parse(lucky);
+            int luckyIndex = int.Parse(lucky);
             pointssss.Clear();
-            Transform secretP = placeHolders[p];
+            Transform secretP = placeHolders[luckyIndex];
             for (int i = 0; i < numbers.Length; i++)
             {
                 // Reverses wheel order; this assumes numbers, paths and placeHolders all hold 38
@@ -336,14 +336,14 @@ namespace RT1
             }
             for(int i = 0; i < finalNumbers.Length; i++)
             {
-                if (finalNumbers[i] == int.Parse(lucky)) p = i;
+                if (finalNumbers[i] == int.Parse(lucky)) luckyIndex = i;
             }
             int coutn1 = 0;
             // With more than 12 pockets ahead the 12 previous positions are taken directly;
             // otherwise they wrap around from the end.
-            if(p > 12)
+            if(luckyIndex > 12)
             {
-                for (int i = p - 12; i < p; i++)
+                for (int i = luckyIndex - 12; i < luckyIndex; i++)
                 {
                     if (coutn1 == 4) coutn1 = 0;
                     if(coutn1 < 2)
@@ -365,9 +365,9 @@ namespace RT1
             else
             {
                 
-                // Takes positions 26+p to 36, one short of 12 because index 37 is skipped, then
-                // continues from 0 to p.
-                for (int i = 26 + p; i < 37; i++)
+                // Takes positions 26+luckyIndex to 36, one short of 12 because index 37 is skipped, then
+                // continues from 0 to luckyIndex.
+                for (int i = 26 + luckyIndex; i < 37; i++)
                 {
                     if (coutn1 == 4) coutn1 = 0;
                     if (coutn1 < 2)
@@ -385,7 +385,7 @@ namespace RT1
                     }
 
                 }
-                for (int i = 0; i < p; i++)
+                for (int i = 0; i < luckyIndex; i++)
                 {
                     if (coutn1 == 4) coutn1 = 0;
                     if (coutn1 < 2)
