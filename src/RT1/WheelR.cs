@@ -31,7 +31,7 @@ namespace RT1
         public string winNum;
         public List<Transform> placeHolderPathR, movePathR, outerPathR;
         public Transform placeHolderHolder, movePathHolder, outerPathHolder;
-        int counterccc;
+        int previewIndex;
         public Transform startPoint;
         // Start is called before the first frame update
         void Start()
@@ -74,13 +74,13 @@ namespace RT1
             // ticked, wrapping to the first after the last.
             if (createPaths)
             {
-                if(counterccc >= numbers.Length)
+                if(previewIndex >= numbers.Length)
                 {
-                    counterccc = 0;
+                    previewIndex = 0;
                 }
-                winNum = numbers[counterccc].ToString();
+                winNum = numbers[previewIndex].ToString();
                 SpinWheelSeq1(winNum);
-                counterccc++;
+                previewIndex++;
                 createPaths = false;
             }
         }
