@@ -338,26 +338,26 @@ namespace RT1
             {
                 if (finalNumbers[i] == int.Parse(lucky)) luckyIndex = i;
             }
-            int coutn1 = 0;
+            int cycleStep = 0;
             // With more than 12 pockets ahead the 12 previous positions are taken directly;
             // otherwise they wrap around from the end.
             if(luckyIndex > 12)
             {
                 for (int i = luckyIndex - 12; i < luckyIndex; i++)
                 {
-                    if (coutn1 == 4) coutn1 = 0;
-                    if(coutn1 < 2)
+                    if (cycleStep == 4) cycleStep = 0;
+                    if(cycleStep < 2)
                     {
                         pointssss.Add(reversePlaceHolder[i]);
                         pPts.Add(reversePlaceHolder[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
 
                     }
                     else
                     {
                         pointssss.Add(reversePath[i]);
                         pPts.Add(reversePath[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
                     }
 
                 }
@@ -369,37 +369,37 @@ namespace RT1
                 // continues from 0 to luckyIndex.
                 for (int i = 26 + luckyIndex; i < 37; i++)
                 {
-                    if (coutn1 == 4) coutn1 = 0;
-                    if (coutn1 < 2)
+                    if (cycleStep == 4) cycleStep = 0;
+                    if (cycleStep < 2)
                     {
                         pointssss.Add(reversePlaceHolder[i]);
                         pPts.Add(reversePlaceHolder[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
 
                     }
                     else
                     {
                         pointssss.Add(reversePath[i]);
                         pPts.Add(reversePath[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
                     }
 
                 }
                 for (int i = 0; i < luckyIndex; i++)
                 {
-                    if (coutn1 == 4) coutn1 = 0;
-                    if (coutn1 < 2)
+                    if (cycleStep == 4) cycleStep = 0;
+                    if (cycleStep < 2)
                     {
                         pointssss.Add(reversePlaceHolder[i]);
                         pPts.Add(reversePlaceHolder[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
 
                     }
                     else
                     {
                         pointssss.Add(reversePath[i]);
                         pPts.Add(reversePath[i].localPosition);
-                        coutn1++;
+                        cycleStep++;
                     }
                 }
             }
