@@ -319,7 +319,7 @@ namespace RT1
             List<Vector3> pPts = new List<Vector3>();
             int luckyIndex = int.Parse(lucky);
             pointssss.Clear();
-            Transform secretP = placeHolders[luckyIndex];
+            Transform luckyPlaceHolder = placeHolders[luckyIndex];
             for (int i = 0; i < numbers.Length; i++)
             {
                 // Reverses wheel order; this assumes numbers, paths and placeHolders all hold 38
@@ -405,8 +405,8 @@ namespace RT1
             }
             
 
-            pointssss.Add(secretP);
-            pPts.Add(secretP.localPosition);
+            pointssss.Add(luckyPlaceHolder);
+            pPts.Add(luckyPlaceHolder.localPosition);
             // pointssss and pPts are filled here but the ball is moved by the Animator clip named
             // after the pocket, not by these points.
             Ball1.localPosition = pointssss[0].localPosition;
