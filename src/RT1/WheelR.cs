@@ -410,7 +410,7 @@ namespace RT1
             // pointssss and pPts are filled here but the ball is moved by the Animator clip named
             // after the pocket, not by these points.
             Ball1.localPosition = pointssss[0].localPosition;
-            Vector3[] arra = pPts.ToArray();
+            Vector3[] pointPositions = pPts.ToArray();
             Transform[] strarr = pointssss.ToArray();
 
 
