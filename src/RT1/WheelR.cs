@@ -411,7 +411,7 @@ namespace RT1
             // after the pocket, not by these points.
             Ball1.localPosition = pointssss[0].localPosition;
             Vector3[] pointPositions = pPts.ToArray();
-            Transform[] strarr = pointssss.ToArray();
+            Transform[] pointTransforms = pointssss.ToArray();
 
 
             Ball1.gameObject.SetActive(true);
