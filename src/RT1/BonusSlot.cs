@@ -19,7 +19,7 @@ namespace RT1
         public float endPos;
         public float startPos;
         public float defaultpos;
-        int l;
+        int posIndex;
         void Start()
         {
             spin = false;
@@ -54,14 +54,14 @@ namespace RT1
             // frame for those 0.75 seconds.
             if (stop)
             {
-                l = luckyNum;
-                if (this.transform.localPosition.y > pos[l])
+                posIndex = luckyNum;
+                if (this.transform.localPosition.y > pos[posIndex])
                 {
-                    l = luckyNum;
+                    posIndex = luckyNum;
                 }
                 // Clearing spin first keeps the wrap logic from moving the strip while it settles.
                 spin = false;
-                LeanTween.moveY(GetComponent<RectTransform>(), pos[(l)], .75f).setOnComplete(() =>
+                LeanTween.moveY(GetComponent<RectTransform>(), pos[(posIndex)], .75f).setOnComplete(() =>
                 {
                     stop = false;
                 }
