@@ -61,7 +61,7 @@ namespace RT1
                 }
                 // Clearing spin first keeps the wrap logic from moving the strip while it settles.
                 spin = false;
-                LeanTween.moveY(GetComponent<RectTransform>(), pos[(posIndex)], .75f).setOnComplete(() =>
+                LeanTween.moveY(GetComponent<RectTransform>(), pos[posIndex], .75f).setOnComplete(() =>
                 {
                     stop = false;
                 }
