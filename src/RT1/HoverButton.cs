@@ -36,8 +36,8 @@ namespace RT1 {
             gameS.curChip = chip;
             // Clears every selected flag before setting this one, so at most one chip stays
             // selected.
-            foreach(var chips in gameS.selectedChip){
-                chips.GetComponent<HoverButton>().selected = false;
+            foreach(var chipButton in gameS.selectedChip){
+                chipButton.GetComponent<HoverButton>().selected = false;
             }
             this.selected = true;
             gameS.SetChipHighLightPos(transform);
