@@ -280,9 +280,9 @@ namespace RT1 {
                 string id = gameID.ToString();
                 // Puts "RT" in the middle of the game id; for odd lengths the second half is
                 // longer, so 12345 gives "12RT345".
-                int t = id.Length / 2;
-                string s1 = id.Substring(0, t);
-                string s2 = id.Substring( t, id.Length - t);
+                int half = id.Length / 2;
+                string s1 = id.Substring(0, half);
+                string s2 = id.Substring( half, id.Length - half);
                 id = s1 + "RT" + s2;
 
                 for (int k = 0; k < data[i]["bets"].Count; k++)
