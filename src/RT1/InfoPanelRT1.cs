@@ -281,9 +281,9 @@ namespace RT1 {
                 // Puts "RT" in the middle of the game id; for odd lengths the second half is
                 // longer, so 12345 gives "12RT345".
                 int half = id.Length / 2;
-                string s1 = id.Substring(0, half);
+                string firstHalf = id.Substring(0, half);
                 string s2 = id.Substring( half, id.Length - half);
-                id = s1 + "RT" + s2;
+                id = firstHalf + "RT" + s2;
 
                 for (int k = 0; k < data[i]["bets"].Count; k++)
                 {
