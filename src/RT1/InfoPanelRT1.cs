@@ -282,8 +282,8 @@ namespace RT1 {
                 // longer, so 12345 gives "12RT345".
                 int half = id.Length / 2;
                 string firstHalf = id.Substring(0, half);
-                string s2 = id.Substring( half, id.Length - half);
-                id = firstHalf + "RT" + s2;
+                string secondHalf = id.Substring( half, id.Length - half);
+                id = firstHalf + "RT" + secondHalf;
 
                 for (int k = 0; k < data[i]["bets"].Count; k++)
                 {
