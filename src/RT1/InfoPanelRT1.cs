@@ -372,8 +372,8 @@ namespace RT1 {
                 // game, so it goes negative when winnings are larger.
                 totalplayC += gameHist.playedChips;
                 totalwonC += gameHist.winChips;
-                int player = gameHist.playedChips - gameHist.winChips;
-                totalendC += player;
+                int endChips = gameHist.playedChips - gameHist.winChips;
+                totalendC += endChips;
                 item.name = count + "H";
                 item.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
                 // Each row is set 10 units lower than the one above it, with a fixed x of 50
