@@ -222,7 +222,7 @@ namespace RT1 {
 
             foreach (GameUtil.ReportObject gameHist in reportList)
             {
-                GameObject item = (GameObject)Instantiate(reportPrefab);
+                GameObject item = Instantiate(reportPrefab);
                 item.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
                 item.GetComponent<ReportItem_TC>().UpdateReport(gameHist);
             }
@@ -365,7 +365,7 @@ namespace RT1 {
 
             foreach (GameUtil.GameHistory gameHist in gameHistoryList)
             {
-                GameObject item = (GameObject)Instantiate(historyPrefab);
+                GameObject item = Instantiate(historyPrefab);
                 item.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);
                 item.GetComponent<HistoryItem_TC>().UpdateHistory(count + 1, gameHist);
                 // The totals add up over all games; the end figure is played minus won for each
