@@ -62,8 +62,8 @@ namespace RT1
         /// </summary>
         IEnumerator startRotation(string luckyNo, int totalWon) {
             StartWheelSpin(2);
-            int num = int.Parse(luckyNo);
-            Transform target_T = placeHolders[num];
+            int luckyNumber = int.Parse(luckyNo);
+            Transform target_T = placeHolders[luckyNumber];
             ball.transform.position = ballStartPos.position;
             ball.gameObject.SetActive(true);
             ball.transform.SetParent(transform);
