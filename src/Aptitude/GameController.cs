@@ -273,7 +273,7 @@ public class GameController : MonoBehaviour
 
                     playerBonus = dt.GetBool("psa");
 
-                    string trailColors = dt.GetText("tc");
+                    string luckyNumber = dt.GetText("tc");
 
                     bool is_payout = false;
                     int win = 0;
@@ -323,7 +323,7 @@ public class GameController : MonoBehaviour
                         GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinArray.GetText("lucky_no"), spinArray.GetInt("bonus"));
                         lastTenSpins.Add(spin);
                     }
-                    UIManager.Instance.UpdateLuckyResponse(trailColors, is_payout, win, totalWinAmount, lastTenSpins, playerBalance, gameId, mode, powerSpinValue1);
+                    UIManager.Instance.UpdateLuckyResponse(luckyNumber, is_payout, win, totalWinAmount, lastTenSpins, playerBalance, gameId, mode, powerSpinValue1);
                     break;
 
                 case "betting":
