@@ -390,9 +390,9 @@ namespace Aptitude {
             private set;
         }
 
-        internal void UpdateGameTimer(int v, bool h) {
+        internal void UpdateGameTimer(int seconds, bool h) {
             if(iGame != null) {
-                iGame.UpdateGameTimer(v, h);
+                iGame.UpdateGameTimer(seconds, h);
             }
         }
 

@@ -15,7 +15,7 @@ namespace GameUtil {
 
         //GameState
         void StopGame();
-        void UpdateGameTimer(int v, bool hideTimer);
+        void UpdateGameTimer(int seconds, bool hideTimer);
         void ClearGame();
 
         void InitGame(string gameID);
