@@ -390,9 +390,9 @@ namespace Aptitude {
             private set;
         }
 
-        internal void UpdateGameTimer(int seconds, bool h) {
+        internal void UpdateGameTimer(int seconds, bool hideTimer) {
             if(iGame != null) {
-                iGame.UpdateGameTimer(seconds, h);
+                iGame.UpdateGameTimer(seconds, hideTimer);
             }
         }
 
