@@ -314,8 +314,8 @@ namespace Aptitude {
             header.UpdateBalance(balance);
         }
 
-        internal void UpdateUserName(string v) {
-            header.UpdateUserName(v);
+        internal void UpdateUserName(string userName) {
+            header.UpdateUserName(userName);
         }
 
         private void ShowBulletin(bool enable) {
