@@ -322,8 +322,8 @@ namespace Aptitude {
             bulletinBoard.Enable(enable);
         }
 
-        internal void EnableLoginUI(bool v) {
-            loginPanel.EnableInputFields(v);
+        internal void EnableLoginUI(bool enable) {
+            loginPanel.EnableInputFields(enable);
         }
 
         private void Awake() {
