@@ -135,8 +135,8 @@ public class UpdatePanel : MonoBehaviour
         return result;
     }
 
-    internal void EnablePanel(bool v)
+    internal void EnablePanel(bool enable)
     {
-        this.gameObject.SetActive(v);
+        this.gameObject.SetActive(enable);
     }
 }
