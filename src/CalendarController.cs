@@ -47,7 +47,7 @@ public class CalendarController : MonoBehaviour
         for (int i = 1; i < _totalDateNum; i++)
         {
             //创建item
-            GameObject _newItem = Instantiate(_item) as GameObject;
+            GameObject _newItem = Instantiate(_item);
             //创建RectTransform组件
             RectTransform _rt = _newItem.GetComponent<RectTransform>();
             //创建名称
