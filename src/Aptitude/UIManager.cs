@@ -139,8 +139,8 @@ namespace Aptitude {
             if(scn.isLoaded) {
                 GameObject[] objs = scn.GetRootGameObjects();
 
-                foreach(GameObject i in objs) {
-                    Canvas objCanvas = i.GetComponent<Canvas>();
+                foreach(GameObject rootObject in objs) {
+                    Canvas objCanvas = rootObject.GetComponent<Canvas>();
                     if(objCanvas != null) {
                         gameInstance.transform.SetParent(objCanvas.transform);
                     }
@@ -242,11 +242,11 @@ namespace Aptitude {
             if(scn.isLoaded) {
                 GameObject[] objs = scn.GetRootGameObjects();
 
-                foreach(GameObject i in objs) {
-                    if(i.GetComponent<Canvas>() != null) {
-                        if(i.transform.childCount > 0) {
-                            Debug.Log("obj: " + i.transform.GetChild(0).gameObject.name);
-                            gameObj = i.transform.GetChild(0).gameObject;
+                foreach(GameObject rootObject in objs) {
+                    if(rootObject.GetComponent<Canvas>() != null) {
+                        if(rootObject.transform.childCount > 0) {
+                            Debug.Log("obj: " + rootObject.transform.GetChild(0).gameObject.name);
+                            gameObj = rootObject.transform.GetChild(0).gameObject;
                         }
                     }
                 }
