@@ -53,11 +53,11 @@ namespace Aptitude {
 
         internal int gameTimeR {
             get {
-                int x = 0;
+                int gameTime = 0;
                 if(iGame != null) {
-                    x = iGame.gameTimeR;
+                    gameTime = iGame.gameTimeR;
                 }
-                return x;
+                return gameTime;
             }
         }
 
