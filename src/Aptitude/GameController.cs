@@ -412,8 +412,8 @@ public class GameController : MonoBehaviour
                     Debug.Log("balkance: " + dt.GetInt("balance"));
                     Debug.Log("inplay: " + dt.GetInt("inplay"));
                     playerBalance = dt.GetInt("balance");
-                    int betovr = dt.GetInt("inplay");
-                    UIManager.Instance.UpdateBetResponse(playerBalance, betovr);
+                    int bet_inplay = dt.GetInt("inplay");
+                    UIManager.Instance.UpdateBetResponse(playerBalance, bet_inplay);
                     break;
 
                 case "stop_betting":
