@@ -404,8 +404,8 @@ public class GameController : MonoBehaviour
                 case "randomBet":
                     ISFSArray randomBetSeats = dt.GetSFSArray("bets");
                     playerBalance = dt.GetInt("balance");
-                    int rndover = dt.GetInt("inplay");
-                    UIManager.Instance.UpdateRandomBetResponse(randomBetSeats, playerBalance, rndover);
+                    int random_inplay = dt.GetInt("inplay");
+                    UIManager.Instance.UpdateRandomBetResponse(randomBetSeats, playerBalance, random_inplay);
                     break;
 
                 case "bet":
