@@ -144,9 +144,9 @@ public class GameController : MonoBehaviour
                     Debug.Log(spin_sec + " game Timer init");
 
                     List<GameUtil.SpinHistory> spinHistory = new List<GameUtil.SpinHistory>();
-                    foreach (SFSObject spinArray in (SFSArray)dt.GetSFSArray("result"))
+                    foreach (SFSObject spinObj in (SFSArray)dt.GetSFSArray("result"))
                     {
-                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinArray.GetText("lucky_no"), spinArray.GetInt("bonus"));
+                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinObj.GetText("lucky_no"), spinObj.GetInt("bonus"));
                         spinHistory.Add(spin);
                     }
                     string rules = dt.GetText("rules");
@@ -210,9 +210,9 @@ public class GameController : MonoBehaviour
                     ISFSArray spinHistoryArray = dt.GetSFSArray("result");
 
                     List<GameUtil.SpinHistory> spinHistoryre = new List<GameUtil.SpinHistory>();
-                    foreach (SFSObject spinArray in (SFSArray)spinHistoryArray)
+                    foreach (SFSObject spinObj in (SFSArray)spinHistoryArray)
                     {
-                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinArray.GetText("lucky_no"), spinArray.GetInt("bonus"));
+                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinObj.GetText("lucky_no"), spinObj.GetInt("bonus"));
                         spinHistoryre.Add(spin);
                     }
                     string rulesre = dt.GetText("rules");
@@ -318,9 +318,9 @@ public class GameController : MonoBehaviour
                     ISFSArray data = dt.GetSFSArray("lucky_nos");
 
                     List<GameUtil.SpinHistory> lastTenSpins = new List<GameUtil.SpinHistory>();
-                    foreach (SFSObject spinArray in (SFSArray)data)
+                    foreach (SFSObject spinObj in (SFSArray)data)
                     {
-                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinArray.GetText("lucky_no"), spinArray.GetInt("bonus"));
+                        GameUtil.SpinHistory spin = new GameUtil.SpinHistory(spinObj.GetText("lucky_no"), spinObj.GetInt("bonus"));
                         lastTenSpins.Add(spin);
                     }
                     UIManager.Instance.UpdateLuckyResponse(luckyNumber, is_payout, win, totalWinAmount, lastTenSpins, playerBalance, gameId, mode, powerSpinValue1);
