@@ -274,31 +274,24 @@ namespace Aptitude {
             switch(gameType) {
                 case GameType.TC1:
                 case GameType.TC2:
-                    iGame = new GameTC();
                     iGame = gameInstance.GetComponent<GameTC>();
                     break;
                 case GameType.STW1:
-                    iGame = new GameSTW();
                     iGame = gameInstance.GetComponent<GameSTW>();
                     break;
                 case GameType.JJ1:
-                    iGame = new GameJJ();
                     iGame = gameInstance.GetComponent<GameJJ>();
                     break;
                 case GameType.SELNENOR1:
-                    iGame = new GameSELNENOR();
                     iGame = gameInstance.GetComponent<GameSELNENOR>();
                     break;
                 case GameType.SC1:
-                    iGame = new SC1.GameSC();
                     iGame = gameInstance.GetComponent<SC1.GameSC>();
                     break;
                 case GameType.FC1:
-                    iGame = new FC1.GameFC();
                     iGame = gameInstance.GetComponent<FC1.GameFC>();
                     break;
                 case GameType.RT1:
-                    iGame = new RT1.GameR();
                     iGame = gameInstance.GetComponent<RT1.GameR>();
                     break;
             }
