@@ -96,7 +96,7 @@ namespace Aptitude {
                     EnablePanel(PanelType.Loader, false);
                     EnablePanel(PanelType.RetryConnection, false);
                     EnablePanel(PanelType.NetworkError, true);
-                    ShowPopup(PopupManager.PopupType.ALERT, "Unable to connect server...");
+                    ShowPopup(PopupManager.PopupType.ALERT, Constants.UNABLE_TO_CONNECT_SERVER);
                     break;
                 case LobbyState.UPDATE_PANEL:
                     EnablePanel(PanelType.Update, true);
