@@ -178,11 +178,11 @@ namespace SC1
         /// Central state switch. Some states, such as SHOWING_RESULT, chain straight into another,
         /// so gameState ends up holding the last state set.
         /// </summary>
-        void ChangeState(GameState gameS)
+        void ChangeState(GameState state)
         {
-            gameState = gameS;
+            gameState = state;
 
-            switch (gameS)
+            switch (state)
             {
                 case GameState.INITIATED:
 
