@@ -401,9 +401,9 @@ namespace SC1
             gameSpinState = GameSpinState.SESSION;
         }
 
-        private void EnableBlocker(bool v)
+        private void EnableBlocker(bool enable)
         {
-            buttonBlocker.SetActive(v);
+            buttonBlocker.SetActive(enable);
         }
 
         public void InitGame(string gID)
