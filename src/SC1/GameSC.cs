@@ -431,42 +431,42 @@ namespace SC1
         {
             foreach (var button in rowButton)
             {
-                GameObject bl = Instantiate(chipVPrefab, button.transform);
-                bl.transform.localPosition = new Vector3(0f, -14f);
-                bl.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 40f);
-                button.valueChipG = bl;
-                bl.GetComponent<Image>().enabled = false;
-                bl.transform.GetChild(0).GetComponent<Text>().text = "";
-                bl.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5.0f, -5.0f);
-                bl.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5.0f, 5.0f);
-                bl.transform.GetChild(0).GetComponent<Text>().color = Color.black;
+                GameObject valueChip = Instantiate(chipVPrefab, button.transform);
+                valueChip.transform.localPosition = new Vector3(0f, -14f);
+                valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 40f);
+                button.valueChipG = valueChip;
+                valueChip.GetComponent<Image>().enabled = false;
+                valueChip.transform.GetChild(0).GetComponent<Text>().text = "";
+                valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5.0f, -5.0f);
+                valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5.0f, 5.0f);
+                valueChip.transform.GetChild(0).GetComponent<Text>().color = Color.black;
             }
             foreach (var button in columnButton)
             {
-                GameObject bl1 = Instantiate(chipVPrefab, button.transform);
+                GameObject valueChip = Instantiate(chipVPrefab, button.transform);
 
-                button.valueChipG = bl1;
-                bl1.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 40f);
+                button.valueChipG = valueChip;
+                valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 40f);
 
-                bl1.transform.localPosition = new Vector3(0f, -14f);
-                bl1.GetComponent<Image>().enabled = false;
-                bl1.transform.GetChild(0).GetComponent<Text>().text = "";
-                bl1.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5.0f, -5.0f);
-                bl1.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5.0f, 5.0f);
-                bl1.transform.GetChild(0).GetComponent<Text>().color = Color.black;
+                valueChip.transform.localPosition = new Vector3(0f, -14f);
+                valueChip.GetComponent<Image>().enabled = false;
+                valueChip.transform.GetChild(0).GetComponent<Text>().text = "";
+                valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5.0f, -5.0f);
+                valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5.0f, 5.0f);
+                valueChip.transform.GetChild(0).GetComponent<Text>().color = Color.black;
             }
 
             foreach (var button in betButton)
             {
-                GameObject bl = Instantiate(chipVPrefab, button.transform);
-                bl.transform.localPosition = new Vector3(0f, -50f);
-                button.valueChipG = bl;
+                GameObject valueChip = Instantiate(chipVPrefab, button.transform);
+                valueChip.transform.localPosition = new Vector3(0f, -50f);
+                button.valueChipG = valueChip;
 
                 button.DisableInputField();
-                bl.GetComponent<RectTransform>().sizeDelta = new Vector2(55f, 55f);
-                bl.GetComponent<Image>().enabled = false;
-                bl.transform.GetChild(0).GetComponent<Text>().text = "Play";
-                bl.transform.GetChild(0).GetComponent<Text>().color = Color.black;
+                valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(55f, 55f);
+                valueChip.GetComponent<Image>().enabled = false;
+                valueChip.transform.GetChild(0).GetComponent<Text>().text = "Play";
+                valueChip.transform.GetChild(0).GetComponent<Text>().color = Color.black;
                 button.GetComponent<Button_SC>().Reset();
                 button.GetComponent<Button_SC>().InitButton();
             }
