@@ -889,17 +889,17 @@ namespace SC1
 
             // History index 0 is the most recent result. Only it sets the wheel's resting
             // position, so the wheel shows the last outcome on entry.
-            int x = 0;
+            int index = 0;
             spinHistoryDict.Clear();
             foreach (SpinHistory spin in spinHistory)
             {
                 string num = spin.luckyNo;
-                this.spinHistoryDict.Add(x, spin);
-                if (x == 0)
+                this.spinHistoryDict.Add(index, spin);
+                if (index == 0)
                 {
                     wheelController.SetWinPos(num);
                 }
-                x++;
+                index++;
             }
 
             scoreCard.ShowSpinHistory(this.spinHistoryDict);
@@ -947,17 +947,17 @@ namespace SC1
 
             gameTime = gTime;
 
-            int x = 0;
+            int index = 0;
             this.spinHistoryDict.Clear();
             foreach (SpinHistory spin in spinHistory)
             {
                 string num = spin.luckyNo;
-                this.spinHistoryDict.Add(x, spin);
-                if (x == 0)
+                this.spinHistoryDict.Add(index, spin);
+                if (index == 0)
                 {
                     wheelController.SetWinPos(num);
                 }
-                x++;
+                index++;
             }
 
             spinID = spinID;
@@ -2277,11 +2277,11 @@ namespace SC1
         void UpdateSpinHistory(List<SpinHistory> dt)
         {
             this.spinHistoryDict.Clear();
-            int x = 0;
+            int index = 0;
             foreach (SpinHistory p in dt)
             {
-                this.spinHistoryDict.Add(x, p);
-                x++;
+                this.spinHistoryDict.Add(index, p);
+                index++;
             }
         }
         #endregion Populate
