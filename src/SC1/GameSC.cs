@@ -2274,11 +2274,11 @@ namespace SC1
         /// <summary>
         /// Rebuilds the history keyed 0 upward in server order, which ShowSpinHistory reads.
         /// </summary>
-        void UpdateSpinHistory(List<SpinHistory> dt)
+        void UpdateSpinHistory(List<SpinHistory> spinHistory)
         {
             this.spinHistoryDict.Clear();
             int index = 0;
-            foreach (SpinHistory p in dt)
+            foreach (SpinHistory p in spinHistory)
             {
                 this.spinHistoryDict.Add(index, p);
                 index++;
