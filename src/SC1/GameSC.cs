@@ -2278,9 +2278,9 @@ namespace SC1
         {
             this.spinHistoryDict.Clear();
             int index = 0;
-            foreach (SpinHistory p in spinHistory)
+            foreach (SpinHistory spin in spinHistory)
             {
-                this.spinHistoryDict.Add(index, p);
+                this.spinHistoryDict.Add(index, spin);
                 index++;
             }
         }
