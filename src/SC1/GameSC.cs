@@ -728,9 +728,9 @@ namespace SC1
             winTxt.enabled = enable;
         }
 
-        public void SwitchSpritePlayWin(bool b)
+        public void SwitchSpritePlayWin(bool win)
         {
-            if (b)
+            if (win)
             {
                 winTxt.gameObject.SetActive(true);
             }
