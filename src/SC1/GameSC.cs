@@ -540,7 +540,6 @@ namespace SC1
                 switch (section)
                 {
                     case 1:
-                        int sec1Count = section1Slots.Count;
                         buttonList = new List<string>(section1Slots);
                         break;
                 }
@@ -1990,7 +1989,6 @@ namespace SC1
             switch (section)
             {
                 case 1:
-                    int sec1Count = section1Slots.Count;
                     buttonList = new List<string>(section1Slots);
                     break;
             }
