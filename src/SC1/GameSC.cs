@@ -1396,11 +1396,11 @@ namespace SC1
 
             if (groupBetDict.Count > 0)
             {
-                foreach (KeyValuePair<string, int> pe in groupBetDict)
+                foreach (KeyValuePair<string, int> entry in groupBetDict)
                 {
                     // Group keys are scene object names. A key with no matching object throws
                     // here.
-                    GroupBtn_SC g = GameObject.Find(pe.Key).GetComponent<GroupBtn_SC>();
+                    GroupBtn_SC g = GameObject.Find(entry.Key).GetComponent<GroupBtn_SC>();
 
                     ISFSObject group = new SFSObject();
                     ISFSArray seats = new SFSArray();
@@ -1413,7 +1413,7 @@ namespace SC1
                     }
 
                     group.PutSFSArray("seats", seats);
-                    group.PutInt("bet", pe.Value);
+                    group.PutInt("bet", entry.Value);
 
                     betArray.AddSFSObject(group);
                 }
