@@ -376,9 +376,9 @@ namespace SC1
             {
                 EnableGameButtons(ButtonType.REPEAT, true);
                 previousBetDict.Clear();
-                foreach (KeyValuePair<string, int> v in seatBetDict)
+                foreach (KeyValuePair<string, int> entry in seatBetDict)
                 {
-                    previousBetDict.Add(v.Key, v.Value);
+                    previousBetDict.Add(entry.Key, entry.Value);
                 }
             }
 
@@ -1435,9 +1435,9 @@ namespace SC1
                     {
                         EnableGameButtons(ButtonType.REPEAT, true);
                         previousBetDict.Clear();
-                        foreach (KeyValuePair<string, int> v in seatBetDict)
+                        foreach (KeyValuePair<string, int> entry in seatBetDict)
                         {
-                            previousBetDict.Add(v.Key, v.Value);
+                            previousBetDict.Add(entry.Key, entry.Value);
                         }
                     }
 
@@ -1445,9 +1445,9 @@ namespace SC1
                     {
                         EnableGameButtons(ButtonType.REPEAT, true);
                         previousGroupBet.Clear();
-                        foreach (KeyValuePair<string, int> v in groupBetDict)
+                        foreach (KeyValuePair<string, int> entry in groupBetDict)
                         {
-                            previousGroupBet.Add(v.Key, v.Value);
+                            previousGroupBet.Add(entry.Key, entry.Value);
                         }
                     }
                     SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", dt);
