@@ -754,8 +754,8 @@ namespace SC1
                                                 //[1] get the first part of the string
                 string firstpart = roomid.Substring(0, mid);
                 //[2] get the second part of the string
-                string lapart = roomid.Substring(mid, roomid.Length - mid);
-                roomid = firstpart + gameIDMark + lapart;
+                string secondpart = roomid.Substring(mid, roomid.Length - mid);
+                roomid = firstpart + gameIDMark + secondpart;
             }
             else
             {
