@@ -212,7 +212,7 @@ namespace SC1
             reportCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, (itemSize.y + 10) * (reportList.Count)); //!! important follow this 
             foreach (GameUtil.ReportObject reportObj in reportList)
             {
-                GameObject instGO = Instantiate(reportPrefab) as GameObject;
+                GameObject instGO = Instantiate(reportPrefab);
                 instGO.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
                 instGO.GetComponent<ReportItem_SC>().UpdateReport(reportObj);
 
@@ -239,7 +239,7 @@ namespace SC1
             GameController.Instance.gameHistory.Clear();
             totalCurrentEntry = 0;
 
-            JsonData data = (jsondata["data"] as JsonData);
+            JsonData data = jsondata["data"];
 
             int totalEntry = (int)jsondata["totalCount"];
 
@@ -358,7 +358,7 @@ namespace SC1
             gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, (itemSize.y + 10) * (gameHistoryList.Count)); //!! important follow this 
             foreach (GameUtil.GameHistory gameHistroy in gameHistoryList)
             {
-                GameObject instGO = Instantiate(historyPrefab) as GameObject;
+                GameObject instGO = Instantiate(historyPrefab);
                 instGO.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);
                 instGO.GetComponent<HistoryItem_SC>().UpdateHistory(sNo + 1, gameHistroy);
 
