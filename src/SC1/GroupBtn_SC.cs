@@ -160,14 +160,14 @@ namespace SC1
 
             if (chipValueHistory.Count > 0)  // if any chips are in bet 
             {
-                foreach (string x in ConnectButtons) // connected buttons name 
+                foreach (string buttonName in ConnectButtons) // connected buttons name 
                 {
-                    if (gameS.seatBetDict.ContainsKey(x)) // if bet has been send on this button 
+                    if (gameS.seatBetDict.ContainsKey(buttonName)) // if bet has been send on this button 
                     {
-                        if (GameObject.Find(x).GetComponent<Button_SC>()) // get that button 
+                        if (GameObject.Find(buttonName).GetComponent<Button_SC>()) // get that button 
                         {
-                            GameObject.Find(x).GetComponent<Button_SC>().groupBetCount--;  // Deacrese group Count
-                            List<string> parents = GameObject.Find(x).GetComponent<Button_SC>().parentName;
+                            GameObject.Find(buttonName).GetComponent<Button_SC>().groupBetCount--;  // Deacrese group Count
+                            List<string> parents = GameObject.Find(buttonName).GetComponent<Button_SC>().parentName;
                             int last = parents.LastIndexOf(name);
                             if (last >= 0)
                             {
@@ -179,7 +179,7 @@ namespace SC1
                         // click placed that chip on each one.
                         int undoValue = chipValueHistory[chipValueHistory.Count - 1]; // get last chip value 
                         
-                        undoBets.Add(x, undoValue); // add that chip value to dictionary to be sent on sever canceling bet
+                        undoBets.Add(buttonName, undoValue); // add that chip value to dictionary to be sent on sever canceling bet
                     }
 
                 }
@@ -190,21 +190,21 @@ namespace SC1
             {
                 // if no chip value was recorded for group button 
                 // below code will removes the bet amount 
-                foreach (string x in ConnectButtons)
+                foreach (string buttonName in ConnectButtons)
                 {
-                    if (gameS.seatBetDict.ContainsKey(x))
+                    if (gameS.seatBetDict.ContainsKey(buttonName))
                     {
                         Button_SC seats = null;
-                        if (GameObject.Find(x).GetComponent<Button_SC>())
+                        if (GameObject.Find(buttonName).GetComponent<Button_SC>())
                         {
-                            seats = GameObject.Find(x).GetComponent<Button_SC>();
+                            seats = GameObject.Find(buttonName).GetComponent<Button_SC>();
                             seats.groupBetCount--;
                             UpdateTotalAmount();
                         }
                         // Assumes the object found by name has a Button_SC. Otherwise seats is
                         // null and this line throws.
                         int undoValue = seats.betHistory.LastOrDefault();
-                        undoBets.Add(x, undoValue);
+                        undoBets.Add(buttonName, undoValue);
                     }
 
                 }
