@@ -194,16 +194,16 @@ namespace SC1
                 {
                     if (gameS.seatBetDict.ContainsKey(buttonName))
                     {
-                        Button_SC seats = null;
+                        Button_SC seatButton = null;
                         if (GameObject.Find(buttonName).GetComponent<Button_SC>())
                         {
-                            seats = GameObject.Find(buttonName).GetComponent<Button_SC>();
-                            seats.groupBetCount--;
+                            seatButton = GameObject.Find(buttonName).GetComponent<Button_SC>();
+                            seatButton.groupBetCount--;
                             UpdateTotalAmount();
                         }
-                        // Assumes the object found by name has a Button_SC. Otherwise seats is
+                        // Assumes the object found by name has a Button_SC. Otherwise seatButton is
                         // null and this line throws.
-                        int undoValue = seats.betHistory.LastOrDefault();
+                        int undoValue = seatButton.betHistory.LastOrDefault();
                         undoBets.Add(buttonName, undoValue);
                     }
 
