@@ -199,33 +199,33 @@ namespace SC1
                         {
                              // GameObject.Find looks the group up by its object name, so group
                              // buttons must be named exactly as stored in parentName.
-                             GroupBtn_SC newParent = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_SC>();
+                             GroupBtn_SC parentGroup = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_SC>();
                           // A row group is indexed by the first character of the seat name and a
                           // column group by the second. Seat names must start with two digits,
                           // e.g. "21" gives row index 2 and column index 1.
-                          if (newParent.row)
+                          if (parentGroup.row)
                             {
-                                if(newParent.childBetValue[int.Parse(seat.Substring(0, 1))]>0)
+                                if(parentGroup.childBetValue[int.Parse(seat.Substring(0, 1))]>0)
                                 { 
-                                    newParent.childBetValue[int.Parse(seat.Substring(0, 1))]--;
-                                    if (newParent.chipValueHistory.Count > 0)
+                                    parentGroup.childBetValue[int.Parse(seat.Substring(0, 1))]--;
+                                    if (parentGroup.chipValueHistory.Count > 0)
                                     {
-                                        newParent.chipValueHistory.RemoveAt(newParent.chipValueHistory.Count - 1);
+                                        parentGroup.chipValueHistory.RemoveAt(parentGroup.chipValueHistory.Count - 1);
                                     }
                                 }                              
-                                newParent.UpdateTotalAmount();
+                                parentGroup.UpdateTotalAmount();
                             }
                             else
                             {
-                                if (newParent.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
+                                if (parentGroup.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
                                 {
-                                    newParent.childBetValue[int.Parse(seat.Substring(1, 1))]--;
-                                    if (newParent.chipValueHistory.Count > 0)
+                                    parentGroup.childBetValue[int.Parse(seat.Substring(1, 1))]--;
+                                    if (parentGroup.chipValueHistory.Count > 0)
                                     {
-                                        newParent.chipValueHistory.RemoveAt(newParent.chipValueHistory.Count - 1);
+                                        parentGroup.chipValueHistory.RemoveAt(parentGroup.chipValueHistory.Count - 1);
                                     }
                                 }
-                                newParent.UpdateTotalAmount();
+                                parentGroup.UpdateTotalAmount();
                             }
                             gameS.UpdateTotalBalanceGroup();
                         }
