@@ -884,7 +884,6 @@ namespace SC1
             this.tripleBetLimit = tripleBetL;
 
             gameTime = gTime;
-            spinID = spinID;
 
             // History index 0 is the most recent result. Only it sets the wheel's resting
             // position, so the wheel shows the last outcome on entry.
@@ -959,7 +958,6 @@ namespace SC1
                 index++;
             }
 
-            spinID = spinID;
 
             scoreCard.ShowSpinHistory(this.spinHistoryDict);
 
