@@ -677,7 +677,7 @@ namespace SC1
         {
             if (!SFSConnect.IsConnected)
             {
-                UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, "Unable to connect server...");
+                UIManager.Instance.ShowPopup(PopupManager.PopupType.ALERT, Constants.UNABLE_TO_CONNECT_SERVER);
             }
             UIManager.Instance.header.CloseGame();
         }
