@@ -205,7 +205,7 @@ public class Button_STW : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         }
     }
 
-    private int temp;
+    private int remainingValue;
     /// <summary>
     /// Splits the total into chips from the largest value down, taking at most one of each. With
     /// chips 10, 50 and 100, a total of 160 shows one of each, and any amount left over is not
@@ -213,14 +213,14 @@ public class Button_STW : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     /// </summary>
     private void BetButtonChipUpdate()
     {
-        temp = betButtonValue;
+        remainingValue = betButtonValue;
         int[] chips = new int[gameS.betChipsController.betChips.Length];
         for (int i = gameS.betChipsController.betChips.Length - 1; i > -1; i--)
         {
-            if (temp >= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue)
+            if (remainingValue >= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue)
             {
                 chips[i]++;
-                temp -= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue;
+                remainingValue -= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue;
             }
         }
 
