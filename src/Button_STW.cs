@@ -235,9 +235,9 @@ public class Button_STW : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         {
             for (int j = 0; j < chips[i]; j++)
             {
-                GameObject g = Instantiate(chipImage, new Vector3(-50, -40, 0), Quaternion.identity, ChipContainer.transform);
-                g.GetComponent<Image>().sprite = gameS.betChipsController.betChips[i].GetComponent<Image>().sprite;
-                g.transform.localPosition = new Vector3(-40, -40, 0);
+                GameObject chipObj = Instantiate(chipImage, new Vector3(-50, -40, 0), Quaternion.identity, ChipContainer.transform);
+                chipObj.GetComponent<Image>().sprite = gameS.betChipsController.betChips[i].GetComponent<Image>().sprite;
+                chipObj.transform.localPosition = new Vector3(-40, -40, 0);
             }
         }
 
