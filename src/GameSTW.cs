@@ -235,9 +235,9 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                 }
         }
     }
-    void EnableBlocker(bool v)
+    void EnableBlocker(bool enable)
     {
-        buttonBlocker.SetActive(v);
+        buttonBlocker.SetActive(enable);
     }
 
     public void InitGame(string gID)
