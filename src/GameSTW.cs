@@ -120,10 +120,10 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         }
     }
 
-    void ChangeState(GameUtil.GameState gameS)
+    void ChangeState(GameUtil.GameState newState)
     {
-        gameState = gameS;
-        switch (gameS)
+        gameState = newState;
+        switch (newState)
         {
             case GameUtil.GameState.INITIATED:
                 {
