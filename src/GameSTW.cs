@@ -1084,11 +1084,11 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                         currentVal = seatBetDict[data];
                     }
                     int doubleBetValue = currentVal * 2;
-                    int seat = data.Length;
+                    int seatLength = data.Length;
                     // A one-character seat key is a single numbered segment and is held to
                     // singleBetLimit; a seat that would go over is left unchanged and only
                     // reported.
-                    if (seat == 1 && doubleBetValue > singleBetLimit)
+                    if (seatLength == 1 && doubleBetValue > singleBetLimit)
                     {
                         MaxBetExceed = true;
                     }
