@@ -1074,17 +1074,17 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                 Debug.Log("chipsRequired after: " + chipsRequired);
                 int totBetSum = 0;
                 bool betExceeds = false;
-                foreach (string data in newSeatList)
+                foreach (string seat in newSeatList)
                 {
                     bool MaxBetExceed = false;
 
                     int currentVal = 0;
-                    if (seatBetDict.ContainsKey(data))
+                    if (seatBetDict.ContainsKey(seat))
                     {
-                        currentVal = seatBetDict[data];
+                        currentVal = seatBetDict[seat];
                     }
                     int doubleBetValue = currentVal * 2;
-                    int seatLength = data.Length;
+                    int seatLength = seat.Length;
                     // A one-character seat key is a single numbered segment and is held to
                     // singleBetLimit; a seat that would go over is left unchanged and only
                     // reported.
@@ -1096,8 +1096,8 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
 
                     if (!MaxBetExceed)
                     {
-                        UpdateChipsOnSeat(data, doubleBetValue);
-                        seatBetDict[data] = doubleBetValue;
+                        UpdateChipsOnSeat(seat, doubleBetValue);
+                        seatBetDict[seat] = doubleBetValue;
                         // Doubling costs the seat's existing stake, so the balance drops by
                         // currentVal, not by doubleBetValue.
                         totBetSum += currentVal;
