@@ -1355,9 +1355,9 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
             UpdateInPlayChips(inPlay);
             UpdateBalance(balance);
             seatBetDict.Clear();
-            foreach (Button_STW i in betButtons)
+            foreach (Button_STW betButton in betButtons)
             {
-                i.Clear();
+                betButton.Clear();
             }
             EnableGameButtons(GameUtil.ButtonType.EVEN, true);
             EnableGameButtons(GameUtil.ButtonType.ODD, true);
@@ -1462,14 +1462,14 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
     public void ResetBetButtons()
     {
         int amount = 0;
-        foreach (Button_STW i in betButtons)
+        foreach (Button_STW betButton in betButtons)
         {
-            i.Clear();
+            betButton.Clear();
             // Buttons are cleared visually, but the stakes summed here still come from
             // seatBetDict, which controls whether Clear and Double stay enabled.
-            if (seatBetDict.ContainsKey(i.seat))
+            if (seatBetDict.ContainsKey(betButton.seat))
             {
-                amount = amount + seatBetDict[i.seat];
+                amount = amount + seatBetDict[betButton.seat];
             }
         }
         if (amount <= 0)
