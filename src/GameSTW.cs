@@ -1428,11 +1428,11 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         }
     }
 
-    void UpdateSpinHistory(List<GameUtil.SpinHistory> dt)
+    void UpdateSpinHistory(List<GameUtil.SpinHistory> spinHistory)
     {
         spinHistoryDict.Clear();
         int count = 0;
-        foreach (GameUtil.SpinHistory h in dt)
+        foreach (GameUtil.SpinHistory h in spinHistory)
         {
             spinHistoryDict.Add(count, h);
             count++;
