@@ -210,10 +210,9 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
                 {
                     EnableWinLabel(true);
                     scoreCard.ShowSpinHistory(spinHistoryDict);
-                    string winNum = winNumer;
                     // Segment buttons are named by their index in InitSingleButtons, so the
                     // winning number locates its button by name.
-                    GameObject winningSeat = singleBtnContainer.transform.Find(winNum).gameObject;
+                    GameObject winningSeat = singleBtnContainer.transform.Find(winNumer).gameObject;
                     if (winTotal.singleWin > 0)
                     {
                         string seat = winningSeat.GetComponent<Button_STW>().seat;
