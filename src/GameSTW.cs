@@ -413,12 +413,11 @@ public class GameSTW : MonoBehaviour, GameUtil.GameCentre
         // an empty one, get it appended.
         if (roomid.Length >= 2)
         {
-            char[] charArr = roomid.ToCharArray();
-            int middle = charArr.Length / 2;
+            int middle = roomid.Length / 2;
             // For an even length the halves are equal; for odd the extra character goes to the end
             // part, e.g. "12345" becomes "12SW345".
             string begining = roomid.Substring(0, middle);
-            string end = roomid.Substring(middle, charArr.Length - middle);
+            string end = roomid.Substring(middle, roomid.Length - middle);
             roomid = begining + "SW" + end;
         }
         else
