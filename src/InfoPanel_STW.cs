@@ -191,8 +191,8 @@ public class InfoPanel_STW : MonoBehaviour
             reportViewBtn.interactable = true;
             yield break;
         }
-        string cod = jsonData(url);
-        JsonData jsobj = JsonMapper.ToObject(cod);
+        string jsonText = jsonData(url);
+        JsonData jsobj = JsonMapper.ToObject(jsonText);
 
         reportHistory.Clear();
 
@@ -254,8 +254,8 @@ public class InfoPanel_STW : MonoBehaviour
             historyloadingpanel.SetActive(false);
             yield break;
         }
-        string cod = jsonData(url);
-        JsonData jsobj = JsonMapper.ToObject(cod);
+        string jsonText = jsonData(url);
+        JsonData jsobj = JsonMapper.ToObject(jsonText);
         GameController.Instance.gameHistory.Clear();
 
         totalCurrentEntry = 0;
