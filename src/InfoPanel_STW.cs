@@ -177,21 +177,21 @@ public class InfoPanel_STW : MonoBehaviour
     {
     }
 
-    IEnumerator LoadReportData(WWW url)
+    IEnumerator LoadReportData(WWW www)
     {
-        Debug.Log(url.url);
+        Debug.Log(www.url);
 
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
-        if (!string.IsNullOrEmpty(url.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
             reportloadingpanel.SetActive(false);
             reportViewBtn.interactable = true;
             yield break;
         }
-        string jsonText = jsonData(url);
+        string jsonText = jsonData(www);
         JsonData jsobj = JsonMapper.ToObject(jsonText);
 
         reportHistory.Clear();
@@ -243,18 +243,18 @@ public class InfoPanel_STW : MonoBehaviour
     }
 
 
-    IEnumerator LoadData(WWW url)
+    IEnumerator LoadData(WWW www)
     {
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
-        if (!string.IsNullOrEmpty(url.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
             historyloadingpanel.SetActive(false);
             yield break;
         }
-        string jsonText = jsonData(url);
+        string jsonText = jsonData(www);
         JsonData jsobj = JsonMapper.ToObject(jsonText);
         GameController.Instance.gameHistory.Clear();
 
@@ -406,11 +406,11 @@ public class InfoPanel_STW : MonoBehaviour
         historyloadingpanel.SetActive(false);
     }
 
-    string jsonData(WWW url)
+    string jsonData(WWW www)
     {
-        if (url.isDone)
+        if (www.isDone)
         {
-            return (url.text);
+            return (www.text);
         }
         else
         {
