@@ -96,16 +96,16 @@ public class InfoPanel_STW : MonoBehaviour
 
         TimeSpan timeSinceBase = today - baseDate;
 
-        String date1 = timeSinceBase.TotalMilliseconds.ToString("####");
+        String fromDate = timeSinceBase.TotalMilliseconds.ToString("####");
         String date2 = timeSinceBase.TotalMilliseconds.ToString("####");
-        Debug.Log(date1 + " " + date2);
+        Debug.Log(fromDate + " " + date2);
 
         historyloadingpanel.SetActive(true);
 
         string url =
        "https://games-portal.example/Admin/api/gameHistory.php?" +
        "username=" + Aptitude.GameController.Instance.userName
-       + "&gameName=" + gameS.gameID + "&fromDate=" + date1 + "&toDate=" + date2;
+       + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + date2;
 
         Debug.Log(url);
         WWW www = new WWW(url);
@@ -144,11 +144,11 @@ public class InfoPanel_STW : MonoBehaviour
 
         TimeSpan timeSinceBase = today - baseDate;
 
-        String date1 = timeSinceBase.TotalMilliseconds.ToString("####");
+        String fromDate = timeSinceBase.TotalMilliseconds.ToString("####");
         String date2 = timeSinceBase.TotalMilliseconds.ToString("####");
 
         string url = "https://games-portal.example/Admin/api/playerGames.php?username="
-            + Aptitude.GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
+            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + date2;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
 
@@ -163,11 +163,11 @@ public class InfoPanel_STW : MonoBehaviour
         reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
         reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
 
-        String date1 = reportCalender0.date;
+        String fromDate = reportCalender0.date;
         String date2 = reportCalender1.date;
 
         string url = "https://games-portal.example/Admin/api/playerGames.php?username="
-            + Aptitude.GameController.Instance.userName + "&fromDate=" + date1 + "&toDate=" + date2;
+            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + date2;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
 
