@@ -97,15 +97,15 @@ public class InfoPanel_STW : MonoBehaviour
         TimeSpan timeSinceBase = today - baseDate;
 
         String fromDate = timeSinceBase.TotalMilliseconds.ToString("####");
-        String date2 = timeSinceBase.TotalMilliseconds.ToString("####");
-        Debug.Log(fromDate + " " + date2);
+        String toDate = timeSinceBase.TotalMilliseconds.ToString("####");
+        Debug.Log(fromDate + " " + toDate);
 
         historyloadingpanel.SetActive(true);
 
         string url =
        "https://games-portal.example/Admin/api/gameHistory.php?" +
        "username=" + Aptitude.GameController.Instance.userName
-       + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + date2;
+       + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
         Debug.Log(url);
         WWW www = new WWW(url);
@@ -145,10 +145,10 @@ public class InfoPanel_STW : MonoBehaviour
         TimeSpan timeSinceBase = today - baseDate;
 
         String fromDate = timeSinceBase.TotalMilliseconds.ToString("####");
-        String date2 = timeSinceBase.TotalMilliseconds.ToString("####");
+        String toDate = timeSinceBase.TotalMilliseconds.ToString("####");
 
         string url = "https://games-portal.example/Admin/api/playerGames.php?username="
-            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + date2;
+            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
 
@@ -164,10 +164,10 @@ public class InfoPanel_STW : MonoBehaviour
         reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
 
         String fromDate = reportCalender0.date;
-        String date2 = reportCalender1.date;
+        String toDate = reportCalender1.date;
 
         string url = "https://games-portal.example/Admin/api/playerGames.php?username="
-            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + date2;
+            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
 
