@@ -352,8 +352,7 @@ public class InfoPanel_STW : MonoBehaviour
     void PrepareGameHistory()
     {
         ClearGameHistory(gameHistoryCont);
-        GameController cont = GameController.Instance;
-        PopulateGameHistory(cont.gameHistory);
+        PopulateGameHistory(GameController.Instance.gameHistory);
 
     }
 
