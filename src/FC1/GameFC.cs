@@ -156,11 +156,11 @@ namespace FC1
 
 		#region BalanceAccount
 		/// <summary>
-		/// The balance is stored in the shared GameController and converted to int here.
+		/// The balance is stored in the shared GameController.
 		/// </summary>
 		public int balance {
-			get { return (int)GameController.Instance.playerBalance; }
-			set { GameController.Instance.playerBalance = (int)value; ; }
+			get { return GameController.Instance.playerBalance; }
+			set { GameController.Instance.playerBalance = value; }
 		}
 
 		public bool playerBonus {
