@@ -426,7 +426,7 @@ namespace FC1
 				currentBtn.GetComponent<Image> ().sprite = normalButtonBg;
 				currentBtn.GetComponent<Button_FC> ().suiteImg.sprite = betButtonSuites [0];
 
-				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i); ;
+				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i);
 				currentBtn.GetComponent<Button_FC> ().valueChipG.SetActive (false);
 				currentBtn.GetComponent<Button_FC> ().InitButton ();
 			}
@@ -439,7 +439,7 @@ namespace FC1
 				currentBtn.GetComponent<Image> ().sprite = normalButtonBg;
 				currentBtn.GetComponent<Button_FC> ().suiteImg.sprite = betButtonSuites [1];
 
-				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i); ;
+				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i);
 				currentBtn.GetComponent<Button_FC> ().valueChipG.SetActive (false);
 				currentBtn.GetComponent<Button_FC> ().InitButton ();
 			}
@@ -452,7 +452,7 @@ namespace FC1
 				currentBtn.GetComponent<Image> ().sprite = normalButtonBg;
 				currentBtn.GetComponent<Button_FC> ().suiteImg.sprite = betButtonSuites [2];
 
-				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i); ;
+				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i);
 				currentBtn.GetComponent<Button_FC> ().valueChipG.SetActive (false);
 				currentBtn.GetComponent<Button_FC> ().InitButton ();
 			}
@@ -465,7 +465,7 @@ namespace FC1
 				currentBtn.GetComponent<Image> ().sprite = normalButtonBg;
 				currentBtn.GetComponent<Button_FC> ().suiteImg.sprite = betButtonSuites [3];
 
-				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i); ;
+				currentBtn.GetComponent<Button_FC> ().valueTxt.text = cardName (i);
 				currentBtn.GetComponent<Button_FC> ().valueChipG.SetActive (false);
 				currentBtn.GetComponent<Button_FC> ().InitButton ();
 			}
