@@ -197,11 +197,11 @@ namespace FC1
 			currentTime.text = DateTime.Now.ToString ("hh:mm:ss tt");
 		}
 
-		private void ChangeState (GameUtil.GameState gameS)
+		private void ChangeState (GameUtil.GameState state)
 		{
-			gameState = gameS;
+			gameState = state;
 
-			switch (gameS) {
+			switch (state) {
 				// The listeners are added each time this state is entered, so entering INITIATED
 				// again adds another handler to every button.
 				case GameUtil.GameState.INITIATED:
