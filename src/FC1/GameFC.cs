@@ -364,9 +364,9 @@ namespace FC1
 				btn.DisableInputField ();
 			}
 		}
-		private void EnableBlocker (bool v)
+		private void EnableBlocker (bool enable)
 		{
-			buttonBlocker.SetActive (v);
+			buttonBlocker.SetActive (enable);
 		}
 		#region UI Functions
 		void OnExitBtnClick ()
