@@ -696,9 +696,9 @@ namespace FC1
 		{
 			winTxt.enabled = enable;
 		}
-		public void SwitchSpritePlayWin (bool b)
+		public void SwitchSpritePlayWin (bool showWin)
 		{
-			if (b) {
+			if (showWin) {
 				winTxt.gameObject.SetActive (true);
 			}
 		}
