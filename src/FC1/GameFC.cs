@@ -1741,11 +1741,11 @@ namespace FC1
 		#endregion
 
 		#region GameHistory
-		private void UpdateSpinHistory (List<GameUtil.SpinHistory> dt)
+		private void UpdateSpinHistory (List<GameUtil.SpinHistory> spinHistory)
 		{
 			spinHistoryDict.Clear ();
 			int i = 0;
-			foreach (GameUtil.SpinHistory item in dt) {
+			foreach (GameUtil.SpinHistory item in spinHistory) {
 				spinHistoryDict.Add (i, item);
 				i++;
 			}
