@@ -490,22 +490,22 @@ namespace FC1
 
 			PlayMusic (GameUtil.Music.BUTTON);
 			GameUtil.RandomBet isRandBetPossible = GenRandomBet (section, randomChip, OnError);
-			bool isFailed = false;
+			bool isSuccess = false;
 			bool partial = false;
 			switch (isRandBetPossible) {
 				case GameUtil.RandomBet.FULL:
-					isFailed = true;
+					isSuccess = true;
 					break;
 				case GameUtil.RandomBet.PARTIAL:
-					isFailed = true;
+					isSuccess = true;
 					partial = true;
 					break;
 				case GameUtil.RandomBet.NONE:
-					isFailed = false;
+					isSuccess = false;
 					break;
 			}
 			// NONE and PARTIAL both show the not-enough-points alert; only FULL stays silent.
-			if (!isFailed || partial) {
+			if (!isSuccess || partial) {
 				UpdateStatusMsg (Constants_FC.NOT_ENOUGH_POINTS);
 				UIManager.Instance.ShowPopup (PopupManager.PopupType.ALERT, "NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR");
 			}
