@@ -489,10 +489,10 @@ namespace FC1
 			Debug.Log ("section: " + section + ", chip: " + randomChip);
 
 			PlayMusic (GameUtil.Music.BUTTON);
-			GameUtil.RandomBet isRandBetPossible = GenRandomBet (section, randomChip, OnError);
+			GameUtil.RandomBet randBet = GenRandomBet (section, randomChip, OnError);
 			bool isSuccess = false;
 			bool partial = false;
-			switch (isRandBetPossible) {
+			switch (randBet) {
 				case GameUtil.RandomBet.FULL:
 					isSuccess = true;
 					break;
