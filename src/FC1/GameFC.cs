@@ -1435,7 +1435,7 @@ namespace FC1
 							validatedSeats.Add (item.Key);
 					}
 					Debug.Log ("chipsRequired after: " + chipsRequired);
-					int ballance = 0;
+					int extraStake = 0;
 					bool maxLimitReached = false;
 					foreach (string seat in validatedSeats) {
 						bool limit = false;
@@ -1462,7 +1462,7 @@ namespace FC1
 						if (!limit) {
 							UpdateChipsOnSeat (seat, doubledChips);
 							seatBetDict [seat] = doubledChips;
-							ballance += prevBet;
+							extraStake += prevBet;
 						} else
 							maxLimitReached = limit;
 					}
@@ -1474,8 +1474,8 @@ namespace FC1
 
 					// Only the extra stake on each seat that was actually doubled is taken, which
 					// is the previous bet once per seat.
-					balance -= ballance;
-					inPlay += ballance;
+					balance -= extraStake;
+					inPlay += extraStake;
 					UpdateBalance (balance);
 					UpdateInPlayChips (inPlay);
 				} catch (Exception e) {
