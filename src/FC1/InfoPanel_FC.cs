@@ -111,11 +111,11 @@ namespace FC1
             // the query.
             string path = "https://games.example/Admin/api/gameHistory.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&gameName=" + EscapeQueryValue(gameS.gameID) + "&fromDate=" + fromDate + "&toDate=" + toDate;
             Debug.Log(path);
-            WWW url= new WWW(path);
+            WWW request= new WWW(path);
             // The panel is activated first, because a coroutine cannot start on an inactive
             // object; the coroutine then polls the request each frame.
             gameObject.SetActive(true);
-            StartCoroutine(LoadData(url));
+            StartCoroutine(LoadData(request));
         }
 
         void OnResultClicked()
@@ -145,9 +145,9 @@ namespace FC1
             string fromDate = t.TotalMilliseconds.ToString("####");
             string toDate = t.TotalMilliseconds.ToString("####");
 
-            WWW url = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + fromDate + "&toDate=" + toDate);
+            WWW request = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + fromDate + "&toDate=" + toDate);
             gameObject.SetActive(true);
-            StartCoroutine(LoadReportData(url));
+            StartCoroutine(LoadReportData(request));
         }
         #region Report methods
         /// <summary>
@@ -165,8 +165,8 @@ namespace FC1
             string fromDate = reportCalender0.date;
             string toDate = reportCalender1.date;
 
-            WWW url = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + EscapeQueryValue(fromDate) + "&toDate=" + EscapeQueryValue(toDate));
-            StartCoroutine(LoadReportData(url));
+            WWW request = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + EscapeQueryValue(fromDate) + "&toDate=" + EscapeQueryValue(toDate));
+            StartCoroutine(LoadReportData(request));
         }
 
         /// <summary>
@@ -189,11 +189,11 @@ namespace FC1
         /// Waits for the request, then replaces the report list with one row built from the
         /// response totals.
         /// </summary>
-        IEnumerator LoadReportData(WWW url)
+        IEnumerator LoadReportData(WWW request)
         {
-            while(!url.isDone)
+            while(!request.isDone)
                 yield return null;
-            if (!string.IsNullOrEmpty(url.error))
+            if (!string.IsNullOrEmpty(request.error))
             {
                 reportloadingpanel.SetActive(false);
                 reportViewBtn.interactable = true;
@@ -202,7 +202,7 @@ namespace FC1
 
             // A request that is not finished yields "not loaded", which is not valid JSON, so
             // parsing here relies on the wait loop above.
-            JsonData jsonObject = JsonMapper.ToObject(jsonData(url));
+            JsonData jsonObject = JsonMapper.ToObject(jsonData(request));
 			
             reportHistory.Clear();
 
@@ -273,17 +273,17 @@ namespace FC1
         /// Parses the history response, rebuilds the shared game history list and redraws the
         /// history tab.
         /// </summary>
-        IEnumerator LoadData(WWW url)
+        IEnumerator LoadData(WWW request)
         {
-            while(!url.isDone)
+            while(!request.isDone)
                 yield return null;
-            if (!string.IsNullOrEmpty(url.error))
+            if (!string.IsNullOrEmpty(request.error))
             {
                 historyloadingpanel.SetActive(false);
                 yield break;
             }
 
-            JsonData jsonObject = JsonMapper.ToObject(jsonData(url));
+            JsonData jsonObject = JsonMapper.ToObject(jsonData(request));
             
             // The shared list is cleared before parsing, so a failed parse leaves the history
             // empty.
@@ -463,10 +463,10 @@ namespace FC1
         /// <summary>
         /// Returns the response body only once the request is finished.
         /// </summary>
-        private string jsonData(WWW url)
+        private string jsonData(WWW request)
         {
-            if (url.isDone)
-                return url.text;
+            if (request.isDone)
+                return request.text;
 
             return "not loaded";
         }
