@@ -99,11 +99,11 @@ namespace FC1
             // Midnight of the local date as milliseconds since 1970, for example 2 days after 1970
             // gives 172800000; from and to are the same day.
             DateTime date1970 = new DateTime(1970, 1, 1);
-            TimeSpan t = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day) - date1970;
+            TimeSpan sinceEpoch = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day) - date1970;
             // The "####" format drops the fractional part, so the query carries whole
             // milliseconds.
-            string fromDate = t.TotalMilliseconds.ToString("####");
-            string toDate = t.TotalMilliseconds.ToString("####");
+            string fromDate = sinceEpoch.TotalMilliseconds.ToString("####");
+            string toDate = sinceEpoch.TotalMilliseconds.ToString("####");
             Debug.Log(fromDate + " " + toDate);
             historyloadingpanel.SetActive(true);
 
@@ -141,9 +141,9 @@ namespace FC1
             reportloadingpanel.SetActive(true);
 
             DateTime date1970 = new DateTime(1970, 1, 1);
-            TimeSpan t = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day) - date1970;
-            string fromDate = t.TotalMilliseconds.ToString("####");
-            string toDate = t.TotalMilliseconds.ToString("####");
+            TimeSpan sinceEpoch = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day) - date1970;
+            string fromDate = sinceEpoch.TotalMilliseconds.ToString("####");
+            string toDate = sinceEpoch.TotalMilliseconds.ToString("####");
 
             WWW request = new WWW("https://games.example/Admin/api/playerGames.php?username=" + EscapeQueryValue(GameController.Instance.userName) + "&fromDate=" + fromDate + "&toDate=" + toDate);
             gameObject.SetActive(true);
