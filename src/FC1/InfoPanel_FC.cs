@@ -335,20 +335,20 @@ namespace FC1
                     string seatNo = (string) data[i]["bets"][j]["seatNo"];
                     int chips = (int) data[i]["bets"][j]["chips"];
                     double prize = (int) data[i]["bets"][j]["prize"];
-                    GameUtil.Bets b = new GameUtil.Bets(seatNo, chips, prize);
+                    GameUtil.Bets bet = new GameUtil.Bets(seatNo, chips, prize);
                     // Bets are grouped by seat code length of 1, 2 or 3; codes of any other length
                     // are dropped.
                     if (seatNo.Length == 1)
                     {
-                        nonSequenceBets.Add(b);
+                        nonSequenceBets.Add(bet);
                     }
                     else if(seatNo.Length == 2)
                     {
-                        sequenceBets.Add(b);
+                        sequenceBets.Add(bet);
                     }
                     else if (seatNo.Length == 3)
                     {
-                        specificBets.Add(b);
+                        specificBets.Add(bet);
                     }
                 }
 
