@@ -380,9 +380,7 @@ namespace FC1
         {
             ClearGameHistory(gameHistoryCont);
 			
-            GameController controller = GameController.Instance;
-			
-            PopulateGameHistory(controller.gameHistory);
+            PopulateGameHistory(GameController.Instance.gameHistory);
         }
         
         private void ClearGameHistory(GameObject gameHistoryContainer)
