@@ -424,8 +424,7 @@ namespace FC1
 
                 // The third total is played minus won, so it is positive when the player lost
                 // chips overall.
-                var diff = gameHistory.playedChips - gameHistory.winChips;
-                finalTotalP += diff;
+                finalTotalP += gameHistory.playedChips - gameHistory.winChips;
 
                 historyItem.name = i + "H";
                 historyItem.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
