@@ -22,10 +22,10 @@ namespace FC1
         /// </summary>
         public void Reset()
         {
-            foreach (var obj in gamehistoryObjs)
+            foreach (var historyObj in gamehistoryObjs)
             {
-                obj.GetChild(0).GetChild(0).GetComponent<Text>().text = null;
-                obj.GetChild(0).GetChild(1).GetComponent<Image>().sprite = null;
+                historyObj.GetChild(0).GetChild(0).GetComponent<Text>().text = null;
+                historyObj.GetChild(0).GetChild(1).GetComponent<Image>().sprite = null;
             }
         }
 
