@@ -578,10 +578,10 @@ namespace FC1
 		/// Turns a rank index from 0 to 12 into a card label: 0 gives "A", 1 to 9 give "2" to "10",
 		/// and 10 to 12 give J, Q and K.
 		/// </summary>
-		string cardName (int i)
+		string cardName (int rank)
 		{
 			string s = "";
-			switch (i) {
+			switch (rank) {
 				case 0:
 					s = "A";
 					break;
@@ -595,7 +595,7 @@ namespace FC1
 					s = "K";
 					break;
 				default:
-					s = (i + 1).ToString ();
+					s = (rank + 1).ToString ();
 					break;
 			}
 			return s;
