@@ -580,25 +580,25 @@ namespace FC1
 		/// </summary>
 		string cardName (int rank)
 		{
-			string s = "";
+			string label = "";
 			switch (rank) {
 				case 0:
-					s = "A";
+					label = "A";
 					break;
 				case 10:
-					s = "J";
+					label = "J";
 					break;
 				case 11:
-					s = "Q";
+					label = "Q";
 					break;
 				case 12:
-					s = "K";
+					label = "K";
 					break;
 				default:
-					s = (rank + 1).ToString ();
+					label = (rank + 1).ToString ();
 					break;
 			}
-			return s;
+			return label;
 		}
 		#endregion
 		#region ErrorHandling
