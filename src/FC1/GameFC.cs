@@ -372,7 +372,7 @@ namespace FC1
 		void OnExitBtnClick ()
 		{
 			if (!SFSConnect.IsConnected) {
-				UIManager.Instance.ShowPopup (PopupManager.PopupType.ALERT, "Unable to connect server...");
+				UIManager.Instance.ShowPopup (PopupManager.PopupType.ALERT, Constants.UNABLE_TO_CONNECT_SERVER);
 			}
 			UIManager.Instance.header.CloseGame ();
 		}
