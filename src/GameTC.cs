@@ -148,11 +148,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     /// gameState is set before the switch because steps inside it depend on the new state.
     /// PlayMusic is silent only in INITIATED, and SendClearRequest acts only in COUNTDOWN.
     /// </summary>
-    void ChangeState(GameUtil.GameState gameS)
+    void ChangeState(GameUtil.GameState newState)
     {
-        gameState = gameS;
+        gameState = newState;
 
-        switch (gameS)
+        switch (newState)
         {
             case GameUtil.GameState.INITIATED:
                 audioManager.StopWheelSpin();
