@@ -202,8 +202,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 // Double is shown and Repeat hidden until a previous round exists.
                 SwitchDoubleBtn(true);
 
-                GameType s = UIManager.Instance.gameType;
-                switch (s)
+                switch (UIManager.Instance.gameType)
                 {
                     case GameType.TC2:
                         {
@@ -269,8 +268,6 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 EnableWinLabel(true);
                 scoreCard.ShowSpinHistory(spinHistoryDict);
 
-
-                string lucky = winNumer;
 
                 // The winning number is a three-character string, so every Substring here needs
                 // length 3. For "472", winNum2 is "72" (the two-digit button), winNum1 is "2" (the
