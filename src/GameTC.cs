@@ -593,7 +593,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     //Then we allocate the Random Bets to the user
     public GameUtil.RandomBet GenRandomBet(int section, int chip, Action<Exception> onError)
     {
-        int errorCount = 0;
+        int chipsRequired = 0;
         ISFSArray betArray = new SFSArray();
         int prevRandBets = 0;
         int balanceBefore = balance;
@@ -647,12 +647,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
             foreach (string seat in randomSlots)
             {
-                errorCount += betChipsController.curSelectedChip;
+                chipsRequired += betChipsController.curSelectedChip;
                 // prevRandBets is added to the balance because SendRandomBetRequest refunds the
                 // bets already in this section before it places the random ones. Example: balance
                 // 50, 30 already bet in the section, chip 10 and 10 picks give a running total of
                 // 10, 20 … 80, so the first 8 seats are sent.
-                if (errorCount <= balance + prevRandBets)
+                if (chipsRequired <= balance + prevRandBets)
                 {
                     ISFSObject betData = new SFSObject();
                     betData.PutText("seat", seat);
@@ -668,9 +668,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             onError(e);
         }
 
-        // errorCount is now the cost of all picks. FULL means every pick fit. PARTIAL means only
+        // chipsRequired is now the cost of all picks. FULL means every pick fit. PARTIAL means only
         // some were added to betArray, and NONE means none were.
-        if (errorCount <= balanceBefore + prevRandBets)
+        if (chipsRequired <= balanceBefore + prevRandBets)
             return GameUtil.RandomBet.FULL;
         if (betArray.Count > 0)
             return GameUtil.RandomBet.PARTIAL;
@@ -1930,12 +1930,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             totSeatSlots.Remove(randSeat);
         }
 
-        int errorCount = 0;
+        int chipsRequired = 0;
         int count = 0;
         foreach (string seat in randomSlots)
         {
-            errorCount += betChipsController.curSelectedChip;
-            if (errorCount <= balance + prevRandBets)
+            chipsRequired += betChipsController.curSelectedChip;
+            if (chipsRequired <= balance + prevRandBets)
             {
                 count++;
             }
@@ -1952,10 +1952,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         // A row or column always has 10 seats, so the whole group must fit the balance at the
         // selected chip before any single seat is checked.
-        int errorCount = betChipsController.curSelectedChip * 10;
+        int chipsRequired = betChipsController.curSelectedChip * 10;
         string seat = null;
 
-        if (errorCount > balance)
+        if (chipsRequired > balance)
         {
             throw new GameUtil.NotEnoughCoinsException();
         }
