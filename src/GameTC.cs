@@ -1908,7 +1908,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             totSeatSlots = new List<string>();
 
             for (int i = min; i < max; i++)
-                totSeatSlots.Add(section3Slots[i].ToString());
+                totSeatSlots.Add(section3Slots[i]);
         }
 
         int prevRandBets = 0;
