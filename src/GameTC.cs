@@ -840,9 +840,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             // The marker is inserted in the middle. "12345" has half 2 and becomes "12TC345". "7"
             // becomes "7TC".
             int half = roomid.Length / 2;
-            string str1 = roomid.Substring(0, half);
+            string firstHalf = roomid.Substring(0, half);
             string str2 = roomid.Substring(half, (roomid.Length - half));
-            roomid = str1 + "TC" + str2;
+            roomid = firstHalf + "TC" + str2;
         }
         else
         {
