@@ -841,8 +841,8 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             // becomes "7TC".
             int half = roomid.Length / 2;
             string firstHalf = roomid.Substring(0, half);
-            string str2 = roomid.Substring(half, (roomid.Length - half));
-            roomid = firstHalf + "TC" + str2;
+            string secondHalf = roomid.Substring(half, (roomid.Length - half));
+            roomid = firstHalf + "TC" + secondHalf;
         }
         else
         {
