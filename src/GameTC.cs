@@ -971,18 +971,18 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         // Entry 0 of the history is taken as the latest result and sets the wheel's resting
         // position.
-        int co = 0;
+        int index = 0;
         spinHistoryDict.Clear();
         foreach (GameUtil.SpinHistory ss in spinHistory)
         {
             string lNo = ss.luckyNo;
-            spinHistoryDict.Add(co, ss);
+            spinHistoryDict.Add(index, ss);
 
-            if (co == 0)
+            if (index == 0)
             {
                 wheelController.SetWinPos(lNo);
             }
-            co++;
+            index++;
         }
 
         scoreCard.ShowSpinHistory(spinHistoryDict);
@@ -1026,18 +1026,18 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         gameTime = gTime;
 
-        int co = 0;
+        int index = 0;
         spinHistoryDict.Clear();
         foreach (GameUtil.SpinHistory ss in spinHistory)
         {
             string lNo = ss.luckyNo;
-            spinHistoryDict.Add(co, ss);
+            spinHistoryDict.Add(index, ss);
 
-            if (co == 0)
+            if (index == 0)
             {
                 wheelController.SetWinPos(lNo);
             }
-            co++;
+            index++;
         }
 
         scoreCard.ShowSpinHistory(spinHistoryDict);
