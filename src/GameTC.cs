@@ -2188,11 +2188,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     void UpdateSpinHistory(List<GameUtil.SpinHistory> dt)
     {
         spinHistoryDict.Clear();
-        int s = 0;
+        int index = 0;
         foreach (GameUtil.SpinHistory ss in dt)
         {
-            spinHistoryDict.Add(s, ss);
-            s++;
+            spinHistoryDict.Add(index, ss);
+            index++;
         }
     }
 
