@@ -973,10 +973,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         // position.
         int index = 0;
         spinHistoryDict.Clear();
-        foreach (GameUtil.SpinHistory ss in spinHistory)
+        foreach (GameUtil.SpinHistory spin in spinHistory)
         {
-            string lNo = ss.luckyNo;
-            spinHistoryDict.Add(index, ss);
+            string lNo = spin.luckyNo;
+            spinHistoryDict.Add(index, spin);
 
             if (index == 0)
             {
@@ -1028,10 +1028,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
         int index = 0;
         spinHistoryDict.Clear();
-        foreach (GameUtil.SpinHistory ss in spinHistory)
+        foreach (GameUtil.SpinHistory spin in spinHistory)
         {
-            string lNo = ss.luckyNo;
-            spinHistoryDict.Add(index, ss);
+            string lNo = spin.luckyNo;
+            spinHistoryDict.Add(index, spin);
 
             if (index == 0)
             {
@@ -2189,9 +2189,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         spinHistoryDict.Clear();
         int index = 0;
-        foreach (GameUtil.SpinHistory ss in dt)
+        foreach (GameUtil.SpinHistory spin in dt)
         {
-            spinHistoryDict.Add(index, ss);
+            spinHistoryDict.Add(index, spin);
             index++;
         }
     }
