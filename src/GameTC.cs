@@ -1132,9 +1132,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             EnableGameButtons(GameUtil.ButtonType.REPEAT, true);
             previousBetDict.Clear();
-            foreach (KeyValuePair<string, int> ss in seatBetDict)
+            foreach (KeyValuePair<string, int> bet in seatBetDict)
             {
-                previousBetDict.Add(ss.Key, ss.Value);
+                previousBetDict.Add(bet.Key, bet.Value);
             }
         }
 
@@ -1407,11 +1407,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         ISFSArray allBet = new SFSArray();
 
-        foreach (KeyValuePair<string, int> ss in seatBetDict)
+        foreach (KeyValuePair<string, int> bet in seatBetDict)
         {
             ISFSObject setData = new SFSObject();
-            setData.PutText("seat", ss.Key);
-            setData.PutInt("bet", ss.Value);
+            setData.PutText("seat", bet.Key);
+            setData.PutInt("bet", bet.Value);
             allBet.AddSFSObject(setData);
         }
 
@@ -1701,12 +1701,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 // Seats are doubled greedily in dictionary order while the running total still
                 // fits the balance. Example: balance 100 with bets 40, 50 and 30 gives running
                 // totals 40, 90 and 120, so only the first two are doubled.
-                foreach (KeyValuePair<string, int> ss in seatBetDict)
+                foreach (KeyValuePair<string, int> bet in seatBetDict)
                 {
-                    totalChipsRequired += ss.Value;
+                    totalChipsRequired += bet.Value;
                     if (totalChipsRequired <= balance)
                     {
-                        keysToDouble.Add(ss.Key);
+                        keysToDouble.Add(bet.Key);
                     }
                 }
 
@@ -1800,10 +1800,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 int totalChipsRequiredForRebet = 0;
                 int totalChipsToBeClearForRebet = 0;
                 List<string> undoSeats = new List<string>();
-                foreach (KeyValuePair<string, int> ss in seatBetDict)
+                foreach (KeyValuePair<string, int> bet in seatBetDict)
                 {
-                    totalChipsToBeClearForRebet += ss.Value;
-                    undoSeats.Add(ss.Key);
+                    totalChipsToBeClearForRebet += bet.Value;
+                    undoSeats.Add(bet.Key);
                 }
 
                 // Current bets are cleared from the buttons and refunded first. Then the previous
@@ -1818,10 +1818,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 balance += totalChipsToBeClearForRebet;
                 inPlay -= totalChipsToBeClearForRebet;
                 seatBetDict.Clear();
-                foreach (KeyValuePair<string, int> ss in previousBetDict)
+                foreach (KeyValuePair<string, int> bet in previousBetDict)
                 {
-                    int chip = ss.Value;
-                    string seat = ss.Key;
+                    int chip = bet.Value;
+                    string seat = bet.Key;
                     UpdateChipsOnSeat(seat, chip);
                     seatBetDict[seat] = chip;
 
@@ -2008,12 +2008,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         int totalChipsRequired = 0;
         List<string> keysToDouble = new List<string>();
 
-        foreach (KeyValuePair<string, int> ss in seatBetDict)
+        foreach (KeyValuePair<string, int> bet in seatBetDict)
         {
-            totalChipsRequired += ss.Value;
+            totalChipsRequired += bet.Value;
             if (totalChipsRequired <= balance)
             {
-                keysToDouble.Add(ss.Key);
+                keysToDouble.Add(bet.Key);
             }
         }
 
@@ -2028,15 +2028,15 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     public void ValidateRebet()
     {
         int totalChipsToBeClearForRebet = 0;
-        foreach (KeyValuePair<string, int> ss in seatBetDict)
+        foreach (KeyValuePair<string, int> bet in seatBetDict)
         {
-            totalChipsToBeClearForRebet += ss.Value;
+            totalChipsToBeClearForRebet += bet.Value;
         }
 
         int chipsRequired = 0;
-        foreach (KeyValuePair<string, int> ss in previousBetDict)
+        foreach (KeyValuePair<string, int> bet in previousBetDict)
         {
-            chipsRequired += ss.Value;
+            chipsRequired += bet.Value;
         }
 
         if (chipsRequired > balance + totalChipsToBeClearForRebet)
