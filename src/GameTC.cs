@@ -2185,11 +2185,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         betChipsController.SelectChip(0);
     }
 
-    void UpdateSpinHistory(List<GameUtil.SpinHistory> dt)
+    void UpdateSpinHistory(List<GameUtil.SpinHistory> spinHistory)
     {
         spinHistoryDict.Clear();
         int index = 0;
-        foreach (GameUtil.SpinHistory spin in dt)
+        foreach (GameUtil.SpinHistory spin in spinHistory)
         {
             spinHistoryDict.Add(index, spin);
             index++;
