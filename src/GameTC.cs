@@ -1196,10 +1196,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         if (seatsChipsArr != null && seatsChipsArr.Count > 0)
         {
             // Remove then Add stores the server's amount for the seat, replacing any local value.
-            foreach (SFSObject b in seatsChipsArr)
+            foreach (SFSObject bet in seatsChipsArr)
             {
-                string seat = b.GetText("seat");
-                int chip = b.GetInt("bet");
+                string seat = bet.GetText("seat");
+                int chip = bet.GetInt("bet");
 
                 UpdateChipsOnSeat(seat, chip);
                 seatBetDict.Remove(seat);
@@ -1220,10 +1220,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         if (bets != null && bets.Count > 0)
         {
-            foreach (SFSObject b in bets)
+            foreach (SFSObject bet in bets)
             {
-                int chip = b.GetInt("bet");
-                string seat = b.GetText("seat");
+                int chip = bet.GetInt("bet");
+                string seat = bet.GetText("seat");
 
                 UpdateChipsOnSeat(seat, chip);
 
@@ -1240,10 +1240,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         if (undobets != null && undobets.Count > 0)
         {
-            foreach (SFSObject b in undobets)
+            foreach (SFSObject bet in undobets)
             {
-                int chip = b.GetInt("bet");
-                string seat = b.GetText("seat");
+                int chip = bet.GetInt("bet");
+                string seat = bet.GetText("seat");
 
                 UpdateChipsOnSeat(seat, chip);
                 seatBetDict.Remove(seat);
@@ -1275,10 +1275,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     {
         if (randomBets != null && randomBets.Count > 0)
         {
-            foreach (SFSObject b in randomBets)
+            foreach (SFSObject bet in randomBets)
             {
-                int chip = b.GetInt("bet");
-                string seat = b.GetText("seat");
+                int chip = bet.GetInt("bet");
+                string seat = bet.GetText("seat");
 
                 UpdateChipsOnSeat(seat, chip);
 
@@ -1629,11 +1629,11 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             bool maxLimitReached = false;
             if (betArray != null && betArray.Count > 0)
             {
-                foreach (SFSObject b in betArray)
+                foreach (SFSObject bet in betArray)
                 {
                     bool maxLimitReachedSeat = false;
-                    int chip = b.GetInt("bet");
-                    string seat = b.GetText("seat");
+                    int chip = bet.GetInt("bet");
+                    string seat = bet.GetText("seat");
                     switch (seat.Length)
                     {
                         case 1:
@@ -2125,10 +2125,10 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         int totChips = 0;
         if (betArray != null && betArray.Count > 0)
         {
-            foreach (KeyValuePair<string, int> b in betArray)
+            foreach (KeyValuePair<string, int> bet in betArray)
             {
-                int chip = b.Value;
-                string seat = b.Key;
+                int chip = bet.Value;
+                string seat = bet.Key;
 
                 totChips += chip;
 
