@@ -2068,9 +2068,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
             tripleTabManager.ResetTabs();
 
             seatBetDict.Clear();
-            foreach (Button_TC v in betButtons)
+            foreach (Button_TC button in betButtons)
             {
-                v.Clear();
+                button.Clear();
             }
 
             EnableGameButtons(GameUtil.ButtonType.CLEAR, false);
@@ -2207,12 +2207,12 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         // Only seats that have a registered button count toward the chips held. With none, Clear
         // and Double are disabled.
         int curBetInHand = 0;
-        foreach (Button_TC v in betButtons)
+        foreach (Button_TC button in betButtons)
         {
-            v.Clear();
-            if (seatBetDict.ContainsKey(v.seat))
+            button.Clear();
+            if (seatBetDict.ContainsKey(button.seat))
             {
-                curBetInHand += seatBetDict[v.seat];
+                curBetInHand += seatBetDict[button.seat];
             }
         }
 
