@@ -341,9 +341,9 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     }
 
-    void EnableBlocker(bool v)
+    void EnableBlocker(bool enable)
     {
-        buttonBlocker.SetActive(v);
+        buttonBlocker.SetActive(enable);
     }
 
     public void InitGame(string gID)
