@@ -73,13 +73,13 @@ public class ButtonControl_TC : MonoBehaviour
         else return tripleInplay;
     }
 
-    public void ResetSingleTray(int a)
+    public void ResetSingleTray(int seat)
     {
-        if (a == 1) singleInPlay = 0;
-        else if (a == 2) doubleInplay = 0;
+        if (seat == 1) singleInPlay = 0;
+        else if (seat == 2) doubleInplay = 0;
         else tripleInplay = 0;
         HighLightValueCheck();
-        Inplay(a, 0, false);
+        Inplay(seat, 0, false);
     }
 
     #endregion
