@@ -21,12 +21,12 @@ public class ButtonTray_TC : MonoBehaviour
         PlayTxt.text = "PLAY: " + text;
     }
 
-    public void EnableWinHightlight(bool s)
+    public void EnableWinHightlight(bool enable)
     {
-        winHightlight.SetActive(s);
+        winHightlight.SetActive(enable);
     }
-    public void EnablePlayHightlight(bool s)
+    public void EnablePlayHightlight(bool enable)
     {
-        playHightlight.SetActive(s);
+        playHightlight.SetActive(enable);
     }
 }
