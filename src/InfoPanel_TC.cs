@@ -288,9 +288,9 @@ public class InfoPanel_TC : MonoBehaviour
 			string gameIDString = gameID.ToString();
 			// The game id is split at half its length (rounded down) and "TC" is put in the
 			// middle; 12345 becomes "12TC345".
-			int aa = gameIDString.Length / 2;
-			string cc = gameIDString.Substring(0, aa);
-			string dd = gameIDString.Substring(aa, gameIDString.Length - aa);
+			int half = gameIDString.Length / 2;
+			string cc = gameIDString.Substring(0, half);
+			string dd = gameIDString.Substring(half, gameIDString.Length - half);
 			gameIDString = cc + "TC" + dd;
 			for (int j = 0; j < betData[i]["bets"].Count; j++)
 			{
