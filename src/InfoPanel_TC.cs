@@ -289,9 +289,9 @@ public class InfoPanel_TC : MonoBehaviour
 			// The game id is split at half its length (rounded down) and "TC" is put in the
 			// middle; 12345 becomes "12TC345".
 			int half = gameIDString.Length / 2;
-			string cc = gameIDString.Substring(0, half);
+			string firstHalf = gameIDString.Substring(0, half);
 			string dd = gameIDString.Substring(half, gameIDString.Length - half);
-			gameIDString = cc + "TC" + dd;
+			gameIDString = firstHalf + "TC" + dd;
 			for (int j = 0; j < betData[i]["bets"].Count; j++)
 			{
 				string seatNo = (string)betData[i]["bets"][j]["seatNo"];
