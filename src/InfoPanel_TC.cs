@@ -290,8 +290,8 @@ public class InfoPanel_TC : MonoBehaviour
 			// middle; 12345 becomes "12TC345".
 			int half = gameIDString.Length / 2;
 			string firstHalf = gameIDString.Substring(0, half);
-			string dd = gameIDString.Substring(half, gameIDString.Length - half);
-			gameIDString = firstHalf + "TC" + dd;
+			string secondHalf = gameIDString.Substring(half, gameIDString.Length - half);
+			gameIDString = firstHalf + "TC" + secondHalf;
 			for (int j = 0; j < betData[i]["bets"].Count; j++)
 			{
 				string seatNo = (string)betData[i]["bets"][j]["seatNo"];
