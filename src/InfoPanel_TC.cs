@@ -281,7 +281,7 @@ public class InfoPanel_TC : MonoBehaviour
 			int gameID = (int)betData[i]["gameId"];
 			int bonusSpinVal = (int)betData[i]["bonusSpinVal"];
 			string luckyNo = (string)betData[i]["luckyNo"];
-			List<Bets> _dBets = new List<Bets>();
+			List<Bets> _singleBets = new List<Bets>();
 			List<Bets> _tBets = new List<Bets>();
 			List<Bets> _tripleTabBets = new List<Bets>();
 
@@ -302,7 +302,7 @@ public class InfoPanel_TC : MonoBehaviour
 				// length is dropped.
 				if (seatNo.Length == 1)
 				{
-					_dBets.Add(_bets);
+					_singleBets.Add(_bets);
 				}
 				else if (seatNo.Length == 2)
 				{
@@ -315,7 +315,7 @@ public class InfoPanel_TC : MonoBehaviour
 			}
 			// An ordinal string sort, which matches numeric order only because each list holds
 			// seats of one length.
-			_dBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
+			_singleBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
 			_tBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
 			_tripleTabBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
 			List<GroupBets> _groupBets = new List<GroupBets>();
@@ -328,7 +328,7 @@ public class InfoPanel_TC : MonoBehaviour
 				GroupBets _bets = new GroupBets(group, seatNo, chips, prize);
 				_groupBets.Add(_bets);
 			}
-			GameHistory _history = new GameHistory(playedChips, winChips, gameIDString, bonusSpinVal, luckyNo, _dBets, _tBets, _tripleTabBets, _groupBets);
+			GameHistory _history = new GameHistory(playedChips, winChips, gameIDString, bonusSpinVal, luckyNo, _singleBets, _tBets, _tripleTabBets, _groupBets);
 			GameController.Instance.gameHistory.Add(_history);
 		}
 		PrepareGameHistory();
