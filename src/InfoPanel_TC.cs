@@ -282,7 +282,7 @@ public class InfoPanel_TC : MonoBehaviour
 			int bonusSpinVal = (int)betData[i]["bonusSpinVal"];
 			string luckyNo = (string)betData[i]["luckyNo"];
 			List<Bets> _singleBets = new List<Bets>();
-			List<Bets> _tBets = new List<Bets>();
+			List<Bets> _doubleBets = new List<Bets>();
 			List<Bets> _tripleTabBets = new List<Bets>();
 
 			string gameIDString = gameID.ToString();
@@ -306,7 +306,7 @@ public class InfoPanel_TC : MonoBehaviour
 				}
 				else if (seatNo.Length == 2)
 				{
-					_tBets.Add(_bets);
+					_doubleBets.Add(_bets);
 				}
 				else if (seatNo.Length == 3)
 				{
@@ -316,7 +316,7 @@ public class InfoPanel_TC : MonoBehaviour
 			// An ordinal string sort, which matches numeric order only because each list holds
 			// seats of one length.
 			_singleBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
-			_tBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
+			_doubleBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
 			_tripleTabBets.Sort((x, y) => x.seatNo.CompareTo(y.seatNo));
 			List<GroupBets> _groupBets = new List<GroupBets>();
 			for (int j = 0; j < betData[i]["groupBets"].Count; j++)
@@ -328,7 +328,7 @@ public class InfoPanel_TC : MonoBehaviour
 				GroupBets _bets = new GroupBets(group, seatNo, chips, prize);
 				_groupBets.Add(_bets);
 			}
-			GameHistory _history = new GameHistory(playedChips, winChips, gameIDString, bonusSpinVal, luckyNo, _singleBets, _tBets, _tripleTabBets, _groupBets);
+			GameHistory _history = new GameHistory(playedChips, winChips, gameIDString, bonusSpinVal, luckyNo, _singleBets, _doubleBets, _tripleTabBets, _groupBets);
 			GameController.Instance.gameHistory.Add(_history);
 		}
 		PrepareGameHistory();
