@@ -239,7 +239,7 @@ public class InfoPanel_TC : MonoBehaviour
 		reportCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, (prefabSize.y + 10) * (reportList.Count));
 		foreach (ReportObject report in reportList)
 		{
-			GameObject go = Instantiate(reportPrefab) as GameObject;
+			GameObject go = Instantiate(reportPrefab);
 			go.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
 			go.GetComponent<ReportItem_TC>().UpdateReport(report);
 		}
@@ -361,7 +361,7 @@ public class InfoPanel_TC : MonoBehaviour
 		gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, (prefabSize.y + 10) * (gameHistoryList.Count));
 		foreach (GameHistory gameHistory in gameHistoryList)
 		{
-			GameObject go = Instantiate(historyPrefab) as GameObject;
+			GameObject go = Instantiate(historyPrefab);
 			go.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);
 			go.GetComponent<HistoryItem_TC>().UpdateHistory(index + 1, gameHistory);
 			playedChips += gameHistory.playedChips;
