@@ -337,8 +337,7 @@ public class InfoPanel_TC : MonoBehaviour
 	void PrepareGameHistory()
 	{
 		ClearGameHistory(gameHistoryCont);
-		var _gm = GameController.Instance;
-		PopulateGameHistory(_gm.gameHistory);
+		PopulateGameHistory(GameController.Instance.gameHistory);
 	}
 
 	void ClearGameHistory(GameObject gameHistoryContainer)
