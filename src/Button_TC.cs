@@ -60,8 +60,8 @@ public class Button_TC : MonoBehaviour, IPointerClickHandler {
         // otherwise only locally.
         if (chipData.Length > 0) {
             // int.Parse throws on non-numeric text.
-            int x = int.Parse(chipData);
-            gameS.SendBetRequest(gameObject.name, x, OnError);
+            int bet = int.Parse(chipData);
+            gameS.SendBetRequest(gameObject.name, bet, OnError);
         }
         else {
             if (gameS.seatBetDict.ContainsKey(seat)) {
