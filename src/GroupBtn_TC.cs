@@ -62,8 +62,8 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler
 					case Section.TRIPLE:
 						// Triple seats put the tab in front as the hundreds digit. Tab 2, row 3
 						// gives "230" to "239".
-						int tabInstance = (tab == 0 ? 0 : tab * 100) + (i + (int.Parse(seatName) * 10));
-						seatNo = tabInstance.ToString("D3");
+						int seatNumber = (tab == 0 ? 0 : tab * 100) + (i + (int.Parse(seatName) * 10));
+						seatNo = seatNumber.ToString("D3");
 						break;
 				}
 			}
@@ -76,8 +76,8 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler
 						seatNo = ((i * 10) + int.Parse(seatName)).ToString("D2");
 						break;
 					case Section.TRIPLE:
-						int tabInstance = (tab == 0 ? 0 : tab * 100) + ((i * 10) + int.Parse(seatName));
-						seatNo = tabInstance.ToString("D3");
+						int seatNumber = (tab == 0 ? 0 : tab * 100) + ((i * 10) + int.Parse(seatName));
+						seatNo = seatNumber.ToString("D3");
 						break;
 				}
 			}
@@ -142,8 +142,8 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler
 				}
 				else if (section == Section.TRIPLE)
 				{
-					int tabInstance = (tab == 0 ? 0 : tab * 100) + (i + (Convert.ToInt32(seatName) * 10));
-					seatNo = tabInstance.ToString("D3");
+					int seatNumber = (tab == 0 ? 0 : tab * 100) + (i + (Convert.ToInt32(seatName) * 10));
+					seatNo = seatNumber.ToString("D3");
 				}
 			}
 			else
@@ -154,8 +154,8 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler
 				}
 				else if (section == Section.TRIPLE)
 				{
-					int tabInstance = (tab == 0 ? 0 : tab * 100) + ((i * 10) + Convert.ToInt32(seatName));
-					seatNo = tabInstance.ToString("D3");
+					int seatNumber = (tab == 0 ? 0 : tab * 100) + ((i * 10) + Convert.ToInt32(seatName));
+					seatNo = seatNumber.ToString("D3");
 				}
 			}
 
