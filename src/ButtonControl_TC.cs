@@ -271,11 +271,11 @@ public class ButtonControl_TC : MonoBehaviour
     }
     GameObject currentBC(int ID)
     {
-        GameObject BC = null;
-        if (ID == 0) BC = gameS.singleBtnContainer.transform.parent.gameObject;
-        else if (ID == 1) BC = gameS.doubleBtnContainer.transform.parent.gameObject;
-        else BC = gameS.tripleTabManager.tripleContainer.gameObject;
-        return BC;
+        GameObject container = null;
+        if (ID == 0) container = gameS.singleBtnContainer.transform.parent.gameObject;
+        else if (ID == 1) container = gameS.doubleBtnContainer.transform.parent.gameObject;
+        else container = gameS.tripleTabManager.tripleContainer.gameObject;
+        return container;
     }
 
     #region Hightlights Comparision 
