@@ -461,17 +461,17 @@ public class ButtonControl_TC : MonoBehaviour
         isTrayOpen = true;
     }
 
-    IEnumerator setActive(GameObject objs, bool active, int ID)
+    IEnumerator setActive(GameObject tray, bool active, int ID)
     {
 
         // Waits for the close tween to finish before restoring the buttons and parking the tray at
         // the left position. Parking it earlier would break the slide.
-        while (LeanTween.isTweening(objs))
+        while (LeanTween.isTweening(tray))
         {
             yield return new WaitForFixedUpdate();
         }
         buttonActivateC(ID);
-        objs.transform.position = defaultLeftPos.position;
+        tray.transform.position = defaultLeftPos.position;
     }
 
     private void CancelTwean()
