@@ -249,9 +249,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 scoreCard.ShowSpinHistory(spinHistoryDict);
                 // The winning seat's wheel button is found by the lucky number with "W" appended,
                 // so that name must exist in the scene.
-                GameObject g1 = GameObject.Find(winNumer + "W");
-                g1.transform.GetChild(1).GetComponent<Image>().sprite = winSprite;
-                g1.transform.GetChild(1).GetComponent<BtnSpriteChange_JJ>().PlayAnimation();
+                GameObject winButton = GameObject.Find(winNumer + "W");
+                winButton.transform.GetChild(1).GetComponent<Image>().sprite = winSprite;
+                winButton.transform.GetChild(1).GetComponent<BtnSpriteChange_JJ>().PlayAnimation();
                 if (totalWinAmount > 0)
                 {
                     UpdateStatusMsg(Constants_JJ.YOU_WIN);
