@@ -1043,12 +1043,12 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
 
         foreach (KeyValuePair<string, int> entry in seatBetDict)
         {
-            ISFSObject sfso1 = new SFSObject();
+            ISFSObject seatObj = new SFSObject();
             ISFSObject sfso = new SFSObject();
             ISFSArray grpId = new SFSArray();
             sfso.PutText("group_id", "GRP1");
-            sfso1.PutText("seat", entry.Key);
-            grpId.AddSFSObject(sfso1);
+            seatObj.PutText("seat", entry.Key);
+            grpId.AddSFSObject(seatObj);
             sfso.PutSFSArray("seats", grpId);
             sfso.PutInt("bet", entry.Value);
             betArray.AddSFSObject(sfso);
@@ -1070,10 +1070,10 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                     foreach (string s in grpbutton.ConnectButtons)
                     {
 
-                        ISFSObject sfso1 = new SFSObject();
-                        sfso1.PutText("seat", s);
+                        ISFSObject seatObj = new SFSObject();
+                        seatObj.PutText("seat", s);
 
-                        grpId.AddSFSObject(sfso1);
+                        grpId.AddSFSObject(seatObj);
 
                     }
                     o.PutSFSArray("seats", grpId);
