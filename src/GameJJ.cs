@@ -1045,11 +1045,11 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
         {
             ISFSObject seatObj = new SFSObject();
             ISFSObject sfso = new SFSObject();
-            ISFSArray grpId = new SFSArray();
+            ISFSArray seatArray = new SFSArray();
             sfso.PutText("group_id", "GRP1");
             seatObj.PutText("seat", entry.Key);
-            grpId.AddSFSObject(seatObj);
-            sfso.PutSFSArray("seats", grpId);
+            seatArray.AddSFSObject(seatObj);
+            sfso.PutSFSArray("seats", seatArray);
             sfso.PutInt("bet", entry.Value);
             betArray.AddSFSObject(sfso);
         }
@@ -1064,7 +1064,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 GroupBtn_JJ grpbutton = GameObject.Find(entry.Key).GetComponent<GroupBtn_JJ>();
                 {
                     ISFSObject o = new SFSObject();
-                    ISFSArray grpId = new SFSArray();
+                    ISFSArray seatArray = new SFSArray();
                     o.PutText("group_id", "GRP" + grpbutton.ConnectButtons.Length);
 
                     foreach (string s in grpbutton.ConnectButtons)
@@ -1073,10 +1073,10 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                         ISFSObject seatObj = new SFSObject();
                         seatObj.PutText("seat", s);
 
-                        grpId.AddSFSObject(seatObj);
+                        seatArray.AddSFSObject(seatObj);
 
                     }
-                    o.PutSFSArray("seats", grpId);
+                    o.PutSFSArray("seats", seatArray);
                     o.PutInt("bet", entry.Value);
                     betArray.AddSFSObject(o);
                 }
