@@ -1063,9 +1063,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 // GameObject.Find resolves them by name.
                 GroupBtn_JJ grpbutton = GameObject.Find(entry.Key).GetComponent<GroupBtn_JJ>();
                 {
-                    ISFSObject o = new SFSObject();
+                    ISFSObject groupObj = new SFSObject();
                     ISFSArray seatArray = new SFSArray();
-                    o.PutText("group_id", "GRP" + grpbutton.ConnectButtons.Length);
+                    groupObj.PutText("group_id", "GRP" + grpbutton.ConnectButtons.Length);
 
                     foreach (string s in grpbutton.ConnectButtons)
                     {
@@ -1076,9 +1076,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                         seatArray.AddSFSObject(seatObj);
 
                     }
-                    o.PutSFSArray("seats", seatArray);
-                    o.PutInt("bet", entry.Value);
-                    betArray.AddSFSObject(o);
+                    groupObj.PutSFSArray("seats", seatArray);
+                    groupObj.PutInt("bet", entry.Value);
+                    betArray.AddSFSObject(groupObj);
                 }
 
             }
