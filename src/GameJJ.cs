@@ -1383,11 +1383,11 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 int currentBet = betChipsController.curSelectedChip;
                 ValidateMultiBet(section, row, tab, name);
                 
-                GroupBtn_JJ ab =  GameObject.Find(name).GetComponent<GroupBtn_JJ>();
-                ab.GroupbetCount = ab.GroupbetCount + 1;
-                ab.chipValueHistory.Add(betChipsController.curSelectedChip);
+                GroupBtn_JJ groupButton =  GameObject.Find(name).GetComponent<GroupBtn_JJ>();
+                groupButton.GroupbetCount = groupButton.GroupbetCount + 1;
+                groupButton.chipValueHistory.Add(betChipsController.curSelectedChip);
                 
-                foreach (string sn in ab.ConnectButtons)
+                foreach (string sn in groupButton.ConnectButtons)
                 {
                     Button_JJ bt = GameObject.Find(sn).GetComponent<Button_JJ>();
                     bt.groupBetCount++;
