@@ -1389,21 +1389,21 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 
                 foreach (string sn in groupButton.ConnectButtons)
                 {
-                    Button_JJ bt = GameObject.Find(sn).GetComponent<Button_JJ>();
-                    bt.groupBetCount++;
-                    (bt).parentName.Add(name);
-                    bt.lastbetGroup = row;
-                    if (bt.lastbetGroup == true)
+                    Button_JJ seatButton = GameObject.Find(sn).GetComponent<Button_JJ>();
+                    seatButton.groupBetCount++;
+                    (seatButton).parentName.Add(name);
+                    seatButton.lastbetGroup = row;
+                    if (seatButton.lastbetGroup == true)
                     {
                         // For a row bet, the first character of the child button's name indexes
                         // childBetValue on the group it was most recently bet through. For a
                         // column bet, the second character is used. The names must be at least two
                         // digits.
-                        GameObject.Find(bt.parentName[bt.parentName.Count - 1]).GetComponent<GroupBtn_JJ>().childBetValue[int.Parse(bt.name.Substring(0, 1))]++;
+                        GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupBtn_JJ>().childBetValue[int.Parse(seatButton.name.Substring(0, 1))]++;
                     }
                     else
                     {
-                        GameObject.Find(bt.parentName[bt.parentName.Count - 1]).GetComponent<GroupBtn_JJ>().childBetValue[int.Parse(bt.name.Substring(1, 1))]++;
+                        GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupBtn_JJ>().childBetValue[int.Parse(seatButton.name.Substring(1, 1))]++;
                     }
                     // This is reset on every pass. The currentBet read before the loop is only a
                     // placeholder.
