@@ -1387,9 +1387,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 groupButton.GroupbetCount = groupButton.GroupbetCount + 1;
                 groupButton.chipValueHistory.Add(betChipsController.curSelectedChip);
                 
-                foreach (string sn in groupButton.ConnectButtons)
+                foreach (string seat in groupButton.ConnectButtons)
                 {
-                    Button_JJ seatButton = GameObject.Find(sn).GetComponent<Button_JJ>();
+                    Button_JJ seatButton = GameObject.Find(seat).GetComponent<Button_JJ>();
                     seatButton.groupBetCount++;
                     (seatButton).parentName.Add(name);
                     seatButton.lastbetGroup = row;
@@ -1408,10 +1408,10 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                     // This is reset on every pass. The currentBet read before the loop is only a
                     // placeholder.
                     currentBet = betChipsController.curSelectedChip;
-                    if (seatBetDict.ContainsKey(sn))
-                        currentBet += seatBetDict[sn];
-                    UpdateChipsOnSeat(sn, currentBet);
-                    seatBetDict[sn] = currentBet;
+                    if (seatBetDict.ContainsKey(seat))
+                        currentBet += seatBetDict[seat];
+                    UpdateChipsOnSeat(seat, currentBet);
+                    seatBetDict[seat] = currentBet;
                     chipsRequired += betChipsController.curSelectedChip;
 
                 }
