@@ -1391,7 +1391,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
                 {
                     Button_JJ seatButton = GameObject.Find(seat).GetComponent<Button_JJ>();
                     seatButton.groupBetCount++;
-                    (seatButton).parentName.Add(name);
+                    seatButton.parentName.Add(name);
                     seatButton.lastbetGroup = row;
                     if (seatButton.lastbetGroup == true)
                     {
