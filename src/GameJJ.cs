@@ -357,9 +357,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
 
     public void UpdateTotalBalanceGroup()
     {
-        foreach(GroupBtn_JJ x in FindObjectsOfType<GroupBtn_JJ>())
+        foreach(GroupBtn_JJ group in FindObjectsOfType<GroupBtn_JJ>())
         {
-            x.UpdateTotalAmount();
+            group.UpdateTotalAmount();
         }
     }
 
