@@ -1540,9 +1540,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
             UpdateBalance(balance);
             seatBetDict.Clear();
             ClearGroupButtonValue();
-            foreach (Button_JJ bb in betButtons)
+            foreach (Button_JJ button in betButtons)
             {
-                bb.Clear();
+                button.Clear();
             }
             EnableGameButtons(GameUtil.ButtonType.CLEAR, false);
             EnableGameButtons(GameUtil.ButtonType.DOUBLE, false);
@@ -1623,13 +1623,13 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     /// </summary>
     public void DisablePlay( bool enable)
     {
-        foreach (Button_JJ bb in betButtons)
+        foreach (Button_JJ button in betButtons)
         {
-            bb.ClearPlay( enable);
+            button.ClearPlay( enable);
         }
-        foreach (GroupBtn_JJ bb in grpBetButtons)
+        foreach (GroupBtn_JJ button in grpBetButtons)
         {
-            bb.ClearPlay(enable);
+            button.ClearPlay(enable);
         }
     }
 
@@ -1685,11 +1685,11 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     public void ResetBetButtons()
     {
         int inplay = 0;
-        foreach (Button_JJ bb in betButtons)
+        foreach (Button_JJ button in betButtons)
         {
-            bb.Clear();
-            if (seatBetDict.ContainsKey(bb.seat))
-                inplay += seatBetDict[bb.seat];
+            button.Clear();
+            if (seatBetDict.ContainsKey(button.seat))
+                inplay += seatBetDict[button.seat];
         }
         if (inplay <= 0)
         {
