@@ -1635,9 +1635,9 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
 
     public void ClearGroupButtonValue()
     {
-        foreach (GroupBtn_JJ gg in FindObjectsOfType<GroupBtn_JJ>())
+        foreach (GroupBtn_JJ group in FindObjectsOfType<GroupBtn_JJ>())
         {
-            gg.clearV();
+            group.clearV();
         }
     }
 
