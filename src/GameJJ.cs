@@ -1641,11 +1641,11 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
         }
     }
 
-    void UpdateSpinHistory(List<GameUtil.SpinHistory> dt)
+    void UpdateSpinHistory(List<GameUtil.SpinHistory> spinHistory)
     {
         spinHistoryDict.Clear();
         int count = 0;
-        foreach (GameUtil.SpinHistory sH in dt)
+        foreach (GameUtil.SpinHistory sH in spinHistory)
         {
            spinHistoryDict.Add(count, sH);
             count++;
