@@ -990,7 +990,7 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     {
         lock (lock_)
         {
-            gameTime -= (float)seconds;
+            gameTime -= seconds;
             if (gameTime < 0)
                 gameTime = 0;
             if (!hide)
