@@ -180,10 +180,10 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     {
        // betHistory holds per-bet increments, so subtracting the last one rolls lastBet back;
        // after 10 then 25, undo leaves 10.
-       int temp= betHistory.LastOrDefault();
+       int increment= betHistory.LastOrDefault();
         betHistory.RemoveLast();
 
-        lastBet -= temp;
+        lastBet -= increment;
 
         // undo true keeps the restored total from being pushed again as a new increment.
         ValueUpdates(chip, true);
@@ -235,8 +235,8 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             if (!undo)
             {
                 // Stores only the increase: totals 10 then 30 record 10 and 20.
-                int temp = chip - lastBet;
-                betHistory.AddLast(temp);
+                int increment = chip - lastBet;
+                betHistory.AddLast(increment);
                 lastBet = chip;
             }
             UpdateState(ButtonState.BET);
