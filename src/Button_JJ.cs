@@ -351,11 +351,11 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     /// </summary>
     void BetButtonChipUpdate()
     {
-        int temp = betButtonValue;
+        int value = betButtonValue;
 
         for (int i = 0; i < gameS.betChipsController.betChips.Length; i++)
         {
-            if (temp >= gameS.betChipsController.betChips[i].chipValue)
+            if (value >= gameS.betChipsController.betChips[i].chipValue)
             {
                 valueChipG.GetComponent<Image>().sprite = gameS.betChipsController.betChips[i].GetComponent<Image>().sprite;
                 transform.GetChild(3).GetComponent<Image>().sprite = gameS.betChipsController.betChips[i].GetComponent<Image>().sprite;
