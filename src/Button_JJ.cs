@@ -34,7 +34,6 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     public GameObject valueChipG { get; set; }
 
-    private int temp;
     /// <summary>
     /// Must run before any click or undo: it creates betHistory and registers the button in the
     /// shared list.
