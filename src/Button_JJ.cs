@@ -127,32 +127,32 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                 {
                     // The entry is a scene object name that must still be found and carry
                     // GroupBtn_JJ.
-                    GroupBtn_JJ gp = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_JJ>();
-                    if (gp.row)
+                    GroupBtn_JJ groupButton = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_JJ>();
+                    if (groupButton.row)
                     {
                         // For a row group the seat's first digit picks the child slot; for a
                         // column group the second digit does.
-                        if (gp.childBetValue[int.Parse(seat.Substring(0, 1))] > 0)
+                        if (groupButton.childBetValue[int.Parse(seat.Substring(0, 1))] > 0)
                         {
-                            gp.childBetValue[int.Parse(seat.Substring(0, 1))]--;
-                            if (gp.chipValueHistory.Count > 0)
+                            groupButton.childBetValue[int.Parse(seat.Substring(0, 1))]--;
+                            if (groupButton.chipValueHistory.Count > 0)
                             {
-                                gp.chipValueHistory.RemoveAt(gp.chipValueHistory.Count - 1);
+                                groupButton.chipValueHistory.RemoveAt(groupButton.chipValueHistory.Count - 1);
                             }
                         }
-                        gp.UpdateTotalAmount();
+                        groupButton.UpdateTotalAmount();
                     }
                     else
                     {
-                        if (gp.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
+                        if (groupButton.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
                         {
-                            gp.childBetValue[int.Parse(seat.Substring(1, 1))]--;
-                            if (gp.chipValueHistory.Count > 0)
+                            groupButton.childBetValue[int.Parse(seat.Substring(1, 1))]--;
+                            if (groupButton.chipValueHistory.Count > 0)
                             {
-                                gp.chipValueHistory.RemoveAt(gp.chipValueHistory.Count - 1);
+                                groupButton.chipValueHistory.RemoveAt(groupButton.chipValueHistory.Count - 1);
                             }
                         }
-                        gp.UpdateTotalAmount();
+                        groupButton.UpdateTotalAmount();
                     }
                     gameS.UpdateTotalBalanceGroup();
                 }
