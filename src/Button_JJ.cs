@@ -275,9 +275,9 @@ public class Button_JJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         // Counts groups this seat belongs to that still hold chips; if any do, the glow stays
         // after the seat's own bet clears.
         int bets = 0;
-        foreach (var x in parents)
+        foreach (var groupName in parents)
         {
-            if (GameObject.Find(x).GetComponent<GroupBtn_JJ>().ChipValue > 0)
+            if (GameObject.Find(groupName).GetComponent<GroupBtn_JJ>().ChipValue > 0)
             {
                 bets++;
             }
