@@ -275,14 +275,14 @@ public class GroupBtn_JJ : MonoBehaviour
 
         for (var i = 0; i < ConnectButtons.Length; i++)
         {
-            Button_JJ b = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
-            if (b.betButtonValue > 0)
+            Button_JJ button = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
+            if (button.betButtonValue > 0)
             {
-                b.EnableBetBG(true);
+                button.EnableBetBG(true);
             }
             else
             {
-                b.EnableBetBG(false);
+                button.EnableBetBG(false);
             }
         }
 
@@ -292,9 +292,9 @@ public class GroupBtn_JJ : MonoBehaviour
         // another group on it still has a chip value.
         for (var i = 0; i < ConnectButtons.Length; i++)
         {
-            Button_JJ b = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
+            Button_JJ button = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
             int counter = 0;
-            foreach (string g in b.parents)
+            foreach (string g in button.parents)
             {
                 if (g != this.seat)
                 {
@@ -306,14 +306,14 @@ public class GroupBtn_JJ : MonoBehaviour
             }
 
 
-            if (counter > 0 || b.betButtonValue > 0)
+            if (counter > 0 || button.betButtonValue > 0)
             {
-                b.EnableBetBG(true);
+                button.EnableBetBG(true);
             }
             else
             {
 
-                b.EnableBetBG(false);
+                button.EnableBetBG(false);
             }
         }
 
@@ -378,11 +378,11 @@ public class GroupBtn_JJ : MonoBehaviour
 
             for (var i = 0; i < ConnectButtons.Length; i++)
             {
-                Button_JJ b = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
+                Button_JJ button = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
 
-                if (b.betButtonValue <= 0)
+                if (button.betButtonValue <= 0)
                 {
-                    b.EnableBetBG(true);
+                    button.EnableBetBG(true);
                 }
             }
 
