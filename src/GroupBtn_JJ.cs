@@ -294,11 +294,11 @@ public class GroupBtn_JJ : MonoBehaviour
         {
             Button_JJ button = GameObject.Find(ConnectButtons[i]).GetComponent<Button_JJ>();
             int counter = 0;
-            foreach (string g in button.parents)
+            foreach (string groupName in button.parents)
             {
-                if (g != this.seat)
+                if (groupName != this.seat)
                 {
-                    if (GameObject.Find(g).GetComponent<GroupBtn_JJ>().ChipValue > 0)
+                    if (GameObject.Find(groupName).GetComponent<GroupBtn_JJ>().ChipValue > 0)
                     {
                         counter++;
                     }
