@@ -225,9 +225,9 @@ public class GroupBtn_JJ : MonoBehaviour
                     int val = clickBtn.betHistory.LastOrDefault();
 
                     // This object is built but never sent; only undoDict goes to the server.
-                    SFSObject obj = new SFSObject();
-                    obj.PutText("seat", btnName);
-                    obj.PutInt("bet", val);
+                    SFSObject betObj = new SFSObject();
+                    betObj.PutText("seat", btnName);
+                    betObj.PutInt("bet", val);
 
 
                     undoDict.Add(btnName, val);
