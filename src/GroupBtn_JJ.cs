@@ -53,7 +53,7 @@ public class GroupBtn_JJ : MonoBehaviour
 
     public List<int> chipValueHistory = new List<int>();
 
-    private int[] a;
+    private int[] childBets;
 
     public int temp;
 
@@ -486,10 +486,10 @@ public class GroupBtn_JJ : MonoBehaviour
 
         if (childBetValue.Length != 0)
         {
-            a = childBetValue;
+            childBets = childBetValue;
             // The minimum in temp is worked out but not used in the result.
-            temp = a[0];
-            foreach (int i in a)
+            temp = childBets[0];
+            foreach (int i in childBets)
             {
                 if (i < temp)
                     temp = i;
