@@ -529,7 +529,7 @@ public class GroupBtn_JJ : MonoBehaviour
     /// <returns></returns>
     bool hasAllConnectbuttons()
     {
-        bool which_condition = false;
+        bool hasAll = false;
 
         // Row groups use three connected positions, others four; ConnectButtons must be at least
         // that long or indexing throws.
@@ -547,17 +547,17 @@ public class GroupBtn_JJ : MonoBehaviour
             {
                 if (betCalue1 > 0 && betCalue2 > 0 && betCalue3 > 0)
                 {
-                    which_condition = true;
+                    hasAll = true;
                 }
                 else
                 {
-                    which_condition = false;
+                    hasAll = false;
                 }
 
             }
             else
             {
-                which_condition = false;
+                hasAll = false;
             }
 
 
@@ -579,23 +579,23 @@ public class GroupBtn_JJ : MonoBehaviour
             {
                 if (betCalue1 > 0 && betCalue2 > 0 && betCalue3 > 0 && betCalue4 > 0)
                 {
-                    which_condition = true;
+                    hasAll = true;
                 }
                 else
                 {
-                    which_condition = false;
+                    hasAll = false;
                 }
             }
             else
             {
-                which_condition = false;
+                hasAll = false;
 
             }
         }
 
 
 
-        return which_condition;
+        return hasAll;
     }
 
 
