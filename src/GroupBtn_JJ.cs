@@ -482,7 +482,7 @@ public class GroupBtn_JJ : MonoBehaviour
     {
         // Nonzero only when every connected position holds a positive seat bet and at least one
         // group bet remains; it is then the sum of chipValueHistory.
-        int temp_childBetValue = 0;
+        int total = 0;
 
         if (childBetValue.Length != 0)
         {
@@ -502,23 +502,23 @@ public class GroupBtn_JJ : MonoBehaviour
                 {
                     foreach (int value in chipValueHistory)
                     {
-                        temp_childBetValue += value;
+                        total += value;
                     }
                 }
                 else
                 {
-                    temp_childBetValue = 0;
+                    total = 0;
                 }
 
             }
             else
             {
-                temp_childBetValue = 0;
+                total = 0;
             }
         }
 
 
-        return temp_childBetValue;
+        return total;
 
     }
 
