@@ -122,14 +122,14 @@ public class WheelController_JJ : MonoBehaviour
             resultObj.GetChild(0).GetComponent<Image>().enabled = true;
             resultObj.GetChild(1).GetComponent<Image>().enabled = true;
 
-            int num1, num2;
+            int valueIndex, suitIndex;
             // int.Parse throws on a non-digit character, so "7a" fails here rather than showing a
             // card.
-            num1 = int.Parse(number.Substring(0, 1));
-            num2 = int.Parse(number.Substring(1, 1));
+            valueIndex = int.Parse(number.Substring(0, 1));
+            suitIndex = int.Parse(number.Substring(1, 1));
 
-            resultObj.GetChild(0).GetComponent<Image>().sprite = cardValueI[num1];
-            resultObj.GetChild(1).GetComponent<Image>().sprite = cardSuiteI[num2];
+            resultObj.GetChild(0).GetComponent<Image>().sprite = cardValueI[valueIndex];
+            resultObj.GetChild(1).GetComponent<Image>().sprite = cardSuiteI[suitIndex];
         }
         else
         {
