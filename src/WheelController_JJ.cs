@@ -63,13 +63,13 @@ public class WheelController_JJ : MonoBehaviour
         ResetWheelComponents();
         // The result string needs at least two characters: the first picks the card value and the
         // second the suit.
-        var innerNum = winNum.Substring(0, 1);
-        var outerNum = winNum.Substring(1, 1);
+        var valueNum = winNum.Substring(0, 1);
+        var suitNum = winNum.Substring(1, 1);
 
         // The first character goes to the outer wheel and the second to the inner wheel, the
         // reverse of what the local names suggest; StartSpin does the same.
-        outerWheel.StartRotationImmediate(innerNum);
-        innerWheel.StartRotationImmediate(outerNum);
+        outerWheel.StartRotationImmediate(valueNum);
+        innerWheel.StartRotationImmediate(suitNum);
 
     }
 
@@ -83,11 +83,11 @@ public class WheelController_JJ : MonoBehaviour
         ResetWheelComponents();
         // Kept so ShowBonusOnReset can tell whether the last spin was a bonus spin.
         prevBonusSpin = bonusS;
-        var innerNum = winNum.Substring(0, 1);
-        var outerNum = winNum.Substring(1, 1);
+        var valueNum = winNum.Substring(0, 1);
+        var suitNum = winNum.Substring(1, 1);
 
-        outerWheel.StartRotation(innerNum);
-        innerWheel.StartRotation(outerNum);
+        outerWheel.StartRotation(valueNum);
+        innerWheel.StartRotation(suitNum);
 
         if (gameS.playerBonus)
         {
