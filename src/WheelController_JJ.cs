@@ -66,8 +66,8 @@ public class WheelController_JJ : MonoBehaviour
         var valueNum = winNum.Substring(0, 1);
         var suitNum = winNum.Substring(1, 1);
 
-        // The first character goes to the outer wheel and the second to the inner wheel, the
-        // reverse of what the local names suggest; StartSpin does the same.
+        // The first character goes to the outer wheel and the second to the inner wheel;
+        // StartSpin does the same.
         outerWheel.StartRotationImmediate(valueNum);
         innerWheel.StartRotationImmediate(suitNum);
 
