@@ -256,7 +256,7 @@ public class InfoPanel_JJ : MonoBehaviour
 
 		foreach (GameUtil.ReportObject reportObj in reportList)
 		{
-			GameObject reportItem = Instantiate(reportPrefab) as GameObject;
+			GameObject reportItem = Instantiate(reportPrefab);
 			reportItem.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
 			reportItem.GetComponent<ReportItem_JJ>().UpdateReport(reportObj);
 		}
@@ -405,7 +405,7 @@ public class InfoPanel_JJ : MonoBehaviour
 
 		foreach (GameUtil.GameHistory gameHistoryObj in gameHistoryList)
 		{
-			GameObject historyItem = Instantiate(historyPrefab) as GameObject;
+			GameObject historyItem = Instantiate(historyPrefab);
 			historyItem.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);
 			historyItem.GetComponent<HistoryItem_JJ>().UpdateHistory(sNo + 1, gameHistoryObj);
 
