@@ -341,13 +341,13 @@ public class InfoPanel_JJ : MonoBehaviour
 			}
 
 			//sort all the bets acc to seat number
-			bets1k.Sort((Comparison<GameUtil.Bets>)delegate(GameUtil.Bets x, GameUtil.Bets y) {
+			bets1k.Sort(delegate(GameUtil.Bets x, GameUtil.Bets y) {
 				return x.seatNo.CompareTo(y.seatNo);
 			});
-			bets100.Sort((Comparison<GameUtil.Bets>)delegate(GameUtil.Bets x, GameUtil.Bets y) {
+			bets100.Sort(delegate(GameUtil.Bets x, GameUtil.Bets y) {
 				return x.seatNo.CompareTo(y.seatNo);
 			});
-			bets10.Sort((Comparison<GameUtil.Bets>)delegate(GameUtil.Bets x, GameUtil.Bets y) {
+			bets10.Sort(delegate(GameUtil.Bets x, GameUtil.Bets y) {
 				return x.seatNo.CompareTo(y.seatNo);
 			});
 
