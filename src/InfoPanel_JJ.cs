@@ -380,8 +380,7 @@ public class InfoPanel_JJ : MonoBehaviour
 	{
 		ClearGameHistory(gameHistoryCont);
 
-		GameController gameC = GameController.Instance;
-		PopulateGameHistory(gameC.gameHistory);
+		PopulateGameHistory(GameController.Instance.gameHistory);
 	}
 
 	void ClearGameHistory(GameObject gameHistoryContainer)
