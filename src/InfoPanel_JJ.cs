@@ -194,21 +194,21 @@ public class InfoPanel_JJ : MonoBehaviour
 	/// Waits on the request each frame, then replaces reportHistory with a single row stamped with
 	/// today's date.
 	/// </summary>
-	IEnumerator LoadReportData(WWW url)
+	IEnumerator LoadReportData(WWW www)
 	{
-		Debug.Log(url.url);
-		while (!url.isDone)
+		Debug.Log(www.url);
+		while (!www.isDone)
 		{
 			yield return null;
 		}
-		if (!string.IsNullOrEmpty(url.error))
+		if (!string.IsNullOrEmpty(www.error))
 		{
 			reportloadingpanel.SetActive(false);
 			reportViewBtn.interactable = true;
 			yield break;
 		}
 
-		JsonData rObjs = JsonMapper.ToObject(jsonData(url));
+		JsonData rObjs = JsonMapper.ToObject(jsonData(www));
 
 		reportHistory.Clear();
 		string timeStamp = DateTime.Now.ToString("dd-MM-yyyy");
@@ -266,19 +266,19 @@ public class InfoPanel_JJ : MonoBehaviour
 	/// <summary>
 	/// Rebuilds the shared GameController history list from the response, then redraws the panel.
 	/// </summary>
-	IEnumerator LoadData(WWW url)
+	IEnumerator LoadData(WWW www)
 	{
-		while (!url.isDone)
+		while (!www.isDone)
 		{
 			yield return null;
 		}
-		if (!string.IsNullOrEmpty(url.error))
+		if (!string.IsNullOrEmpty(www.error))
 		{
 			historyloadingpanel.SetActive(false);
 			yield break;
 		}
 
-		JsonData history = JsonMapper.ToObject(jsonData(url));
+		JsonData history = JsonMapper.ToObject(jsonData(www));
 		GameController.Instance.gameHistory.Clear();
 		totalCurrentEntry = 0;
 
@@ -446,11 +446,11 @@ public class InfoPanel_JJ : MonoBehaviour
 	/// Returns the literal "not loaded" when the request is unfinished, which the JSON parser would
 	/// reject.
 	/// </summary>
-	string jsonData(WWW url)
+	string jsonData(WWW www)
 	{
-		if (url.isDone)
+		if (www.isDone)
 		{
-			return url.text;
+			return www.text;
 		}
 		else
 		{
