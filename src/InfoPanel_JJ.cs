@@ -321,22 +321,22 @@ public class InfoPanel_JJ : MonoBehaviour
 				int chips = (int)OBJs[i]["bets"][j]["chips"];
 				double prize = (int)OBJs[i]["bets"][j]["prize"];
 
-				GameUtil.Bets temp = new GameUtil.Bets(seatNo, chips, prize);
+				GameUtil.Bets bet = new GameUtil.Bets(seatNo, chips, prize);
 
 
 				// Bets are grouped by the length of seatNo: one, two or three characters. Any
 				// other length is dropped.
 				if (seatNo.Length == 1)//"1k"
 				{
-					bets1k.Add(temp);
+					bets1k.Add(bet);
 				}
 				else if (seatNo.Length == 2)//"100"
 				{
-					bets100.Add(temp);
+					bets100.Add(bet);
 				}
 				else if (seatNo.Length == 3)//"10"
 				{
-					bets10.Add(temp);
+					bets10.Add(bet);
 				}
 			}
 
