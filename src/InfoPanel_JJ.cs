@@ -359,8 +359,8 @@ public class InfoPanel_JJ : MonoBehaviour
 				int chips = (int)OBJs[i]["groupBets"][j]["chips"];
 				double prize = (int)OBJs[i]["groupBets"][j]["prize"];
 
-				GameUtil.GroupBets temp = new GameUtil.GroupBets(group, seatNo, chips, prize);
-				groupBets.Add(temp);
+				GameUtil.GroupBets groupBet = new GameUtil.GroupBets(group, seatNo, chips, prize);
+				groupBets.Add(groupBet);
 			}
 			// Inserts "JJ" in the middle of the game id: 123456 becomes 123JJ456, and with an odd
 			// length such as 12345 it becomes 12JJ345.
