@@ -365,9 +365,9 @@ public class InfoPanel_JJ : MonoBehaviour
 			// Inserts "JJ" in the middle of the game id: 123456 becomes 123JJ456, and with an odd
 			// length such as 12345 it becomes 12JJ345.
 			string resultString = gameId.ToString();
-			int l = resultString.Length / 2;
-			string first = resultString.Substring(0, l);
-			string lastTwo = resultString.Substring(l, resultString.Length-l);
+			int half = resultString.Length / 2;
+			string first = resultString.Substring(0, half);
+			string lastTwo = resultString.Substring(half, resultString.Length-half);
 			resultString = first+"JJ"+lastTwo;
 			GameUtil.GameHistory gameH = new GameUtil.GameHistory(playedChips, winChips, resultString, bonusSpinVal, resluckyNo, bets1k, bets100, bets10, groupBets);
 			GameController.Instance.gameHistory.Add(gameH);
