@@ -367,8 +367,8 @@ public class InfoPanel_JJ : MonoBehaviour
 			string resultString = gameId.ToString();
 			int half = resultString.Length / 2;
 			string first = resultString.Substring(0, half);
-			string lastTwo = resultString.Substring(half, resultString.Length-half);
-			resultString = first+"JJ"+lastTwo;
+			string lastHalf = resultString.Substring(half, resultString.Length-half);
+			resultString = first+"JJ"+lastHalf;
 			GameUtil.GameHistory gameH = new GameUtil.GameHistory(playedChips, winChips, resultString, bonusSpinVal, resluckyNo, bets1k, bets100, bets10, groupBets);
 			GameController.Instance.gameHistory.Add(gameH);
 		}
