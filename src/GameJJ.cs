@@ -148,10 +148,10 @@ public class GameJJ : MonoBehaviour , GameUtil.GameCentre
     /// Entering INITIATED adds click listeners every time it runs, so initialising twice makes each
     /// click fire twice.
     /// </summary>
-    void ChangeState(GameUtil.GameState gameS)
+    void ChangeState(GameUtil.GameState newState)
     {
-        gameState = gameS;
-        switch (gameS)
+        gameState = newState;
+        switch (newState)
         {
 
             case GameUtil.GameState.INITIATED:
