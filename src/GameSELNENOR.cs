@@ -143,10 +143,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	#region New changes
 
 	// Helper function for updating game state
-	private void ChangeState (GameUtil.GameState gameS)
+	private void ChangeState (GameUtil.GameState state)
 	{
-		gameState = gameS;
-		switch (gameS) {
+		gameState = state;
+		switch (state) {
 			case GameUtil.GameState.INITIATED:
 				audioManager.StopWheelSpin ();
 				OpenWheelPanel (false);
