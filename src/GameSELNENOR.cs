@@ -282,7 +282,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		}
 	}
 
-	private void EnableBlocker (bool v) => buttonBlocker.SetActive (v);
+	private void EnableBlocker (bool enable) => buttonBlocker.SetActive (enable);
 
 	// Initiate the game
 	public void InitGame (string gID)
