@@ -269,9 +269,9 @@ public class WheelController_SELNENOR : MonoBehaviour
         gameS.audioManager.StopWheelSpin();
     }
 
-    internal void ShowWinAnim(bool v)
+    internal void ShowWinAnim(bool show)
     {
-        if (v)
+        if (show)
         {
             wheelFrameAnim.SetActive(true);
         }
