@@ -240,12 +240,12 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				// Result "NM" highlights double slot "NM", Andar slot "A"+M (second digit) and
 				// Bahar slot "B"+N (first digit); e.g. "47" marks "47", "A7" and "B4". Assumes a
 				// two-character result and slots that already exist.
-				var posSpec = winNumer.Substring (1, 1);
-				var posSpecR = winNumer.Substring (0, 1);
+				var andarDigit = winNumer.Substring (1, 1);
+				var baharDigit = winNumer.Substring (0, 1);
 				var posSpecDouble = winNumer;
 				GameObject doubleResult = doubleBetContainer.transform.Find (posSpecDouble).gameObject;
-				GameObject andarResult = andarBetContainer.transform.Find ("A" + posSpec).gameObject;
-				GameObject baharResult = baharBetContainer.transform.Find ("B" + posSpecR).gameObject;
+				GameObject andarResult = andarBetContainer.transform.Find ("A" + andarDigit).gameObject;
+				GameObject baharResult = baharBetContainer.transform.Find ("B" + baharDigit).gameObject;
 
 				if (winTotal.andarWin > 0) {
 					andarResult.transform.GetChild (0).GetComponent<Text> ().text = "";
