@@ -242,8 +242,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				// two-character result and slots that already exist.
 				var andarDigit = winNumer.Substring (1, 1);
 				var baharDigit = winNumer.Substring (0, 1);
-				var posSpecDouble = winNumer;
-				GameObject doubleResult = doubleBetContainer.transform.Find (posSpecDouble).gameObject;
+				GameObject doubleResult = doubleBetContainer.transform.Find (winNumer).gameObject;
 				GameObject andarResult = andarBetContainer.transform.Find ("A" + andarDigit).gameObject;
 				GameObject baharResult = baharBetContainer.transform.Find ("B" + baharDigit).gameObject;
 
