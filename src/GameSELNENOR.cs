@@ -684,9 +684,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		// becomes "12AB345"; ids shorter than two characters get it at the end.
 		if (roomid.Length >= 2) {
 			int mid = roomid.Length / 2;
-			string found_1 = roomid.Substring (0, mid);
-			string found_2 = roomid.Substring (mid, roomid.Length - mid);
-			roomid = found_1 + "AB" + found_2;
+			string firstHalf = roomid.Substring (0, mid);
+			string secondHalf = roomid.Substring (mid, roomid.Length - mid);
+			roomid = firstHalf + "AB" + secondHalf;
 		} else {
 			roomid = roomid + "AB";
 		}
