@@ -802,11 +802,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		int i = 0;
 		spinHistoryDict.Clear ();
 		foreach (GameUtil.SpinHistory shD in spinHistory) {
-			string r = shD.luckyNo;
 			// Entries keep server order; the first entry sets where the wheel rests.
 			spinHistoryDict.Add (i, shD);
 			if (i == 0)
-				wheelController.SetWinPos (r);
+				wheelController.SetWinPos (shD.luckyNo);
 			i++;
 		}
 		scoreCard.ShowSpinHistory (spinHistoryDict);
@@ -846,10 +845,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		int i = 0;
 		spinHistoryDict.Clear ();
 		foreach (GameUtil.SpinHistory shD in spinHistory) {
-			string r = shD.luckyNo;
 			spinHistoryDict.Add (i, shD);
 			if (i == 0)
-				wheelController.SetWinPos (r);
+				wheelController.SetWinPos (shD.luckyNo);
 			i++;
 		}
 		scoreCard.ShowSpinHistory (spinHistoryDict);
