@@ -801,11 +801,11 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 		int i = 0;
 		spinHistoryDict.Clear ();
-		foreach (GameUtil.SpinHistory shD in spinHistory) {
+		foreach (GameUtil.SpinHistory spin in spinHistory) {
 			// Entries keep server order; the first entry sets where the wheel rests.
-			spinHistoryDict.Add (i, shD);
+			spinHistoryDict.Add (i, spin);
 			if (i == 0)
-				wheelController.SetWinPos (shD.luckyNo);
+				wheelController.SetWinPos (spin.luckyNo);
 			i++;
 		}
 		scoreCard.ShowSpinHistory (spinHistoryDict);
@@ -844,10 +844,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 		int i = 0;
 		spinHistoryDict.Clear ();
-		foreach (GameUtil.SpinHistory shD in spinHistory) {
-			spinHistoryDict.Add (i, shD);
+		foreach (GameUtil.SpinHistory spin in spinHistory) {
+			spinHistoryDict.Add (i, spin);
 			if (i == 0)
-				wheelController.SetWinPos (shD.luckyNo);
+				wheelController.SetWinPos (spin.luckyNo);
 			i++;
 		}
 		scoreCard.ShowSpinHistory (spinHistoryDict);
