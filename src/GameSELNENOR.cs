@@ -1712,12 +1712,12 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	#region SpinHistory
 
 	// Update log data -> response
-	private void UpdateSpinHistory (List<GameUtil.SpinHistory> dt)
+	private void UpdateSpinHistory (List<GameUtil.SpinHistory> spinHistory)
 	{
 		spinHistoryDict.Clear ();
 
 		int i = 0;
-		foreach (GameUtil.SpinHistory dat in dt) {
+		foreach (GameUtil.SpinHistory dat in spinHistory) {
 			spinHistoryDict.Add (i, dat);
 			i++;
 		}
