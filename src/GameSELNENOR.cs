@@ -1717,8 +1717,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		spinHistoryDict.Clear ();
 
 		int i = 0;
-		foreach (GameUtil.SpinHistory dat in spinHistory) {
-			spinHistoryDict.Add (i, dat);
+		foreach (GameUtil.SpinHistory spin in spinHistory) {
+			spinHistoryDict.Add (i, spin);
 			i++;
 		}
 	}
