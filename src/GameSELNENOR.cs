@@ -1635,8 +1635,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			UpdateBalance (balance);
 			seatBetDict.Clear ();
 			//clear seat highlights
-			var bls = betButtons;
-			foreach (Button_SELNENOR bl in bls) {
+			foreach (Button_SELNENOR bl in betButtons) {
 				bl.Clear ();
 			}
 			EnableGameButtons (GameUtil.ButtonType.CLEAR, false);
