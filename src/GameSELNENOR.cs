@@ -1635,8 +1635,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			UpdateBalance (balance);
 			seatBetDict.Clear ();
 			//clear seat highlights
-			foreach (Button_SELNENOR bl in betButtons) {
-				bl.Clear ();
+			foreach (Button_SELNENOR button in betButtons) {
+				button.Clear ();
 			}
 			EnableGameButtons (GameUtil.ButtonType.CLEAR, false);
 			EnableGameButtons (GameUtil.ButtonType.DOUBLE, false);
