@@ -1613,13 +1613,13 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		foreach (var prevBetting in seatBetDict) {
 			secTotal += prevBetting.Value;
 		}
-		int n = 0;
+		int previousTotal = 0;
 		foreach (var prevBetting in previousBetDict) {
-			n += prevBetting.Value;
+			previousTotal += prevBetting.Value;
 		}
 		// The previous round's total is checked against balance plus the current stakes, which
 		// are refunded first.
-		if (n > balance + secTotal) {
+		if (previousTotal > balance + secTotal) {
 			throw new GameUtil.NotEnoughCoinsException ();
 		}
 
