@@ -1608,10 +1608,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 	public void ValidateRebet ()
 	{
-		int secTotal = 0;
+		int currentTotal = 0;
 
 		foreach (var prevBetting in seatBetDict) {
-			secTotal += prevBetting.Value;
+			currentTotal += prevBetting.Value;
 		}
 		int previousTotal = 0;
 		foreach (var prevBetting in previousBetDict) {
@@ -1619,7 +1619,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		}
 		// The previous round's total is checked against balance plus the current stakes, which
 		// are refunded first.
-		if (previousTotal > balance + secTotal) {
+		if (previousTotal > balance + currentTotal) {
 			throw new GameUtil.NotEnoughCoinsException ();
 		}
 
