@@ -1538,15 +1538,15 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		}
 
 		int chipsRequired = 0;
-		int temp = 0;
+		int affordableSeats = 0;
 		foreach (string s in prevtempBets) {
 			chipsRequired += betChipsController.curSelectedChip;
 			if (chipsRequired <= balance + prevRandBets) {
-				temp++;
+				affordableSeats++;
 			}
 		}
 
-		if (temp <= 0)
+		if (affordableSeats <= 0)
 			throw new GameUtil.NotEnoughCoinsException ();
 	}
 
