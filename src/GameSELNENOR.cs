@@ -1449,11 +1449,11 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			try {
 				ValidateRebet ();
 
-				int totalLastPrevRandBets = 0;
+				int totalRefund = 0;
 				int totalBet = 0;
 				List<string> prevBetSeatList = new List<string> ();
 				foreach (var bet in seatBetDict) {
-					totalLastPrevRandBets += bet.Value;
+					totalRefund += bet.Value;
 					prevBetSeatList.Add (bet.Key);
 				}
 				// All current stakes are refunded before the previous round's bets are placed
@@ -1462,8 +1462,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 					seatBetDict [seat] = 0;
 					UpdateChipsOnSeat (seat, 0);
 				}
-				balance += totalLastPrevRandBets;
-				inPlay -= totalLastPrevRandBets;
+				balance += totalRefund;
+				inPlay -= totalRefund;
 
 				seatBetDict.Clear ();
 
@@ -1676,13 +1676,13 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 
 	public void SendUndoGroupBetRequest (Dictionary<string, int> betArray)
 	{
-		int totalLastPrevRandBets = 0;
+		int totalRefund = 0;
 
 		if (betArray != null && betArray.Count > 0) {
 			foreach (var temp in betArray) {
 				int chip = temp.Value;
 				string seat = temp.Key;
-				totalLastPrevRandBets += chip;
+				totalRefund += chip;
 				// Each undone seat must be present in seatBetDict; a seat reduced to zero stays in
 				// the dictionary, so Count is not lowered by undo.
 				int netChips = seatBetDict[seat];
@@ -1693,8 +1693,8 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			}
 
 		}
-		balance += totalLastPrevRandBets;
-		inPlay -= totalLastPrevRandBets;
+		balance += totalRefund;
+		inPlay -= totalRefund;
 
 		UpdateBalance (balance);
 		UpdateInPlayChips (inPlay);
