@@ -106,10 +106,10 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         historyloadingpanel.SetActive(true);
 
         System.DateTime epochStart = new System.DateTime(1970, 1, 1);
-        System.TimeSpan t6 = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
+        System.TimeSpan sinceEpoch = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
 
-        string cT = t6.TotalMilliseconds.ToString("####");
-        string cS = t6.TotalMilliseconds.ToString("####");
+        string cT = sinceEpoch.TotalMilliseconds.ToString("####");
+        string cS = sinceEpoch.TotalMilliseconds.ToString("####");
         Debug.Log(cT + " " + cS);
 
         historyloadingpanel.SetActive(true);
@@ -140,10 +140,10 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         reportloadingpanel.SetActive(true);
 
         System.DateTime epochStart = new System.DateTime(1970, 1, 1);
-        System.TimeSpan t6 = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
+        System.TimeSpan sinceEpoch = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
 
-        string cT = t6.TotalMilliseconds.ToString("####");
-        string cS = t6.TotalMilliseconds.ToString("####");
+        string cT = sinceEpoch.TotalMilliseconds.ToString("####");
+        string cS = sinceEpoch.TotalMilliseconds.ToString("####");
         WWW www = new WWW("https://games.example/Admin/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + cT + "&toDate=" + cS);
         StartCoroutine(LoadReportData(www));
         gameObject.SetActive(true);
