@@ -108,12 +108,12 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         System.DateTime epochStart = new System.DateTime(1970, 1, 1);
         System.TimeSpan sinceEpoch = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
 
-        string cT = sinceEpoch.TotalMilliseconds.ToString("####");
-        string cS = sinceEpoch.TotalMilliseconds.ToString("####");
-        Debug.Log(cT + " " + cS);
+        string fromDate = sinceEpoch.TotalMilliseconds.ToString("####");
+        string toDate = sinceEpoch.TotalMilliseconds.ToString("####");
+        Debug.Log(fromDate + " " + toDate);
 
         historyloadingpanel.SetActive(true);
-        string url = "https://games.example/Admin/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + cT + "&toDate=" + cS;
+        string url = "https://games.example/Admin/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
         Debug.Log(url);
 
         WWW www = new WWW(url);
@@ -142,9 +142,9 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         System.DateTime epochStart = new System.DateTime(1970, 1, 1);
         System.TimeSpan sinceEpoch = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day) - epochStart;
 
-        string cT = sinceEpoch.TotalMilliseconds.ToString("####");
-        string cS = sinceEpoch.TotalMilliseconds.ToString("####");
-        WWW www = new WWW("https://games.example/Admin/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + cT + "&toDate=" + cS);
+        string fromDate = sinceEpoch.TotalMilliseconds.ToString("####");
+        string toDate = sinceEpoch.TotalMilliseconds.ToString("####");
+        WWW www = new WWW("https://games.example/Admin/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate);
         StartCoroutine(LoadReportData(www));
         gameObject.SetActive(true);
     }
@@ -158,10 +158,10 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
         reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
 
-        string cS = reportCalender0.date;
-        string cT = reportCalender1.date;
+        string fromDate = reportCalender0.date;
+        string toDate = reportCalender1.date;
 
-        WWW www = new WWW("https://games.example/Admin/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + cS + "&toDate=" + cT);
+        WWW www = new WWW("https://games.example/Admin/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate);
         StartCoroutine(LoadReportData(www));
     }
 
