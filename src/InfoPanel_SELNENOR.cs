@@ -170,21 +170,21 @@ public class InfoPanel_SELNENOR : MonoBehaviour
 
     }
 
-    IEnumerator LoadReportData(WWW url)
+    IEnumerator LoadReportData(WWW www)
     {
-        Debug.Log(url.url);
-        while (!url.isDone)
+        Debug.Log(www.url);
+        while (!www.isDone)
         {
             yield return null;
         }
-        if (!string.IsNullOrEmpty(url.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
             reportloadingpanel.SetActive(false);
             reportViewBtn.interactable = true;
             yield break;
         }
 
-        JsonData reportListData = JsonMapper.ToObject(jsonData(url));
+        JsonData reportListData = JsonMapper.ToObject(jsonData(www));
 
         reportHistory.Clear();
 
@@ -229,19 +229,19 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         reportloadingpanel.SetActive(false);
     }
 
-    IEnumerator LoadData(WWW url)
+    IEnumerator LoadData(WWW www)
     {
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
-        if (!string.IsNullOrEmpty(url.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
             historyloadingpanel.SetActive(false);
             yield break;
         }
 
-        JsonData data = JsonMapper.ToObject(jsonData(url));
+        JsonData data = JsonMapper.ToObject(jsonData(www));
         GameController.Instance.gameHistory.Clear();
 
         totalCurrentEntry = 0;
@@ -385,10 +385,10 @@ public class InfoPanel_SELNENOR : MonoBehaviour
         historyloadingpanel.SetActive(false);
     }
 
-    string jsonData(WWW url)
+    string jsonData(WWW www)
     {
-        if (url.isDone)
-            return url.text;
+        if (www.isDone)
+            return www.text;
 
         return "not loaded";
     }
