@@ -269,9 +269,9 @@ public class InfoPanel_SELNENOR : MonoBehaviour
             int bonusSpinValue = (int)histList[i]["bonusSpinVal"];
             string luckyNo = (string)histList[i]["luckyNo"];
 
-            List<GameUtil.Bets> a = new List<GameUtil.Bets>();
-            List<GameUtil.Bets> b = new List<GameUtil.Bets>();
-            List<GameUtil.Bets> c = new List<GameUtil.Bets>();
+            List<GameUtil.Bets> singleBets = new List<GameUtil.Bets>();
+            List<GameUtil.Bets> doubleBets = new List<GameUtil.Bets>();
+            List<GameUtil.Bets> tripleBets = new List<GameUtil.Bets>();
 
             string Id = gameId.ToString();
 
@@ -290,22 +290,22 @@ public class InfoPanel_SELNENOR : MonoBehaviour
 
                 GameUtil.Bets bet = new GameUtil.Bets(seatNo, chips, prize);
                 if (seatNo.Length == 1)
-                    a.Add(bet);
+                    singleBets.Add(bet);
                 else if (seatNo.Length == 2)
-                    b.Add(bet);
+                    doubleBets.Add(bet);
                 else if (seatNo.Length == 3)
-                    c.Add(bet);
+                    tripleBets.Add(bet);
             }
 
-            a.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            singleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
-            b.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            doubleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
-            c.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            tripleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
@@ -323,7 +323,7 @@ public class InfoPanel_SELNENOR : MonoBehaviour
                
             }
 
-            GameUtil.GameHistory temp = new GameUtil.GameHistory(playedChips, winChips, Id, bonusSpinValue, luckyNo, a, b, c, groupBet_List);
+            GameUtil.GameHistory temp = new GameUtil.GameHistory(playedChips, winChips, Id, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBet_List);
             GameController.Instance.gameHistory.Add(temp);
         }
         
