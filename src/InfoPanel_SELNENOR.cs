@@ -277,10 +277,10 @@ public class InfoPanel_SELNENOR : MonoBehaviour
 
             int pos = Id.Length / 2;
 
-            string temp1 = Id.Substring(0, pos);
-            string temp2 = Id.Substring(pos, Id.Length - pos);
+            string firstHalf = Id.Substring(0, pos);
+            string secondHalf = Id.Substring(pos, Id.Length - pos);
 
-            Id = temp1 + "AB" + temp2;
+            Id = firstHalf + "AB" + secondHalf;
 
             for (int j = 0; j < histList[i]["bets"].Count; j++)
             {
