@@ -323,8 +323,8 @@ public class InfoPanel_SELNENOR : MonoBehaviour
                
             }
 
-            GameUtil.GameHistory temp = new GameUtil.GameHistory(playedChips, winChips, Id, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBet_List);
-            GameController.Instance.gameHistory.Add(temp);
+            GameUtil.GameHistory history = new GameUtil.GameHistory(playedChips, winChips, Id, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBet_List);
+            GameController.Instance.gameHistory.Add(history);
         }
         
         PrepareGameHistory();
