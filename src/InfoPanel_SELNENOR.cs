@@ -332,8 +332,7 @@ public class InfoPanel_SELNENOR : MonoBehaviour
     void PrepareGameHistory()
     {
         ClearGameHistory(gameHistoryCont);
-        GameController gameController = GameController.Instance;
-        PopulateGameHistory(gameController.gameHistory);
+        PopulateGameHistory(GameController.Instance.gameHistory);
     }
     void ClearGameHistory(GameObject gameHistoryContainer)
     {
