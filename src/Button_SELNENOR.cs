@@ -235,10 +235,10 @@ public class Button_SELNENOR : MonoBehaviour
     /// </summary>
     public void OnUndo(int chip)
     {
-        int l = betHistory.LastOrDefault();
+        int lastIncrease = betHistory.LastOrDefault();
         // Throws if the history is empty, so only call after a bet was recorded.
         betHistory.RemoveLast();
-        lastBet -= l;
+        lastBet -= lastIncrease;
         ValueUpdates(chip, true);
         if (betHistory.Count <= 0)
         {
