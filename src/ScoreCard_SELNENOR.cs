@@ -29,18 +29,18 @@ public class ScoreCard_SELNENOR : MonoBehaviour
         }
     }
 
-    private string bonusValue(int b)
+    private string bonusValue(int bonusSpin)
     {
         string bValue = "";
 
-        switch (b)
+        switch (bonusSpin)
         {
             case 0:
             case 1:
                 bValue = "N";
                 break;
             default:
-                bValue = b + "X";
+                bValue = bonusSpin + "X";
                 break;
         }
 
