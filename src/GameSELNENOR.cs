@@ -502,7 +502,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			if (section == 2) {
 				seatList = new List<string> (section2Slots);
 			}
-			List<string> prevtempBets = new List<string> ();
+			List<string> pickedSeats = new List<string> ();
 			List<string> prevtempBetMap = new List<string> ();
 			foreach (string s in seatList) {
 				if (seatBetDict.ContainsKey (s)) {
@@ -516,10 +516,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			for (int t = 0; t < chip; t++) {
 				int rand = Random.Range (0, seatList.Count);
 				string seat = seatList [rand];
-				prevtempBets.Add (seat);
+				pickedSeats.Add (seat);
 				seatList.Remove (seat);
 			}
-			foreach (string s in prevtempBets) {
+			foreach (string s in pickedSeats) {
 				chipsRequired += betChipsController.curSelectedChip;
 				// Chips are added one seat at a time until the refundable stake plus balance runs
 				// out; e.g. balance 30, 40 already on the section, chip 20 and 5 seats gives
@@ -1517,7 +1517,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void ValidateRandBet (int section, int randBetChip)
 	{
 		List<string> seatList = null;
-		List<string> prevtempBets = new List<string> ();
+		List<string> pickedSeats = new List<string> ();
 		if (section == 2) {
 			seatList = new List<string> (section2Slots);
 		}
@@ -1533,13 +1533,13 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			int rand = UnityEngine.Random.Range (0, seatList.Count);
 			string seat = seatList [rand];
 
-			prevtempBets.Add (seat);
+			pickedSeats.Add (seat);
 			seatList.Remove (seat);
 		}
 
 		int chipsRequired = 0;
 		int affordableSeats = 0;
-		foreach (string s in prevtempBets) {
+		foreach (string s in pickedSeats) {
 			chipsRequired += betChipsController.curSelectedChip;
 			if (chipsRequired <= balance + prevRandBets) {
 				affordableSeats++;
