@@ -503,11 +503,11 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 				seatList = new List<string> (section2Slots);
 			}
 			List<string> pickedSeats = new List<string> ();
-			List<string> prevtempBetMap = new List<string> ();
+			List<string> prevBetSeatList = new List<string> ();
 			foreach (string s in seatList) {
 				if (seatBetDict.ContainsKey (s)) {
 					prevRandBets += seatBetDict [s];
-					prevtempBetMap.Add (s);
+					prevBetSeatList.Add (s);
 				}
 			}
 
@@ -531,7 +531,7 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 					tempB.AddSFSObject (tempSB);
 				}
 			}
-			SendRandomBetRequest (section, tempB, prevRandBets, prevtempBetMap);
+			SendRandomBetRequest (section, tempB, prevRandBets, prevBetSeatList);
 		} catch (System.Exception e) {
 			onError (e);
 		}
