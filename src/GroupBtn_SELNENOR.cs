@@ -41,24 +41,24 @@ public class GroupBtn_SELNENOR : MonoBehaviour
     void Undo()
     {
         Dictionary<string, int> tempDict = new Dictionary<string, int>();
-        string num = null;
+        string seat = null;
         for (int i = 0; i < 10; i++)
         {
             if (rowBtn)
-                num = (i + (int.Parse(seatName) * 10)).ToString("D2");
+                seat = (i + (int.Parse(seatName) * 10)).ToString("D2");
             else
-                num = ((i * 10) + int.Parse(seatName)).ToString("D2");
+                seat = ((i * 10) + int.Parse(seatName)).ToString("D2");
 
-            if (gameS.seatBetDict.ContainsKey(num))
+            if (gameS.seatBetDict.ContainsKey(seat))
             {
                 Button_SELNENOR tempBtn = null;
-                if (GameObject.Find(num).GetComponent<Button_SELNENOR>())
+                if (GameObject.Find(seat).GetComponent<Button_SELNENOR>())
                 {
-                    tempBtn = GameObject.Find(num).GetComponent<Button_SELNENOR>();
+                    tempBtn = GameObject.Find(seat).GetComponent<Button_SELNENOR>();
                 }
 
                 int tempAmt = tempBtn.betHistory.LastOrDefault();
-                tempDict.Add(num, tempAmt);
+                tempDict.Add(seat, tempAmt);
             }
 
         }
@@ -80,17 +80,17 @@ public class GroupBtn_SELNENOR : MonoBehaviour
     public int GetTotalWinAmt()
     {
         int winAmt = 0;
-        string num = null;
+        string seat = null;
         for (int i = 0; i < 10; i++)
         {
-            num = null;
+            seat = null;
             if (rowBtn)
-                num = (i + (Convert.ToInt32(seatName) * 10)).ToString("D2");
+                seat = (i + (Convert.ToInt32(seatName) * 10)).ToString("D2");
             else
-                num = ((i * 10) + Convert.ToInt32(seatName)).ToString("D2");
-            if (gameS.seatBetDict.ContainsKey(num))
+                seat = ((i * 10) + Convert.ToInt32(seatName)).ToString("D2");
+            if (gameS.seatBetDict.ContainsKey(seat))
             {
-                winAmt += gameS.seatBetDict[num];
+                winAmt += gameS.seatBetDict[seat];
                 
             }
 
