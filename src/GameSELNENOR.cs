@@ -960,9 +960,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void UpdateRebetResponse (ISFSArray seatsChipsArr, int bal, int betInplay)
 	{
 		if (seatsChipsArr != null && seatsChipsArr.Count > 0) {
-			foreach (SFSObject temp in seatsChipsArr) {
-				string seat = temp.GetText ("seat");
-				int chip = temp.GetInt ("bet");
+			foreach (SFSObject bet in seatsChipsArr) {
+				string seat = bet.GetText ("seat");
+				int chip = bet.GetInt ("bet");
 				UpdateChipsOnSeat (seat, chip);
 				seatBetDict.Remove (seat);
 				seatBetDict.Add (seat, chip);
@@ -978,9 +978,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void UpdateBetArrResponse (ISFSArray bets, int betInplay, int bal)
 	{
 		if (bets != null && bets.Count > 0) {
-			foreach (SFSObject temp in bets) {
-				int chip = temp.GetInt ("bet");
-				string seat = temp.GetText ("seat");
+			foreach (SFSObject bet in bets) {
+				int chip = bet.GetInt ("bet");
+				string seat = bet.GetText ("seat");
 				UpdateChipsOnSeat (seat, chip);
 				seatBetDict.Remove (seat);
 				seatBetDict.Add (seat, chip);
@@ -994,9 +994,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void UpdateClrMbResponse (ISFSArray undobets, int bal, int betInplay)
 	{
 		if (undobets != null && undobets.Count > 0) {
-			foreach (SFSObject temp in undobets) {
-				int chip = temp.GetInt ("bet");
-				string seat = temp.GetText ("seat");
+			foreach (SFSObject bet in undobets) {
+				int chip = bet.GetInt ("bet");
+				string seat = bet.GetText ("seat");
 				UpdateChipsOnSeat (seat, chip);
 				seatBetDict.Remove (seat);
 				if (chip > 0) {
@@ -1017,9 +1017,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 	public void UpdateRandomBetResponse (ISFSArray randomBets, int bal, int betInplay)
 	{
 		if (randomBets != null && randomBets.Count > 0) {
-			foreach (SFSObject temp in randomBets) {
-				int chip = temp.GetInt ("bet");
-				string seat = temp.GetText ("seat");
+			foreach (SFSObject bet in randomBets) {
+				int chip = bet.GetInt ("bet");
+				string seat = bet.GetText ("seat");
 				UpdateChipsOnSeat (seat, chip);
 				seatBetDict.Remove (seat);
 				seatBetDict.Add (seat, chip);
@@ -1267,10 +1267,10 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 			bool maxLimitReached = false;
 
 			if (betArray != null && betArray.Count > 0) {
-				foreach (SFSObject temp in betArray) {
+				foreach (SFSObject bet in betArray) {
 					bool maxLimitReachedTemp = false;
-					int chip = temp.GetInt ("bet");
-					string seat = temp.GetText ("seat");
+					int chip = bet.GetInt ("bet");
+					string seat = bet.GetText ("seat");
 
 					// One-character seats are checked against the single limit and two-character
 					// seats against the double limit; other lengths have no limit check.
@@ -1679,9 +1679,9 @@ public class GameSELNENOR : MonoBehaviour, GameUtil.GameCentre
 		int totalRefund = 0;
 
 		if (betArray != null && betArray.Count > 0) {
-			foreach (var temp in betArray) {
-				int chip = temp.Value;
-				string seat = temp.Key;
+			foreach (var bet in betArray) {
+				int chip = bet.Value;
+				string seat = bet.Key;
 				totalRefund += chip;
 				// Each undone seat must be present in seatBetDict; a seat reduced to zero stays in
 				// the dictionary, so Count is not lowered by undo.
